@@ -215,7 +215,7 @@ public class BagItemBuffAttack : MonoBehaviour
     private void PostEmitItemBuff(string id)
     {
         AudioManager.instance.Play("Useitem");
-        if (boardGame.IsYourTurn && boardGame.statusTurn == BoardGame.StatusTurn.DangKhaiCuoc)
+        if (boardGame.IsYourTurn && boardGame.statusTurn == BOARD_STATUS.READY)
         {
             // Payload shape: {"itemSupport":{"itemSupportId":id}}.
             SocketManager.socket.EmitStringAsJSON("play-bot",

@@ -1,10 +1,8 @@
 using UnityEngine;
 using TMPro;
-using OBMEDEX.User;
 using System;
 using UnityEngine.UI;
 using SimpleJSON;
-using Renveno;
 using UnityEngine.EventSystems;
 using Cysharp.Threading.Tasks;
 
@@ -145,7 +143,7 @@ public class UIMain : PopupBasic
     }
     public void OpenDiemDanh()
     {
-        PopupManager.instance.CreateObj("UIDiemDanh", "Prefabs/UI/UIDiemDanh/",displayBackground:true);
+        PopupManager.instance.CreateObj("UIDiemDanh", "Prefabs/UI/UIDiemDanh/", true);
     }
     public void ClickAvatar()
     {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using OBMEDEX.Request;
 using SimpleJSON;
 using Cysharp.Threading.Tasks;
 using TMPro;
@@ -10,7 +9,6 @@ using System;
 using System.Linq;
 using Proyecto26;
 using Common;
-using Renveno;
 using RSG;
 using SocketIOClient;
 

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs the game on its own main thread in real time and carries out the player's commands there.
+/// The console (Program) and the tests use it alike:
+///   show | type &lt;path&gt; &lt;text&gt; | submit &lt;path&gt; | click &lt;path&gt; | click &lt;Script&gt;.&lt;Method&gt; [args]
+///   down|up|drag|enddrag &lt;path&gt; &lt;x&gt; &lt;y&gt; | wait &lt;seconds&gt;
+/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root.
+/// </summary>
+public sealed class Player : IDisposable
+{
+    private readonly Thread thread;
+    private volatile bool running = true;
+
+    public Player()
+    {
+        var ready = new ManualResetEventSlim();
+        thread = new Thread(() =>
+        {
+            EngineLoop.Init();
+            Scene.Build();
+            ready.Set();
+            while (running)
+            {
+                EngineLoop.Frame();
+                Thread.Sleep(15);
+            }
+            foreach (var root in EngineLoop.Roots.ToList())
+                UnityEngine.Object.DestroyImmediate(root);
+            PopupManager.ClearListPool();
+        }) { IsBackground = true, Name = "main" };
+        thread.Start();
+        ready.Wait();
+    }
+
+    public string Run(string line)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return "";
+        if (words[0] == "wait")
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(double.Parse(words[1], CultureInfo.InvariantCulture)));
+            return "";
+        }
+        var done = new TaskCompletionSource<string>();
+        EngineLoop.Post(() =>
+        {
+            try { done.SetResult(Execute(words, line)); }
+            catch (Exception e) { done.SetResult("error: " + (e.InnerException ?? e).Message); }
+        });
+        return done.Task.Result;
+    }
+
+    /// <summary>Runs `show` until its screen holds the text, or the time-out passes.</summary>
+    public string WaitFor(string text, double seconds = 20)
+    {
+        var end = DateTime.UtcNow.AddSeconds(seconds);
+        string screen;
+        while (!(screen = Run("show")).Contains(text) && DateTime.UtcNow < end)
+            Thread.Sleep(50);
+        return screen;
+    }
+
+    public void Dispose()
+    {
+        running = false;
+        thread.Join();
+    }
+
+    private static string Execute(string[] words, string line)
+    {
+        string Rest(int from) => string.Join(' ', words.Skip(from));
+        switch (words[0])
+        {
+            case "show":
+                return Show();
+            case "type":
+                Find(words[1]).GetComponent<TMP_InputField>().text = Rest(2);
+                return "";
+            case "submit":
+                var input = Find(words[1]).GetComponent<TMP_InputField>();
+                input.onSubmit.Invoke(input.text);
+                return "";
+            case "click":
+                return words[1].Contains('.') && !words[1].Contains('/') && Find(words[1], false) == null
+                    ? CallMethod(words[1], words.Skip(2).ToArray())
+                    : Click(Find(words[1]));
+            case "down":
+            case "up":
+            case "drag":
+            case "enddrag":
+                var target = Find(words[1]);
+                var position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture),
+                    float.Parse(words[3], CultureInfo.InvariantCulture));
+                if (words[0] == "down") PointerInput.Down(target, position);
+                else if (words[0] == "up") PointerInput.Up(target, position);
+                else if (words[0] == "drag") PointerInput.Drag(target, position);
+                else PointerInput.EndDrag(target, position);
+                return "";
+            default:
+                return "unknown command: " + line;
+        }
+    }
+
+    private static string Click(GameObject target)
+    {
+        var button = target.GetComponent<Button>();
+        if (button == null || !button.interactable || !target.activeInHierarchy)
+            return "cannot press " + target.name;
+        button.onClick.Invoke();
+        return "";
+    }
+
+    private static string CallMethod(string scriptMethod, string[] args)
+    {
+        var parts = scriptMethod.Split('.');
+        var behaviour = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+            .FirstOrDefault(x => x.GetType().Name == parts[0] && x.isActiveAndEnabled);
+        if (behaviour == null)
+            return "no open " + parts[0];
+        var method = behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        var values = method.GetParameters()
+            .Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        method.Invoke(behaviour, values);
+        return "";
+    }
+
+    private static object Convert(string text, Type type)
+    {
+        if (type == typeof(Vector2) || type == typeof(Vector3))
+        {
+            var xy = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            return type == typeof(Vector2) ? new Vector2(xy[0], xy[1]) : new Vector3(xy[0], xy[1], 0);
+        }
+        if (type.IsEnum)
+            return Enum.Parse(type, text);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The open popups, top first, then the other active scene objects that show text.</summary>
+    private static IEnumerable<GameObject> OpenScreens()
+    {
+        var popups = PopupManager.instance.transform;
+        for (int i = popups.childCount - 1; i >= 0; i--)
+            if (popups.GetChild(i).gameObject.activeSelf)
+                yield return popups.GetChild(i).gameObject;
+    }
+
+    private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
+
+    private static GameObject Find(string path, bool required = true)
+    {
+        var names = path.Split('/');
+        var start = OpenScreens().FirstOrDefault(x => Name(x) == names[0])
+            ?? EngineLoop.Roots.FirstOrDefault(x => Name(x) == names[0] && x.activeInHierarchy);
+        var current = start?.transform;
+        foreach (var name in names.Skip(1))
+        {
+            if (current == null)
+                break;
+            current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
+                .FirstOrDefault(x => Name(x.gameObject) == name);
+        }
+        if (current == null && required)
+            throw new ArgumentException("no object at " + path);
+        return current?.gameObject;
+    }
+
+    private static string Show()
+    {
+        var screen = new StringBuilder();
+        foreach (var popup in OpenScreens())
+        {
+            screen.AppendLine("[" + Name(popup) + "]");
+            Describe(popup.transform, Name(popup), screen);
+        }
+        if (Spinner.instance != null && Spinner.instance.gameObject.activeInHierarchy)
+            screen.AppendLine("(spinner)");
+        return screen.ToString().TrimEnd();
+    }
+
+    private static void Describe(Transform node, string path, StringBuilder screen)
+    {
+        var obj = node.gameObject;
+        var input = obj.GetComponent<TMP_InputField>();
+        var dropdown = obj.GetComponent<TMP_Dropdown>();
+        var button = obj.GetComponent<Button>();
+        var text = obj.GetComponent<TMP_Text>()?.text ?? obj.GetComponent<Text>()?.text;
+        if (input != null)
+            screen.AppendLine($"  {path} [input{(input.interactable ? "" : ", locked")}]: {input.text}");
+        else if (dropdown != null)
+            screen.AppendLine($"  {path} [dropdown]: {string.Join(" | ", dropdown.options.Select(o => o.text))} = {dropdown.value}");
+        else
+        {
+            if (!string.IsNullOrEmpty(text))
+                screen.AppendLine($"  {path}: {text}");
+            if (button != null)
+                screen.AppendLine($"  {path} [button{(button.interactable ? "" : ", disabled")}]");
+        }
+        if (input != null || dropdown != null)
+            return;
+        for (int i = 0; i < node.childCount; i++)
+            if (node.GetChild(i).gameObject.activeSelf)
+                Describe(node.GetChild(i), path + "/" + Name(node.GetChild(i).gameObject), screen);
+    }
+}

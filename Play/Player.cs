@@ -187,7 +187,8 @@ public sealed class Player : IDisposable
             screen.AppendLine("[" + Name(popup) + "]");
             Describe(popup.transform, Name(popup), screen);
         }
-        if (Spinner.instance != null && Spinner.instance.gameObject.activeInHierarchy)
+        var spinner = Spinner.instance.transform;
+        if (Enumerable.Range(0, spinner.childCount).Any(i => spinner.GetChild(i).gameObject.activeInHierarchy))
             screen.AppendLine("(spinner)");
         return screen.ToString().TrimEnd();
     }

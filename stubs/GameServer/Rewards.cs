@@ -15,7 +15,7 @@ public static class Rewards
             case "trunk":
                 c.Trunks[reward.trunk.trunk_id] = c.Trunks.GetValueOrDefault(reward.trunk.trunk_id) + reward.quantity;
                 break;
-            case "item": AddItem(c, reward.item, reward.quantity, reward.level_item_info?.level ?? 1); break;
+            case "item": AddItem(c, reward.item, reward.quantity, reward.level_item_info?.level_number ?? 1); break;
         }
     }
 

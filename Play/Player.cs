@@ -30,6 +30,7 @@ public sealed class Player : IDisposable
         {
             EngineLoop.Init();
             Scene.Build();
+            EngineLoop.Frame();
             ready.Set();
             while (running)
             {

@@ -14,12 +14,19 @@ namespace Common
 
         public CustomRequestHelper(string path)
         {
-            string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-            if (string.IsNullOrEmpty(serverUrl))
+            Uri = ServerUrl + path;
+        }
+
+        /// <summary>
+        /// The game server's address, for REST and for the socket.
+        /// </summary>
+        public static string ServerUrl
+        {
+            get
             {
-                serverUrl = DefaultServerUrl;
+                string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+                return (string.IsNullOrEmpty(serverUrl) ? DefaultServerUrl : serverUrl).TrimEnd('/');
             }
-            Uri = serverUrl.TrimEnd('/') + path;
         }
 
         /// <summary>

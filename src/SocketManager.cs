@@ -30,7 +30,7 @@ public class SocketManager : MonoBehaviour
 
     public static async UniTask Connect()
     {
-        var uri = new Uri("https://game-server.example");
+        var uri = new Uri(Common.CustomRequestHelper.ServerUrl);
         // Falls back to the stored token when none is held in memory. The Update scope runs
         // handlers on Unity's main thread, so they may touch Unity objects.
         socket = new SocketIOUnity(uri, new SocketIOOptions

@@ -27,11 +27,6 @@ namespace UnityEngine
             if (routine != null) stack.Push(routine);
         }
 
-        internal bool WaitsForEndOfFrame
-        {
-            get { return waitingOn is WaitForEndOfFrame; }
-        }
-
         internal bool Ready(bool endOfFrame)
         {
             if (done) return false;

@@ -81,11 +81,6 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);

@@ -205,7 +205,7 @@ namespace UnityEngine
                     asset.name = name;
                     return asset;
                 }
-                if (type.IsClass && Cloner.IsSerializableType(type))
+                if (type.IsClass && type != typeof(string) && Cloner.IsSerializableType(type))
                 {
                     object instance = Cloner.Create(type);
                     FillFields(instance, node, parent, path, false);

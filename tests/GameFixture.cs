@@ -32,6 +32,26 @@ public sealed class GameFixture : IDisposable
         return player = new Player();
     }
 
+    /// <summary>
+    /// A new account with one new character, picked: the main screen is open (with the check-in
+    /// popup and the opening narration above it, as for any new character).
+    /// </summary>
+    public Player MainScreen(string user)
+    {
+        var player = NewPlayer();
+        LoginTests.SignUp(player, user, "matkhau");
+        player.WaitFor("[UIThongBao]");
+        player.Run("click UIThongBao/btnClose");
+        LoginTests.SignIn(player, user, "matkhau");
+        player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
+        player.WaitFor("[UITaoNhanVat]");
+        player.Run("click UITaoNhanVat.ClickCreate");
+        player.WaitFor("Cấp: 1");
+        player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
+        player.WaitFor("[UIMain]");
+        return player;
+    }
+
     public void Dispose()
     {
         player?.Dispose();

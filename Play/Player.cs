@@ -59,7 +59,11 @@ public sealed class Player : IDisposable
         EngineLoop.Post(() =>
         {
             try { done.SetResult(Execute(words, line)); }
-            catch (Exception e) { done.SetResult("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                done.SetResult("error: " + (e.InnerException ?? e).Message);
+            }
         });
         return done.Task.Result;
     }
@@ -151,13 +155,23 @@ public sealed class Player : IDisposable
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The open popups, top first, then the other active scene objects that show text.</summary>
+    /// <summary>
+    /// The open popups, top first, then what else stands on the canvas (the story map, the market
+    /// map), top first.
+    /// </summary>
     private static IEnumerable<GameObject> OpenScreens()
     {
         var popups = PopupManager.instance.transform;
+        var canvas = popups.parent;
         for (int i = popups.childCount - 1; i >= 0; i--)
             if (popups.GetChild(i).gameObject.activeSelf)
                 yield return popups.GetChild(i).gameObject;
+        for (int i = canvas.childCount - 1; i >= 0; i--)
+        {
+            var part = canvas.GetChild(i);
+            if (part != popups && part != Spinner.instance.transform && part.gameObject.activeSelf)
+                yield return part.gameObject;
+        }
     }
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
@@ -201,6 +215,13 @@ public sealed class Player : IDisposable
         var dropdown = obj.GetComponent<TMP_Dropdown>();
         var button = obj.GetComponent<Button>();
         var text = obj.GetComponent<TMP_Text>()?.text ?? obj.GetComponent<Text>()?.text;
+        // The story map has no text: its shown nodes, the marker and the exclamation mark are named.
+        if (obj.GetComponent<NodeThanh>() != null)
+            screen.AppendLine($"  {path} [node]");
+        if (obj.GetComponent<NodePlayer>() != null)
+            screen.AppendLine($"  {path} [marker at {obj.GetComponent<NodePlayer>().nodeThanh?.ID}]");
+        if (obj.GetComponent<ObjectChamThanCotTruyen>() != null)
+            screen.AppendLine($"  {path} [!]");
         if (input != null)
             screen.AppendLine($"  {path} [input{(input.interactable ? "" : ", locked")}]: {input.text}");
         else if (dropdown != null)

@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using AdvancedInputFieldPlugin;
 
 /// <summary>
 /// Runs the game on its own main thread in real time and carries out the player's commands there.
@@ -92,7 +93,9 @@ public sealed class Player : IDisposable
             case "show":
                 return Show();
             case "type":
-                Find(words[1]).GetComponent<TMP_InputField>().text = Rest(2);
+                var field = Find(words[1]);
+                if (field.GetComponent<TMP_InputField>() is TMP_InputField tmp) tmp.text = Rest(2);
+                else field.GetComponent<AdvancedInputField>().SetText(Rest(2), true);
                 return "";
             case "submit":
                 var input = Find(words[1]).GetComponent<TMP_InputField>();
@@ -113,6 +116,12 @@ public sealed class Player : IDisposable
                 else if (words[0] == "up") PointerInput.Up(target, position);
                 else if (words[0] == "drag") PointerInput.Drag(target, position);
                 else PointerInput.EndDrag(target, position);
+                return "";
+            case "enter":
+            case "exit":
+                // No physics here: the player's own body walks into (out of) the trigger at the path.
+                var body = UnityEngine.Object.FindObjectsOfType<PlayerBodyWorlSpace>().First(b => b.IsLocal && b.isActiveAndEnabled);
+                Find(words[1]).SendMessage(words[0] == "enter" ? "OnTriggerEnter2D" : "OnTriggerExit2D", body.GetComponent<Collider2D>());
                 return "";
             default:
                 return "unknown command: " + line;
@@ -135,8 +144,12 @@ public sealed class Player : IDisposable
             .FirstOrDefault(x => x.GetType().Name == parts[0] && x.isActiveAndEnabled);
         if (behaviour == null)
             return "no open " + parts[0];
-        var method = behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        var methods = behaviour.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == parts[1]);
+        // Words past the last parameter belong to it when it is a text (a chat message).
+        var method = methods.FirstOrDefault(m => m.GetParameters().Length == args.Length)
+            ?? methods.First(m => m.GetParameters().Length is var n && n > 0 && n < args.Length && m.GetParameters()[n - 1].ParameterType == typeof(string));
+        var count = method.GetParameters().Length;
+        args = args.Take(count - 1).Append(string.Join(' ', args.Skip(count - 1))).ToArray();
         var values = method.GetParameters()
             .Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
         method.Invoke(behaviour, values);
@@ -172,6 +185,8 @@ public sealed class Player : IDisposable
             if (part != popups && part != Spinner.instance.transform && part.gameObject.activeSelf)
                 yield return part.gameObject;
         }
+        foreach (var root in EngineLoop.Roots.Where(r => r.activeSelf && r.name.EndsWith("(Clone)")).Reverse())
+            yield return root;
     }
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
@@ -186,8 +201,12 @@ public sealed class Player : IDisposable
         {
             if (current == null)
                 break;
-            current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
-                .FirstOrDefault(x => Name(x.gameObject) == name);
+            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild);
+            // "name#i": the i-th shown child of that name (pooled entries share one name).
+            var hash = name.LastIndexOf('#');
+            current = hash > 0 && int.TryParse(name[(hash + 1)..], out var index)
+                ? children.Where(x => x.gameObject.activeSelf && Name(x.gameObject) == name[..hash]).ElementAtOrDefault(index)
+                : children.FirstOrDefault(x => Name(x.gameObject) == name);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);
@@ -222,6 +241,10 @@ public sealed class Player : IDisposable
             screen.AppendLine($"  {path} [marker at {obj.GetComponent<NodePlayer>().nodeThanh?.ID}]");
         if (obj.GetComponent<ObjectChamThanCotTruyen>() != null)
             screen.AppendLine($"  {path} [!]");
+        if (obj.GetComponent<PlayerBodyWorlSpace>() is PlayerBodyWorlSpace body)
+            screen.AppendLine(string.Create(CultureInfo.InvariantCulture, $"  {path} [body at {body.transform.position.x:0.##},{body.transform.position.y:0.##}]"));
+        if (obj.GetComponent<AdvancedInputField>() is AdvancedInputField advanced)
+            screen.AppendLine($"  {path} [input]: {advanced.GetText()}");
         if (input != null)
             screen.AppendLine($"  {path} [input{(input.interactable ? "" : ", locked")}]: {input.text}");
         else if (dropdown != null)

@@ -58,6 +58,22 @@ namespace UnityEngine
             Lifecycle.Refresh(this);
         }
 
+        /// <summary>Calls the method of that name, public or not, on each script of this object.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
+            {
+                for (Type t = script.GetType(); t != null; t = t.BaseType)
+                {
+                    var m = t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                        | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                    if (m == null) continue;
+                    m.Invoke(script, new[] { value });
+                    break;
+                }
+            }
+        }
+
         public bool CompareTag(string tag)
         {
             return this.tag == tag;

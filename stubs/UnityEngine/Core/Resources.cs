@@ -114,6 +114,7 @@ namespace UnityEngine
                     parent.transform.children.Add(go.transform);
                 }
                 if (node?["active"]?.Type == JTokenType.Boolean && !(bool)node["active"]) go.activeField = false;
+                if (node?["tag"] != null) go.tag = node["tag"].ToString();
                 if (node?["script"] != null) script = TypeNamed(node["script"].ToString());
                 List<Component> added = new List<Component>();
                 if (script != null) added.Add(go.AddComponent(script));

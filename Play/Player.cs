@@ -241,6 +241,8 @@ public sealed class Player : IDisposable
             screen.AppendLine($"  {path} [marker at {obj.GetComponent<NodePlayer>().nodeThanh?.ID}]");
         if (obj.GetComponent<ObjectChamThanCotTruyen>() != null)
             screen.AppendLine($"  {path} [!]");
+        if (obj.GetComponent<UIItemBan>()?.IsLock() == true)
+            screen.AppendLine($"  {path} [locked]");
         if (obj.GetComponent<PlayerBodyWorlSpace>() is PlayerBodyWorlSpace body)
             screen.AppendLine(string.Create(CultureInfo.InvariantCulture, $"  {path} [body at {body.transform.position.x:0.##},{body.transform.position.y:0.##}]"));
         if (obj.GetComponent<AdvancedInputField>() is AdvancedInputField advanced)

@@ -60,7 +60,7 @@ public class CharacterTests
         for (int i = 0; i < 2; i++)
             game.Server.State.Characters[System.Guid.NewGuid().ToString()] = new GameServer.Character { user_id = account, Class = "HOA" };
         player.Run("click UIChonNhanVat/itemChonNhanVats[1]/btnClick");
-        player.WaitFor("[UITaoNhanVat]");
+        player.WaitFor("txtTrangBi");
         player.Run("click UITaoNhanVat.ClickCreate");
         Assert.Contains("tối đa 3 nhân vật", player.WaitFor("tối đa"));
     }

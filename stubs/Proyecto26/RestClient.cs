@@ -48,7 +48,7 @@ namespace Proyecto26
         private static IPromise<T> Parse<T>(IPromise<ResponseHelper> source)
         {
             var promise = new Promise<T>();
-            source.Then(res => promise.Resolve(JsonConvert.DeserializeObject<T>(res.Text, UnityFieldContractResolver.Settings)))
+            source.Then(res => promise.Resolve(JsonConvert.DeserializeObject<T>(res.Text, UnityEngine.JsonUtility.settings)))
                 .Catch(promise.Reject);
             return promise;
         }

@@ -11,12 +11,12 @@ namespace SocketIOClient.Newtonsoft.Json
     {
         public JsonSerializeResult Serialize(object[] data) => new JsonSerializeResult
         {
-            Json = global::Newtonsoft.Json.JsonConvert.SerializeObject(data, UnityFieldContractResolver.Settings),
+            Json = global::Newtonsoft.Json.JsonConvert.SerializeObject(data, UnityEngine.JsonUtility.settings),
             Bytes = new List<byte[]>(),
         };
 
         public T Deserialize<T>(string json) =>
-            global::Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, UnityFieldContractResolver.Settings);
+            global::Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, UnityEngine.JsonUtility.settings);
 
         public T Deserialize<T>(string json, IList<byte[]> incomingBytes) => Deserialize<T>(json);
     }

@@ -34,7 +34,10 @@ namespace UnityEngine
             }
         }
 
-        private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        /// <summary>
+        /// Also what the RestClient and socket stand-ins read and write with, as Unity's do.
+        /// </summary>
+        internal static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             ContractResolver = new FieldResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,

@@ -13,7 +13,11 @@ public class ChatTests
     public void AreaChatShowsABubbleOverTheSender()
     {
         using var other = new OtherPlayer(game, "lam");
+        using var away = new OtherPlayer(game, "loc");
         other.Emit("join-market-area");
+        away.Emit("join-market-area");
+        away.Emit("change-market-area", new { areaId = 3 });
+        away.WaitFor("change-market-area");
         var player = MarketTests.EnterMarket(game, "mai");
         player.WaitFor("Lv.1 lam");
 
@@ -29,6 +33,7 @@ public class ChatTests
         Assert.Contains("\"userName\":\"mai\"", heard);
         Assert.Contains("\"message\":\"" + Long[..50] + "\"", heard);
         Assert.Single(other.Got("chat-area"));
+        Assert.Empty(away.Got("chat-area"));
 
         other.Emit("chat-area", new { message = "chao mai" });
         player.WaitFor("txtContent: chao mai");

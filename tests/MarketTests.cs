@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Threading;
 using GameServer;
 using SocketIOClient;
@@ -16,23 +19,23 @@ internal sealed class OtherPlayer : IDisposable
     private readonly ConcurrentQueue<(string Name, string Json)> received = new();
     public Character Character { get; }
     public SocketIO Socket { get; }
+    public string Token { get; }
 
     public OtherPlayer(GameFixture game, string user, int level = 1)
     {
         var state = game.Server.State;
-        string token;
         lock (state)
         {
             var account = new Account { user_name = user, Password = "matkhau" };
             state.Accounts[account.user_id] = account;
             Character = new Character { user_id = account.user_id, Class = "LOI", level = level };
             state.Characters[Character.character_id] = Character;
-            token = state.Issue(account.user_id, Character.character_id).AccessToken;
+            Token = state.Issue(account.user_id, Character.character_id).AccessToken;
         }
         Socket = new SocketIO(new Uri(game.Server.Address), new SocketIOOptions
         {
             Transport = SocketIOClient.Transport.TransportProtocol.WebSocket,
-            ExtraHeaders = new Dictionary<string, string> { ["Authorization"] = token },
+            ExtraHeaders = new Dictionary<string, string> { ["Authorization"] = Token },
         });
         Socket.OnAny((name, response) => received.Enqueue((name, response.ToString())));
         Socket.ConnectAsync().Wait();
@@ -231,5 +234,29 @@ public class MarketTests
         Assert.DoesNotContain("soLuongGameObj", screen);
         lock (game.Server.State)
             Assert.DoesNotContain(game.Server.State.Listings, l => l.price == 250);
+    }
+
+    [Fact]
+    public void TheMarketRefusesOverSellingAFullStallAndBuyingOnesOwn()
+    {
+        using var seller = new OtherPlayer(game, "phong");
+        string box;
+        lock (game.Server.State)
+            box = Rewards.AddItem(seller.Character, Catalog.FindItem("48750"), 4).box_id;
+        using var http = new HttpClient { BaseAddress = new Uri(game.Server.Address) };
+        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", seller.Token);
+        string Post(string path, string body)
+        {
+            var answer = http.PostAsync(path, new StringContent(body, Encoding.UTF8, "application/json")).Result;
+            return (int)answer.StatusCode + " " + answer.Content.ReadAsStringAsync().Result;
+        }
+        var sell = "{\"boxId\":\"" + box + "\",\"price\":10,\"quantity\":";
+        Assert.StartsWith("400", Post("/market/registerSellItem", sell + "5}"));
+        for (int i = 0; i < 3; i++)
+            Assert.StartsWith("201", Post("/market/registerSellItem", sell + "1}"));
+        Assert.Contains("Đã hết ô treo bán", Post("/market/registerSellItem", sell + "1}"));
+        var own = game.Server.State.Listings.Last().selling_item_id;
+        Assert.Contains("Không thể mua vật phẩm của chính mình", Post("/market/buySellingItem", "{\"sellingItemId\":\"" + own + "\"}"));
+        Assert.Equal(1, seller.Character.Inventory.Single(b => b.box_id == box).quantity);
     }
 }

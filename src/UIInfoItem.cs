@@ -30,6 +30,7 @@ public class UIInfoItem : PopupBasic
     private Image bgRate;
     private string ID = "";
     private int Lv = 1;
+    private ItemInfoModel item;
 
     internal void SetInfo(ItemInfoModel item)
     {
@@ -87,10 +88,13 @@ public class UIInfoItem : PopupBasic
         // Keep id and level so the button handlers can act after the item data is gone.
         ID = item.Item_id;
         Lv = item.Level_number;
+        this.item = item;
     }
 
     public void ClickUp()
     {
+        gameObject.SetActive(false);
+        PopupManager.instance.CreateObj<UIForge>("UIForge", "Prefabs/UI/Kho/").SetInfo(item);
     }
 
     /// <summary>

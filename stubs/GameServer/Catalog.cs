@@ -26,6 +26,8 @@ public sealed class LevelItemInfo
     public int require_agility;
     public int require_intelligence;
     public int limit_quantity_inventory_box = 1;
+    /// <summary>What the forge takes to raise this level to the next: material item id to quantity.</summary>
+    [JsonIgnore] public Dictionary<string, int> Materials = new();
 }
 
 /// <summary>An inventory box: the client's ItemInfoModel.</summary>
@@ -102,7 +104,14 @@ public static class Catalog
         Item("1300000", "Kiếm Gỗ", "TRANG_BI_VU_KHI_KIEM", isDefault: true, strength: 1),
         Item("1452000", "Cung Gỗ", "TRANG_BI_VU_KHI_CUNG", isDefault: true, agility: 1),
         Item("1382000", "Trượng Gỗ", "TRANG_BI_VU_KHI_TRUONG", isDefault: true, intelligence: 1),
+        Item("mu-rom", "Mũ Rơm", "THOI_TRANG_MU"),
+        Item("kiem-sat", "Kiếm Sắt", "TRANG_BI_VU_KHI_KIEM", strength: 3),
+        Item(Stone, "Đá Cường Hóa", "PIECE", rate: "RATE"),
+        Item("tui-vang", "Túi Vàng", "SUPPORT_INVENTORY"),
     };
+
+    /// <summary>The forge's material: level n of a worn kind of item becomes n+1 for 2n stones.</summary>
+    public const string Stone = "da-cuong-hoa";
 
     public static readonly List<SkillDef> Skills = new()
     {
@@ -150,27 +159,29 @@ public static class Catalog
         };
     }
 
+    /// <summary>An item; the worn kinds (TRANG_*, THOI_TRANG_*) have three levels, rated higher each level.</summary>
     private static ItemDef Item(string id, string name, string type, bool isDefault = false, string rate = "COMMON",
-        int strength = 0, int agility = 0, int intelligence = 0) => new()
+        int strength = 0, int agility = 0, int intelligence = 0)
     {
-        item_id = id,
-        item_name = name,
-        type = type,
-        IsDefault = isDefault,
-        Levels =
+        var levels = type.StartsWith("TRANG_") || type.StartsWith("THOI_TRANG_") ? 3 : 1;
+        var def = new ItemDef { item_id = id, item_name = name, type = type, IsDefault = isDefault };
+        for (var n = 1; n <= levels; n++)
         {
-            new LevelItemInfo
+            def.Levels.Add(new LevelItemInfo
             {
-                level_number = 1,
+                level_number = n,
                 avatar = id,
-                rate = rate,
+                rate = n == 1 ? rate : n == 2 ? "RATE" : "EPIC",
                 description = name,
-                require_strength = strength,
-                require_agility = agility,
-                require_intelligence = intelligence,
-            },
-        },
-    };
+                require_strength = strength * n,
+                require_agility = agility * n,
+                require_intelligence = intelligence * n,
+                limit_quantity_inventory_box = levels == 1 ? 99 : 1,
+                Materials = n < levels ? new() { [Stone] = 2 * n } : new(),
+            });
+        }
+        return def;
+    }
 
     private static SkillDef Skill(string cls, int slot, string name, string description, int mana, int damage) => new()
     {

@@ -45,6 +45,8 @@ public static class ServerApp
         CharacterApi.Map(app);
         EventApi.Map(app);
         TrunkApi.Map(app);
+        ShopApi.Map(app);
+        InventoryApi.Map(app);
         return app;
     }
 

@@ -88,6 +88,11 @@ public class UIForge : PopupBasic
             Debug.Log(response.Text);
             Spinner.instance.Hide();
             Debug.Log("tạo animation ơ đây");
+        }).Catch(err =>
+        {
+            Spinner.instance.Hide();
+            if (err is RequestException requestException)
+                PopupManager.instance.ShowReqExMessage(requestException);
         });
     }
 

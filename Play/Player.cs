@@ -187,8 +187,8 @@ public sealed class Player : IDisposable
             if (current == null)
                 break;
             var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
-            current = children.FirstOrDefault(x => Name(x.gameObject) == name)
-                ?? children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name);
+            current = children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name)
+                ?? children.FirstOrDefault(x => Name(x.gameObject) == name);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);

@@ -33,7 +33,7 @@ public class InventoryTests
         player.Run("click UIInfoItem.ClickUse");
         Assert.Contains("UIMain/goldUI/txtValue: 1.500", player.WaitFor("1.500"));
 
-        player.Run("click UIKho/scrollKho/content/ItemKho[0]/btnClick");
+        player.Run("click UIKho/scrollKho/content/ItemKho/btnClick");
         info = player.WaitFor("[UIInfoItem]");
         Assert.Contains("UIInfoItem/btnWear: Mặc", info);
         Assert.Contains("UIInfoItem/btnUp: Nâng cấp", info);

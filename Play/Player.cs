@@ -16,7 +16,8 @@ using UnityEngine.UI;
 /// The console (Program) and the tests use it alike:
 ///   show | type &lt;path&gt; &lt;text&gt; | submit &lt;path&gt; | click &lt;path&gt; | click &lt;Script&gt;.&lt;Method&gt; [args]
 ///   down|up|drag|enddrag &lt;path&gt; &lt;x&gt; &lt;y&gt; | wait &lt;seconds&gt;
-/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root.
+/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root;
+/// name[i] is the i-th shown child of that name (the list entries a script made from one template).
 /// </summary>
 public sealed class Player : IDisposable
 {

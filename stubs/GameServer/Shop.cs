@@ -17,7 +17,7 @@ public sealed class ShopItem
     public LevelItemInfo level_item_info;
     public List<SubItem> sub_items = new();
     /// <summary>"once" (one purchase ever), "periodically", "trunk" (opened at once), "day" (one a day), "unlimited".</summary>
-    [JsonIgnore] public string List;
+    [JsonIgnore] public string Section;
     [JsonIgnore] public List<Reward> Gives = new();
     [JsonIgnore] public string TrunkId;
 }
@@ -34,7 +34,7 @@ public static class ShopApi
     {
         Bundle("goi-tan-thu", "Gói Tân Thủ", "once", 10, "diamond", 30, (Catalog.Stone, 4), ("tui-vang", 2)),
         Bundle("goi-cuong-hoa", "Gói Cường Hóa", "periodically", 20, "diamond", 40, (Catalog.Stone, 6)),
-        new() { shop_item_id = "goi-ruong", shop_item_name = "Gói Rương Đồng", List = "periodically", price = 30,
+        new() { shop_item_id = "goi-ruong", shop_item_name = "Gói Rương Đồng", Section = "periodically", price = 30,
             price_type = "diamond", original_price = 50, shop_item_avatar = "ruong_dong",
             sub_items = { new SubItem(new ItemDef { item_id = "trunk-dong", item_name = "Rương Đồng", type = "TRUNK" }, 2,
                 new LevelItemInfo { level_number = 1, avatar = "ruong_dong" }) },
@@ -42,12 +42,12 @@ public static class ShopApi
         Chest("trunk-dong", 300, "gold"),
         Chest("trunk-bac", 30, "diamond"),
         Chest("trunk-vang", 100, "diamond"),
-        new() { shop_item_id = "mu-rom-ngay", shop_item_name = "Mũ Rơm", List = "day", price = 200,
+        new() { shop_item_id = "mu-rom-ngay", shop_item_name = "Mũ Rơm", Section = "day", price = 200,
             shop_item_description = "Mỗi ngày mua được một lần", level_item_info = Catalog.FindItem("mu-rom").Level(1),
             Gives = { Item("mu-rom", 1) } },
-        new() { shop_item_id = "kim-cuong-100", shop_item_name = "100 Kim Cương", List = "unlimited", price = 20000,
+        new() { shop_item_id = "kim-cuong-100", shop_item_name = "100 Kim Cương", Section = "unlimited", price = 20000,
             price_type = "money", shop_item_avatar = "kim_cuong", Gives = { Reward.Diamond(100) } },
-        new() { shop_item_id = "kim-cuong-20", shop_item_name = "20 Kim Cương", List = "unlimited", price = 2000,
+        new() { shop_item_id = "kim-cuong-20", shop_item_name = "20 Kim Cương", Section = "unlimited", price = 2000,
             shop_item_avatar = "kim_cuong", Gives = { Reward.Diamond(20) } },
     };
 
@@ -57,7 +57,7 @@ public static class ShopApi
     private static ShopItem Bundle(string id, string name, string list, int price, string type, int original,
         params (string Item, int Quantity)[] items) => new()
     {
-        shop_item_id = id, shop_item_name = name, List = list, price = price, price_type = type,
+        shop_item_id = id, shop_item_name = name, Section = list, price = price, price_type = type,
         original_price = original, shop_item_avatar = id,
         sub_items = items.Select(x => new SubItem(Catalog.FindItem(x.Item), x.Quantity)).ToList(),
         Gives = items.Select(x => Item(x.Item, x.Quantity)).ToList(),
@@ -66,7 +66,7 @@ public static class ShopApi
     private static ShopItem Chest(string trunkId, int price, string type)
     {
         var trunk = Catalog.FindTrunk(trunkId);
-        return new() { shop_item_id = "mua-" + trunkId, shop_item_name = trunk.name, List = "trunk", price = price,
+        return new() { shop_item_id = "mua-" + trunkId, shop_item_name = trunk.name, Section = "trunk", price = price,
             price_type = type, shop_item_avatar = trunk.avatar, TrunkId = trunkId };
     }
 
@@ -74,7 +74,7 @@ public static class ShopApi
 
     /// <summary>Whether the character may still buy it: a "once" item never again, a "day" item not again today.</summary>
     private static bool OnSale(Character c, ShopItem s) =>
-        !c.ShopBought.TryGetValue(s.shop_item_id, out var day) || s.List != "once" && (s.List != "day" || day != Today);
+        !c.ShopBought.TryGetValue(s.shop_item_id, out var day) || s.Section != "once" && (s.Section != "day" || day != Today);
 
     public static void Map(WebApplication app)
     {
@@ -84,7 +84,7 @@ public static class ShopApi
             app.Get("/shopItem/" + path, r =>
             {
                 var c = r.Character;
-                return new { shopItems = Items.Where(s => s.List == list && OnSale(c, s)).ToList() };
+                return new { shopItems = Items.Where(s => s.Section == list && OnSale(c, s)).ToList() };
             });
         }
 

@@ -106,7 +106,8 @@ public class CharacterTests
         Assert.DoesNotContain("[MapCotTruyen]", screen);
         Assert.Equal(new[] { "UIChonNhanVat" }, PopupManager.listPool.Keys);
         Assert.Contains("Cấp: 1", player.WaitFor("Cấp: 1"));
-        Assert.DoesNotContain(game.Server.Hub.Sockets, s => s.AccountId == game.Server.State.FindAccount("dangxuat").user_id);
+        var account = game.Server.State.FindAccount("dangxuat").user_id;
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => game.Server.Hub.Sockets.All(s => s.AccountId != account), 10000));
 
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
         Assert.Contains("[UIMain]", player.WaitFor("[UIMain]"));

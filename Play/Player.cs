@@ -16,7 +16,8 @@ using UnityEngine.UI;
 /// The console (Program) and the tests use it alike:
 ///   show | type &lt;path&gt; &lt;text&gt; | submit &lt;path&gt; | click &lt;path&gt; | click &lt;Script&gt;.&lt;Method&gt; [args]
 ///   down|up|drag|enddrag &lt;path&gt; &lt;x&gt; &lt;y&gt; | wait &lt;seconds&gt;
-/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root.
+/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root;
+/// name[i] is the i-th shown child of that name (the list entries a script made from one template).
 /// </summary>
 public sealed class Player : IDisposable
 {
@@ -148,6 +149,8 @@ public sealed class Player : IDisposable
         }
         if (type.IsEnum)
             return Enum.Parse(type, text);
+        if (typeof(Component).IsAssignableFrom(type))
+            return Find(text).GetComponent(type);
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
@@ -172,8 +175,12 @@ public sealed class Player : IDisposable
         {
             if (current == null)
                 break;
-            current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
-                .FirstOrDefault(x => Name(x.gameObject) == name);
+            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
+            var nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+            current = children.FirstOrDefault(x => Name(x.gameObject) == name) ?? (nth.Success
+                ? children.Where(x => x.gameObject.activeSelf && Name(x.gameObject) == nth.Groups[1].Value)
+                    .ElementAtOrDefault(int.Parse(nth.Groups[2].Value))
+                : null);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);
@@ -191,6 +198,8 @@ public sealed class Player : IDisposable
         var spinner = Spinner.instance.transform;
         if (Enumerable.Range(0, spinner.childCount).Any(i => spinner.GetChild(i).gameObject.activeInHierarchy))
             screen.AppendLine("(spinner)");
+        if (AudioManager.instance != null && AudioManager.instance.GetComponents<AudioSource>().All(s => s.mute))
+            screen.AppendLine("(sound off)");
         return screen.ToString().TrimEnd();
     }
 
@@ -211,6 +220,10 @@ public sealed class Player : IDisposable
                 screen.AppendLine($"  {path}: {text}");
             if (button != null)
                 screen.AppendLine($"  {path} [button{(button.interactable ? "" : ", disabled")}]");
+            if (button != null && obj.GetComponent<Image>()?.sprite != null)
+                screen.AppendLine($"  {path} [sprite]: {obj.GetComponent<Image>().sprite.name}");
+            if (obj.GetComponent<Slider>() is Slider slider)
+                screen.AppendLine($"  {path} [bar]: {slider.value.ToString("0.##", CultureInfo.InvariantCulture)}");
         }
         if (input != null || dropdown != null)
             return;

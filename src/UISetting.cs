@@ -83,6 +83,8 @@ public class UISetting : PopupBasic
 
     private void OnTouchEmail()
     {
+        CharacterManager.instance.RefeshUserInfo().ContinueWith(user =>
+            PopupManager.instance.CreateObj<UISettingEmail>("UISettingEmail", "Prefabs/UI/Setting/").SetData(user));
     }
 
     private void OnLogOut()

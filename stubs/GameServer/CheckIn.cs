@@ -1,6 +1,8 @@
 // Part of the game server's stand-in: the daily check-in of the current (UTC) month
 // (/event/getDailyCheckInList): each day's reward, its check-in id once done, the price of a late
-// check-in, and the 7, 15 and 30 day milestones.
+// check-in, and the 7, 15 and 30 day milestones); checking in today (/event/checkinDaily), a late
+// check-in of an earlier day for its price (/event/buyCheckinDaily), a milestone's reward
+// (/event/getRewardCheckPoint).
 using System.Text.Json.Serialization;
 
 namespace GameServer;
@@ -58,7 +60,63 @@ public static class CheckInApi
                 }).ToList(),
             };
         });
+
+        app.Post("/event/checkinDaily", r => CheckIn(r.Character, DateTime.UtcNow.Day));
+
+        app.Post("/event/buyCheckinDaily", r =>
+        {
+            var c = r.Character;
+            var day = r.Int("date");
+            if (day < 1 || day >= DateTime.UtcNow.Day)
+            {
+                throw Api.Fail(400, "Chỉ điểm danh bù được những ngày đã qua trong tháng");
+            }
+            if (Month(c).Done.ContainsKey(day))
+            {
+                throw Api.Fail(400, "Ngày này đã điểm danh rồi");
+            }
+            var price = LatePrice(day);
+            Rewards.Take(c, price.require_type, price.require_quantity);
+            return CheckIn(c, day);
+        });
+
+        app.Post("/event/getRewardCheckPoint", r =>
+        {
+            var c = r.Character;
+            var month = Month(c);
+            var id = r.Text("character_check_point_id");
+            var point = month.Points.Find(p => p.Id == id) ?? throw Api.Fail(404, "Không tìm thấy mốc điểm danh");
+            if (point.Claimed)
+            {
+                throw Api.Fail(400, "Đã nhận quà mốc này rồi");
+            }
+            if (month.Done.Count < point.Point)
+            {
+                throw Api.Fail(400, $"Cần điểm danh đủ {point.Point} ngày để nhận quà");
+            }
+            point.Claimed = true;
+            var reward = PointReward(point.Point);
+            Rewards.Give(c, reward);
+            return new { message = "Nhận quà thành công", reward };
+        });
     }
+
+    private static object CheckIn(Character c, int day)
+    {
+        var month = Month(c);
+        if (month.Done.ContainsKey(day))
+        {
+            throw Api.Fail(400, "Hôm nay bạn đã điểm danh rồi");
+        }
+        month.Done[day] = Api.NewId();
+        var reward = DayReward(day);
+        Rewards.Give(c, reward);
+        return new { message = "Điểm danh thành công", reward };
+    }
+
+    /// <summary>A milestone gives a silver chest at 7 days, a gold one at 15, 100 diamonds at 30.</summary>
+    public static Reward PointReward(int point) =>
+        point == 7 ? Reward.Trunk("trunk-bac", 1) : point == 15 ? Reward.Trunk("trunk-vang", 1) : Reward.Diamond(100);
 
     /// <summary>The character's check-ins of this month, started afresh when the month changes.</summary>
     public static CheckInMonth Month(Character c)

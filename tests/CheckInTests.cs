@@ -47,10 +47,11 @@ public class CheckInTests
             Assert.Contains("Đã điểm danh", Day(player.WaitFor(Bar(2)), today - 1));
             done = new[] { today, today - 1 };
         }
-        if (today < days)
+        // A day already done, and one still to come.
+        foreach (var day in today < days ? new[] { today, today + 1 } : new[] { today })
         {
-            Open(player, today + 1);
-            Assert.Contains("txtBtnConfirm: Done", player.WaitFor("[UIXacNhanDiemDanh]"));
+            Open(player, day);
+            Assert.Contains("txtBtnConfirm: Done", player.Run("show"));
             player.Run("click UIXacNhanDiemDanh/btnConfirm");
             Assert.DoesNotContain("[UIXacNhanDiemDanh]", player.Run("show"));
         }

@@ -47,6 +47,7 @@ public static class ServerApp
         TrunkApi.Map(app);
         ShopApi.Map(app);
         InventoryApi.Map(app);
+        SettingsApi.Map(app);
         return app;
     }
 

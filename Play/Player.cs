@@ -59,7 +59,7 @@ public sealed class Player : IDisposable
         EngineLoop.Post(() =>
         {
             try { done.SetResult(Execute(words, line)); }
-            catch (Exception e) { done.SetResult("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e) { Console.Error.WriteLine(e); done.SetResult("error: " + (e.InnerException ?? e).Message); }
         });
         return done.Task.Result;
     }
@@ -211,6 +211,8 @@ public sealed class Player : IDisposable
                 screen.AppendLine($"  {path}: {text}");
             if (button != null)
                 screen.AppendLine($"  {path} [button{(button.interactable ? "" : ", disabled")}]");
+            if (obj.GetComponent<Animator>()?.lastTrigger is string trigger)
+                screen.AppendLine($"  {path} [animation: {trigger}]");
         }
         if (input != null || dropdown != null)
             return;

@@ -1,12 +1,12 @@
 /// <summary>
-/// BoardGame's turn state. READY is the opening of the player's own turn, before any move, when
-/// skills and support items may be used; it is the same state as YOUR_TURN, so the turn frame shows
-/// it and the cells can be dragged.
+/// BoardGame's turn state. READY is the opening of a match ("khai cuộc"), set only as the match
+/// starts for the side that plays first: skills and support items may be used, cells can't be
+/// dragged (CellBoard takes YOUR_TURN), and the turn frame has no trigger for it.
 /// </summary>
 public enum BOARD_STATUS
 {
     WAIT_TURN,
     YOUR_TURN,
     OTHER_TURN,
-    READY = YOUR_TURN,
+    READY,
 }

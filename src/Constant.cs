@@ -210,7 +210,7 @@ public class BagItemBuffAttack : MonoBehaviour
 
     /// <summary>
     /// The sound plays on every press. The play is sent only on your turn while statusTurn is
-    /// DangKhaiCuoc; otherwise nothing is sent.
+    /// READY (the opening, "khai cuộc"); otherwise nothing is sent.
     /// </summary>
     private void PostEmitItemBuff(string id)
     {

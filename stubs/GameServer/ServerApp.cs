@@ -45,6 +45,8 @@ public static class ServerApp
         CharacterApi.Map(app);
         EventApi.Map(app);
         TrunkApi.Map(app);
+        InventoryApi.Map(app);
+        Battle.Map(hub);
         return app;
     }
 

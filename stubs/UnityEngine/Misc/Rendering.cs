@@ -16,9 +16,13 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        // No animation playback: a trigger has no state machine to move.
+        // No animation playback: a trigger has no state machine to move; the last one is kept for
+        // Play's screen.
+        public string lastTrigger { get; private set; }
+
         public void SetTrigger(string name)
         {
+            lastTrigger = name;
         }
     }
 

@@ -102,7 +102,10 @@ public sealed class Player : IDisposable
             case "up":
             case "drag":
             case "enddrag":
-                var target = Find(words[1]);
+                // As the EventSystem does, the moves and the release after a press go to the object
+                // pressed, even if the path would now lead elsewhere (a pressed cell moves last).
+                var target = words[0] != "down" && pressed.path == words[1] && pressed.obj != null ? pressed.obj : Find(words[1]);
+                if (words[0] == "down") pressed = (words[1], target);
                 var position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture),
                     float.Parse(words[3], CultureInfo.InvariantCulture));
                 if (words[0] == "down") PointerInput.Down(target, position);
@@ -162,6 +165,8 @@ public sealed class Player : IDisposable
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
 
+    private static (string path, GameObject obj) pressed;
+
     private static GameObject Find(string path, bool required = true)
     {
         var names = path.Split('/');
@@ -173,7 +178,7 @@ public sealed class Player : IDisposable
             if (current == null)
                 break;
             current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
-                .FirstOrDefault(x => Name(x.gameObject) == name);
+                .Where(x => Name(x.gameObject) == name).OrderBy(x => !x.gameObject.activeSelf).FirstOrDefault();
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);

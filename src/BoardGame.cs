@@ -67,6 +67,7 @@ public class BoardGame : MonoBehaviour
     void Awake()
     {
         instance = this;
+        uiInAttack = GetComponentInParent<UIInAttack>();
     }
     private void OnEnable()
     {
@@ -640,6 +641,7 @@ public class BoardGame : MonoBehaviour
                     HieuUngManager.instance.CheckRemove(playerStatus);
                     uiInAttack.AddDataHP_MP_Attack(playerStatus);
                     Debug.Log("Time out:" + playerInTurn.Key);
+                    IsYourTurn = playerInTurn.Key == playerID;
                     if (playerInTurn.Key != playerID)
                     {
                         uiInAttack.CountTime();

@@ -213,6 +213,7 @@ public static class Battle
 
     private static void Cancel(SocketHub hub, GameSocket socket, string roomId)
     {
+        hub.State.Searching.Remove(socket);
         var m = Of(hub, socket, roomId);
         if (m == null || m.Started)
             return;

@@ -243,6 +243,7 @@ public class BattleTests
         Assert.Contains("UIThangTran/objSubHeart: -1 mạng", screen);
         Assert.Equal(4, Lock(() => c.resurrection_times));
         player.Run("click UIThangTran/btnClose");
-        Assert.DoesNotContain("[UIInAttack]", player.WaitFor("[UIMain]"));
+        Assert.Matches(@"txtTimeAddHeart: (29:5\d|30:00)", player.WaitFor("txtTimeAddHeart"));
+        Assert.DoesNotContain("[UIInAttack]", player.Run("show"));
     }
 }

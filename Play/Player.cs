@@ -107,7 +107,10 @@ public sealed class Player : IDisposable
             case "up":
             case "drag":
             case "enddrag":
-                var target = Find(words[1]);
+                // As the EventSystem does, the moves and the release after a press go to the object
+                // pressed, even if the path would now lead elsewhere (a pressed cell moves last).
+                var target = words[0] != "down" && pressed.path == words[1] && pressed.obj != null ? pressed.obj : Find(words[1]);
+                if (words[0] == "down") pressed = (words[1], target);
                 var position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture),
                     float.Parse(words[3], CultureInfo.InvariantCulture));
                 if (words[0] == "down") PointerInput.Down(target, position);
@@ -179,6 +182,8 @@ public sealed class Player : IDisposable
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
 
+    private static (string path, GameObject obj) pressed;
+
     private static GameObject Find(string path, bool required = true)
     {
         var names = path.Split('/');
@@ -192,7 +197,8 @@ public sealed class Player : IDisposable
             var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
             var nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
             current = children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name)
-                ?? children.FirstOrDefault(x => Name(x.gameObject) == name) ?? (nth.Success
+                ?? children.Where(x => Name(x.gameObject) == name).OrderBy(x => !x.gameObject.activeSelf).FirstOrDefault()
+                ?? (nth.Success
                 ? children.Where(x => x.gameObject.activeSelf && Name(x.gameObject) == nth.Groups[1].Value)
                     .ElementAtOrDefault(int.Parse(nth.Groups[2].Value))
                 : null);
@@ -246,6 +252,8 @@ public sealed class Player : IDisposable
                 screen.AppendLine($"  {path} [sprite]: {obj.GetComponent<Image>().sprite.name}");
             if (obj.GetComponent<Slider>() is Slider slider)
                 screen.AppendLine($"  {path} [bar]: {slider.value.ToString("0.##", CultureInfo.InvariantCulture)}");
+            if (obj.GetComponent<Animator>()?.lastTrigger is string trigger)
+                screen.AppendLine($"  {path} [animation: {trigger}]");
         }
         if (input != null || dropdown != null)
             return;

@@ -108,6 +108,8 @@ public static class Catalog
         Item("kiem-sat", "Kiếm Sắt", "TRANG_BI_VU_KHI_KIEM", strength: 3),
         Item(Stone, "Đá Cường Hóa", "PIECE", rate: "RATE"),
         Item("tui-vang", "Túi Vàng", "SUPPORT_INVENTORY"),
+        Item("support-hp", "Bình Máu", "SUPPORT"),
+        Item("support-mp", "Bình Năng Lượng", "SUPPORT"),
     };
 
     /// <summary>The forge's material: level n of a worn kind of item becomes n+1 for 2n stones.</summary>

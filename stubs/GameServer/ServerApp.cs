@@ -48,6 +48,7 @@ public static class ServerApp
         ShopApi.Map(app);
         InventoryApi.Map(app);
         SettingsApi.Map(app);
+        Battle.Map(hub);
         return app;
     }
 

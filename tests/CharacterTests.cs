@@ -97,6 +97,15 @@ public class CharacterTests
     public void SigningOutFromTheGameReturnsToThePicker()
     {
         var player = game.MainScreen("dangxuat");
+        // Today's check-in on the first visit: the second visit of the day opens no check-in.
+        player.WaitFor("Hôm nay");
+        player.Run($"click UIDiemDanh/contentDays/UIDay[{System.DateTime.UtcNow.Day - 1}]/buttonClick");
+        player.WaitFor("[UIXacNhanDiemDanh]");
+        player.Run("click UIXacNhanDiemDanh/btnConfirm");
+        player.WaitFor("Đã điểm danh");
+        player.Run("click UIDiemDanh/btnClose");
+        var account = game.Server.State.FindAccount("dangxuat").user_id;
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => game.Server.Hub.Sockets.Any(s => s.AccountId == account), 10000));
         player.Run("click UIMain.ClickAvatar");
         player.WaitFor("[UISetting]");
         player.Run("click UISetting/logoutButton/btnItem");
@@ -106,10 +115,9 @@ public class CharacterTests
         Assert.DoesNotContain("[MapCotTruyen]", screen);
         Assert.Equal(new[] { "UIChonNhanVat" }, PopupManager.listPool.Keys);
         Assert.Contains("Cấp: 1", player.WaitFor("Cấp: 1"));
-        var account = game.Server.State.FindAccount("dangxuat").user_id;
         Assert.True(System.Threading.SpinWait.SpinUntil(() => game.Server.Hub.Sockets.All(s => s.AccountId != account), 10000));
 
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
-        Assert.Contains("[UIMain]", player.WaitFor("[UIMain]"));
+        Assert.DoesNotContain("[UIDiemDanh]", player.WaitFor("marker at"));
     }
 }

@@ -17,7 +17,8 @@ using AdvancedInputFieldPlugin;
 /// The console (Program) and the tests use it alike:
 ///   show | type &lt;path&gt; &lt;text&gt; | submit &lt;path&gt; | click &lt;path&gt; | click &lt;Script&gt;.&lt;Method&gt; [args]
 ///   down|up|drag|enddrag &lt;path&gt; &lt;x&gt; &lt;y&gt; | wait &lt;seconds&gt;
-/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root.
+/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root;
+/// name[i] is the i-th shown child of that name (the list entries a script made from one template).
 /// </summary>
 public sealed class Player : IDisposable
 {
@@ -109,7 +110,10 @@ public sealed class Player : IDisposable
             case "up":
             case "drag":
             case "enddrag":
-                var target = Find(words[1]);
+                // As the EventSystem does, the moves and the release after a press go to the object
+                // pressed, even if the path would now lead elsewhere (a pressed cell moves last).
+                var target = words[0] != "down" && pressed.path == words[1] && pressed.obj != null ? pressed.obj : Find(words[1]);
+                if (words[0] == "down") pressed = (words[1], target);
                 var position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture),
                     float.Parse(words[3], CultureInfo.InvariantCulture));
                 if (words[0] == "down") PointerInput.Down(target, position);
@@ -165,12 +169,14 @@ public sealed class Player : IDisposable
         }
         if (type.IsEnum)
             return Enum.Parse(type, text);
+        if (typeof(Component).IsAssignableFrom(type))
+            return Find(text).GetComponent(type);
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
-    /// The open popups, top first, then what else stands on the canvas (the story map, the market
-    /// map), top first.
+    /// The open popups, top first, then what else stands on the canvas (the story map), top first,
+    /// then the maps spawned outside it (the market map).
     /// </summary>
     private static IEnumerable<GameObject> OpenScreens()
     {
@@ -191,6 +197,8 @@ public sealed class Player : IDisposable
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
 
+    private static (string path, GameObject obj) pressed;
+
     private static GameObject Find(string path, bool required = true)
     {
         var names = path.Split('/');
@@ -201,12 +209,14 @@ public sealed class Player : IDisposable
         {
             if (current == null)
                 break;
-            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild);
-            // "name#i": the i-th shown child of that name (pooled entries share one name).
-            var hash = name.LastIndexOf('#');
-            current = hash > 0 && int.TryParse(name[(hash + 1)..], out var index)
-                ? children.Where(x => x.gameObject.activeSelf && Name(x.gameObject) == name[..hash]).ElementAtOrDefault(index)
-                : children.FirstOrDefault(x => Name(x.gameObject) == name);
+            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
+            var nth = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+            current = children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name)
+                ?? children.Where(x => Name(x.gameObject) == name).OrderBy(x => !x.gameObject.activeSelf).FirstOrDefault()
+                ?? (nth.Success
+                ? children.Where(x => x.gameObject.activeSelf && Name(x.gameObject) == nth.Groups[1].Value)
+                    .ElementAtOrDefault(int.Parse(nth.Groups[2].Value))
+                : null);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);
@@ -224,6 +234,8 @@ public sealed class Player : IDisposable
         var spinner = Spinner.instance.transform;
         if (Enumerable.Range(0, spinner.childCount).Any(i => spinner.GetChild(i).gameObject.activeInHierarchy))
             screen.AppendLine("(spinner)");
+        if (AudioManager.instance != null && AudioManager.instance.GetComponents<AudioSource>().All(s => s.mute))
+            screen.AppendLine("(sound off)");
         return screen.ToString().TrimEnd();
     }
 
@@ -257,11 +269,25 @@ public sealed class Player : IDisposable
                 screen.AppendLine($"  {path}: {text}");
             if (button != null)
                 screen.AppendLine($"  {path} [button{(button.interactable ? "" : ", disabled")}]");
+            if (button != null && obj.GetComponent<Image>()?.sprite != null)
+                screen.AppendLine($"  {path} [sprite]: {obj.GetComponent<Image>().sprite.name}");
+            if (obj.GetComponent<Slider>() is Slider slider)
+                screen.AppendLine($"  {path} [bar]: {slider.value.ToString("0.##", CultureInfo.InvariantCulture)}");
+            if (obj.GetComponent<Animator>()?.lastTrigger is string trigger)
+                screen.AppendLine($"  {path} [animation: {trigger}]");
         }
         if (input != null || dropdown != null)
             return;
         for (int i = 0; i < node.childCount; i++)
             if (node.GetChild(i).gameObject.activeSelf)
-                Describe(node.GetChild(i), path + "/" + Name(node.GetChild(i).gameObject), screen);
+                Describe(node.GetChild(i), path + "/" + Label(node.GetChild(i)), screen);
+    }
+
+    /// <summary>The name, with [i] among the active siblings of that name when there are several (pooled rows).</summary>
+    private static string Label(Transform child)
+    {
+        var same = Enumerable.Range(0, child.parent.childCount).Select(child.parent.GetChild)
+            .Where(x => x.gameObject.activeSelf && Name(x.gameObject) == Name(child.gameObject)).ToList();
+        return same.Count > 1 ? $"{Name(child.gameObject)}[{same.IndexOf(child)}]" : Name(child.gameObject);
     }
 }

@@ -139,7 +139,7 @@ public class MarketTests
         player.Run("enter ChoTroi/MapWorldSpace/NPCKhuVuc");
         var screen = player.WaitFor("ButtonItemChuyenKhu/txtKhu: 3");
         Assert.StartsWith("[UIChuyenKhu]", screen);
-        player.Run("click UIChuyenKhu/scroll/content/ButtonItemChuyenKhu#1/btnClick");
+        player.Run("click UIChuyenKhu/scroll/content/ButtonItemChuyenKhu[1]/btnClick");
         screen = player.WaitFor("Lv.1 dao");
         Assert.DoesNotContain("cuc", screen);
         Assert.DoesNotContain("[UIChuyenKhu]", screen);

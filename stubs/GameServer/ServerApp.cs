@@ -45,6 +45,10 @@ public static class ServerApp
         CharacterApi.Map(app);
         EventApi.Map(app);
         TrunkApi.Map(app);
+        ShopApi.Map(app);
+        InventoryApi.Map(app);
+        SettingsApi.Map(app);
+        Battle.Map(hub);
         MarketApi.Map(app, hub);
         return app;
     }

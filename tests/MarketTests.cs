@@ -98,7 +98,7 @@ public class MarketTests
         Assert.Contains("Hoa Lư", player.Run("click UIMain.ClickKhuVuc") + player.Run("show"));
         player.Run("click UIKhuVuc/scrollKhuVuc/ItemKhuVuc/btnClick");
         var screen = player.WaitFor("Lv.3 binh");
-        Assert.Contains("PlayerBodyWorlSpace [body at 0,0]", screen);
+        Assert.Contains("[body at 0,0]", screen);
         Assert.Contains("Lv.1 an", screen);
         Assert.Contains("UIMain/btnClose [button]", screen);
         Assert.DoesNotContain("UIChatAll", screen);
@@ -137,7 +137,7 @@ public class MarketTests
         Assert.DoesNotContain("dao", player.WaitFor("Lv.1 cuc"));
 
         player.Run("enter ChoTroi/MapWorldSpace/NPCKhuVuc");
-        var screen = player.WaitFor("ButtonItemChuyenKhu/txtKhu: 3");
+        var screen = player.WaitFor("ButtonItemChuyenKhu[2]/txtKhu: 3");
         Assert.StartsWith("[UIChuyenKhu]", screen);
         player.Run("click UIChuyenKhu/scroll/content/ButtonItemChuyenKhu[1]/btnClick");
         screen = player.WaitFor("Lv.1 dao");

@@ -47,7 +47,11 @@ public class SocketIOUnity : SocketIO
     /// </summary>
     public void EmitStringAsJSON(string eventName, string json) => Emit(eventName, JToken.Parse(json));
 
-    public void Disconnect() => DisconnectAsync().ContinueWith(
+    /// <summary>
+    /// Off the main thread, so that the close completes even when the frame loop stops right after
+    /// (the game quitting).
+    /// </summary>
+    public void Disconnect() => System.Threading.Tasks.Task.Run(DisconnectAsync).ContinueWith(
         t => Console.Error.WriteLine("Disconnect failed: " + t.Exception.GetBaseException()),
         TaskContinuationOptions.OnlyOnFaulted);
 

@@ -172,8 +172,9 @@ public sealed class Player : IDisposable
         {
             if (current == null)
                 break;
-            current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
-                .FirstOrDefault(x => Name(x.gameObject) == name);
+            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
+            current = children.FirstOrDefault(x => Name(x.gameObject) == name)
+                ?? children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);
@@ -216,6 +217,14 @@ public sealed class Player : IDisposable
             return;
         for (int i = 0; i < node.childCount; i++)
             if (node.GetChild(i).gameObject.activeSelf)
-                Describe(node.GetChild(i), path + "/" + Name(node.GetChild(i).gameObject), screen);
+                Describe(node.GetChild(i), path + "/" + Label(node.GetChild(i)), screen);
+    }
+
+    /// <summary>The name, with [i] among the active siblings of that name when there are several (pooled rows).</summary>
+    private static string Label(Transform child)
+    {
+        var same = Enumerable.Range(0, child.parent.childCount).Select(child.parent.GetChild)
+            .Where(x => x.gameObject.activeSelf && Name(x.gameObject) == Name(child.gameObject)).ToList();
+        return same.Count > 1 ? $"{Name(child.gameObject)}[{same.IndexOf(child)}]" : Name(child.gameObject);
     }
 }

@@ -102,6 +102,7 @@ public static class Catalog
         Item("1300000", "Kiếm Gỗ", "TRANG_BI_VU_KHI_KIEM", isDefault: true, strength: 1),
         Item("1452000", "Cung Gỗ", "TRANG_BI_VU_KHI_CUNG", isDefault: true, agility: 1),
         Item("1382000", "Trượng Gỗ", "TRANG_BI_VU_KHI_TRUONG", isDefault: true, intelligence: 1),
+        Item("banh-chung", "Bánh Chưng", "EVENT"),
     };
 
     public static readonly List<SkillDef> Skills = new()

@@ -12,6 +12,7 @@ public sealed class Reward
     public ItemDef item;
     public LevelItemInfo level_item_info;
     public TrunkDef trunk;
+    public List<RewardExchange> reward_exchange;
 
     public static Reward Gold(int n) => new() { reward_type = "gold", quantity = n };
 
@@ -60,7 +61,7 @@ public sealed partial class CharacterEventState
 
 public sealed partial class State
 {
-    public List<EventDef> Events { get; } = new();
+    public List<EventDef> Events { get; } = EventSeed.All();
 }
 
 public sealed partial class Character
@@ -94,7 +95,7 @@ public static class EventApi
             {
                 character_events = r.State.Events
                     .Where(e => e.Start <= now && now < e.End && character.Events.ContainsKey(e.event_id))
-                    .Select(e => View(e, character.Events[e.event_id]))
+                    .Select(e => View(e, character))
                     .ToList(),
             };
         });
@@ -103,12 +104,16 @@ public static class EventApi
     }
 
     /// <summary>The client's CharacterEvent for one event.</summary>
-    public static object View(EventDef e, CharacterEventState s) => new
+    public static object View(EventDef e, Character c)
     {
-        start_date = e.Start.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-        end_date = e.End.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-        active_pass = s.ActivePass,
-        progress = new { point = s.Point },
-        @event = e,
-    };
+        var s = c.Events[e.event_id];
+        return new
+        {
+            start_date = e.Start.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+            end_date = e.End.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+            active_pass = s.ActivePass,
+            progress = new { point = e.Points(c, s) },
+            @event = new { e.event_id, e.event_type, e.description, e.avatar, e.meta, e.pass, tasks = e.Tasks.Select(t => t.View(c, s)) },
+        };
+    }
 }

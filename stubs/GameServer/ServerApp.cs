@@ -44,6 +44,8 @@ public static class ServerApp
         AuthApi.Map(app);
         CharacterApi.Map(app);
         EventApi.Map(app);
+        EventTaskApi.Map(app);
+        WorldBoss.Map(app);
         TrunkApi.Map(app);
         return app;
     }

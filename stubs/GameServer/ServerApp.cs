@@ -47,6 +47,8 @@ public static class ServerApp
         EventTaskApi.Map(app);
         WorldBoss.Map(app);
         TrunkApi.Map(app);
+        InventoryApi.Map(app);
+        Battle.Map(hub);
         return app;
     }
 

@@ -168,4 +168,51 @@ public class EventTests
         Assert.Equal(50 * 30 * 29, points[names.IndexOf("sk_top")]);
         Assert.Contains($"UISuKienRanking/txtCurrentRank: {names.IndexOf("sk_rank") + 1}", screen);
     }
+
+    [Fact]
+    public void WorldBossPointsExchangesAndFight()
+    {
+        var player = EventList("sk_boss");
+        var c = CharacterOf("sk_boss");
+        var boss = game.Server.State.Boss;
+        var hp = boss.hp;
+        player.Run("click UIMain/SuKienManager/BtnSuKien[3]");
+        var screen = player.WaitFor("UISuKienDanhBoss/bossHP/txtValue");
+        Assert.Contains($"UISuKienDanhBoss/bossHP/txtValue: {hp}/20000", screen);
+        Assert.Contains("UISuKienDanhBoss/txtPoint: 0", screen);
+        Assert.Contains("UIRewardChangePoint[2]/quantityText: 100", screen);
+
+        player.Run("click UISuKienDanhBoss/changePointParent/UIRewardChangePoint[0]");
+        player.Run("click UIXacNhanQua/btnConfirm");
+        Assert.Contains("Không đủ điểm: cần 10, bạn có 0", player.WaitFor("Không đủ điểm"));
+        player.Run("click UIThongBao/btnClose");
+
+        player.Run("click UISuKienDanhBoss/btnDanhBoss");
+        Assert.Contains("UIInAttack/sliderHP_Enemy/txtValue: 1000/1000", player.WaitFor("[UIInAttack]", 30));
+        player.WaitFor("txtTurn: 1/200", 30);
+        GameServer.Match m;
+        lock (game.Server.State)
+        {
+            m = game.Server.State.Matches.Single(x => x.Sides[0].Character == c);
+            m.Sides[1].Health = 100;
+        }
+        Assert.Equal("boss", m.Mode);
+        player.Run($"down UIInAttack/boardGame/tfBoardGame/cellPrefabs[{m.Board[0, 0]}] 0 0");
+        player.Run($"enddrag UIInAttack/boardGame/tfBoardGame/cellPrefabs[{m.Board[0, 0]}] 100 0");
+        player.WaitFor("[UIThangTran]");
+        player.Run("click UIThangTran/btnClose");
+        player.WaitFor("[UIMain]");
+
+        var diamond = c.diamond;
+        player.Run("click UIMain/SuKienManager/BtnSuKien[3]");
+        player.WaitFor("UISuKienDanhBoss/txtPoint: 100");
+        screen = player.WaitFor($"UISuKienDanhBoss/bossHP/txtValue: {hp - 1000}/20000");
+        Assert.Contains($"UISuKienDanhBoss/bossHP/txtValue: {hp - 1000}/20000", screen);
+        Assert.Contains("UISuKienDanhBoss/txtPoint: 100", screen);
+        player.Run("click UISuKienDanhBoss/changePointParent/UIRewardChangePoint[1]");
+        player.Run("click UIXacNhanQua/btnConfirm");
+        Assert.Contains("Đổi điểm thành công", player.WaitFor("Đổi điểm thành công"));
+        Assert.Contains("UISuKienDanhBoss/txtPoint: 70", player.WaitFor("UISuKienDanhBoss/txtPoint: 70"));
+        Assert.Equal(diamond + 20, c.diamond);
+    }
 }

@@ -45,7 +45,7 @@ public static class ServerApp
         CharacterApi.Map(app);
         EventApi.Map(app);
         EventTaskApi.Map(app);
-        WorldBoss.Map(app);
+        WorldBoss.Map(app, hub);
         TrunkApi.Map(app);
         InventoryApi.Map(app);
         Battle.Map(hub);

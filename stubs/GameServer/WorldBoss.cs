@@ -1,5 +1,6 @@
-// Part of the game server's stand-in: the world boss event (GET /bot/{id}, /event/exchangeBossReward):
-// one boss whose HP all characters wear down, and points that buy rewards.
+// Part of the game server's stand-in: the world boss event (GET /bot/{id}, /event/exchangeBossReward,
+// socket fight-boss): one boss whose HP all characters wear down, a battle against up to FightHealth
+// of it, and points for the damage dealt that buy rewards.
 namespace GameServer;
 
 public sealed class BossDef
@@ -28,6 +29,8 @@ public static class WorldBoss
 {
     /// <summary>Points a character earns for each point of damage dealt to the boss.</summary>
     public const int DamagePerPoint = 10;
+    /// <summary>The most of the boss's HP that one fight puts on the board.</summary>
+    public const int FightHealth = 1000;
 
     public static EventDef Event(DateTime start, DateTime end) => new()
     {
@@ -52,8 +55,27 @@ public static class WorldBoss
         },
     };
 
-    public static void Map(WebApplication app)
+    public static void Map(WebApplication app, SocketHub hub)
     {
+        hub.On("fight-boss", (socket, body) =>
+        {
+            var (c, boss) = (hub.State.CharacterNow(socket.CharacterId), hub.State.Boss);
+            var e = hub.State.Events.FirstOrDefault(e => e.event_id == (string)body?["fromEvent"] && e.Open && c.Events.ContainsKey(e.event_id));
+            if (e == null || e.meta.bot_id != boss.bot_id || (string)body?["botId"] != boss.bot_id || boss.hp <= 0)
+            {
+                socket.Emit("exception", new { message = boss.hp <= 0 ? "Boss đã bị tiêu diệt" : "Không tìm thấy Boss" });
+                return;
+            }
+            var health = Math.Min(boss.hp, FightHealth);
+            var bot = new Bot { bot_id = boss.bot_id, name = boss.name, avatar = boss.avatar, level = boss.level, Health = health, MaxHealth = health };
+            socket.Emit("fight-boss", Battle.AgainstBot(hub, socket, bot, "boss", (m, won) =>
+            {
+                var dealt = health - m.Sides[1].Health;
+                boss.hp -= dealt;
+                c.Events[e.event_id].Point += dealt / DamagePerPoint;
+            }));
+        });
+
         app.Get("/bot/{id}", r =>
         {
             r.Authorize();

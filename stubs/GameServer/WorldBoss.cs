@@ -27,7 +27,7 @@ public sealed partial class State
 
 public static class WorldBoss
 {
-    /// <summary>Points a character earns for each point of damage dealt to the boss.</summary>
+    /// <summary>The damage dealt to the boss that earns one point.</summary>
     public const int DamagePerPoint = 10;
     /// <summary>The most of the boss's HP that one fight puts on the board.</summary>
     public const int FightHealth = 1000;

@@ -47,7 +47,9 @@ public static class ServerApp
         EventTaskApi.Map(app);
         WorldBoss.Map(app, hub);
         TrunkApi.Map(app);
+        ShopApi.Map(app);
         InventoryApi.Map(app);
+        SettingsApi.Map(app);
         Battle.Map(hub);
         return app;
     }

@@ -110,6 +110,7 @@ public static class Catalog
         Item("tui-vang", "Túi Vàng", "SUPPORT_INVENTORY"),
         Item("support-hp", "Bình Máu", "SUPPORT"),
         Item("support-mp", "Bình Năng Lượng", "SUPPORT"),
+        Item("banh-chung", "Bánh Chưng", "EVENT"),
     };
 
     /// <summary>The forge's material: level n of a worn kind of item becomes n+1 for 2n stones.</summary>

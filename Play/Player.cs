@@ -188,10 +188,33 @@ public sealed class Player : IDisposable
             screen.AppendLine("[" + Name(popup) + "]");
             Describe(popup.transform, Name(popup), screen);
         }
+        var map = MapFollowPlayer.instance;
+        if (map != null && map.gameObject.activeInHierarchy)
+            StoryMap(map, screen);
         var spinner = Spinner.instance.transform;
         if (Enumerable.Range(0, spinner.childCount).Any(i => spinner.GetChild(i).gameObject.activeInHierarchy))
             screen.AppendLine("(spinner)");
         return screen.ToString().TrimEnd();
+    }
+
+    /// <summary>
+    /// The story map: the marker's node (and where it walks), the nodes shown, the mark over the
+    /// step's target ("!", or "battle") and the directions the marker can take (NodePlayer.Click...).
+    /// </summary>
+    private static void StoryMap(MapFollowPlayer map, StringBuilder screen)
+    {
+        var marker = map.playerTarget;
+        screen.AppendLine("[MapCotTruyen]");
+        screen.AppendLine("  marker: " + marker.nodeThanh?.ID + (marker.IsMove ? " -> " + marker.nodeNext?.ID : "")
+            + (marker.PostMove ? " (waiting for the server)" : ""));
+        screen.AppendLine("  nodes: " + string.Join(" ", MapFollowPlayer.listNoedThanh.Values.Where(n => n.IsActive()).Select(n => n.ID)));
+        var mark = UnityEngine.Object.FindObjectOfType<ObjectChamThanCotTruyen>();
+        if (mark != null && mark.gameObject.activeInHierarchy)
+            screen.AppendLine("  mark: " + mark.transform.parent.name
+                + (mark.transform.Find("objDanh").gameObject.activeSelf ? " (battle)" : " (!)"));
+        var ways = new[] { "Top", "Bottom", "Left", "Right" }
+            .Where(w => marker.transform.Find("btn" + w).gameObject.activeSelf);
+        screen.AppendLine("  ways: " + string.Join(" ", ways.Select(w => "NodePlayer.Click" + w)));
     }
 
     private static void Describe(Transform node, string path, StringBuilder screen)

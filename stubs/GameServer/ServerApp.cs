@@ -45,6 +45,7 @@ public static class ServerApp
         CharacterApi.Map(app);
         EventApi.Map(app);
         TrunkApi.Map(app);
+        StoryApi.Map(app, hub);
         return app;
     }
 

@@ -59,7 +59,7 @@ public sealed class Player : IDisposable
         EngineLoop.Post(() =>
         {
             try { done.SetResult(Execute(words, line)); }
-            catch (Exception e) { done.SetResult("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e) { Console.Error.WriteLine(e); done.SetResult("error: " + (e.InnerException ?? e).Message); }
         });
         return done.Task.Result;
     }
@@ -214,7 +214,7 @@ public sealed class Player : IDisposable
                 + (mark.transform.Find("objDanh").gameObject.activeSelf ? " (battle)" : " (!)"));
         var ways = new[] { "Top", "Bottom", "Left", "Right" }
             .Where(w => marker.transform.Find("btn" + w).gameObject.activeSelf);
-        screen.AppendLine("  ways: " + string.Join(" ", ways.Select(w => "NodePlayer.Click" + w)));
+        screen.AppendLine("  ways: " + (ways.Any() ? string.Join(" ", ways.Select(w => "NodePlayer.Click" + w)) : "none"));
     }
 
     private static void Describe(Transform node, string path, StringBuilder screen)

@@ -171,16 +171,20 @@ public static class StoryApi
             return new { };
         });
 
-        hub.On("move-map", (socket, payload) =>
-        {
-            var c = hub.State.CharacterNow(socket.CharacterId);
-            var answer = new JsonObject { ["from"] = payload?["from"]?.ToString(), ["to"] = payload?["to"]?.ToString() };
-            if (++c.StoryMoves % RoamingBotEvery == 0)
-                answer["botInfo"] = Json(Bots["ROAMING"]);
-            else
-                c.current_position = answer["to"]?.ToString() ?? c.current_position;
-            socket.Emit("move-map", answer);
-        });
+        hub.On("move-map", (socket, payload) => MoveMap(hub, socket, payload));
+    }
+
+    /// <summary>Answers a move with its ends; every RoamingBotEvery-th move meets a roaming bot
+    /// halfway (botInfo), else the character now stands at the move's end.</summary>
+    public static void MoveMap(SocketHub hub, GameSocket socket, JsonNode payload)
+    {
+        var c = hub.State.CharacterNow(socket.CharacterId);
+        var answer = new JsonObject { ["from"] = payload?["from"]?.ToString(), ["to"] = payload?["to"]?.ToString() };
+        if (++c.StoryMoves % RoamingBotEvery == 0)
+            answer["botInfo"] = Json(Bots["ROAMING"]);
+        else
+            c.current_position = answer["to"]?.ToString() ?? c.current_position;
+        socket.Emit("move-map", answer);
     }
 
     private static JsonNode Json(object value) => System.Text.Json.JsonSerializer.SerializeToNode(value, Api.Json);

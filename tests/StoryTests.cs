@@ -1,0 +1,130 @@
+using System.Linq;
+using System.Threading;
+using GameServer;
+using Xunit;
+
+[Collection("game")]
+public class StoryTests
+{
+    private readonly GameFixture game;
+
+    public StoryTests(GameFixture game) => this.game = game;
+
+    private Character CharacterOf(string user)
+    {
+        lock (game.Server.State)
+            return game.Server.State.CharactersOf(game.Server.State.FindAccount(user).user_id).First();
+    }
+
+    /// <summary>From the opening narration through step 0 (played at HOA_LU): dialogue skipped, rewards and the expanded reward closed.</summary>
+    private static void StepZero(Player player)
+    {
+        player.WaitFor("Năm 944");
+        player.Run("click UICotTruyenMoDau/btnClose");
+        player.WaitFor("[UIHopThoai2]");
+        player.Run("click UIHopThoai2/btnSkip");
+        player.WaitFor("[UIRewardStory]");
+        player.Run("click UIRewardStory/btnClose");
+        player.WaitFor("[UIExpand_RewardsStory]");
+        player.Run("click UIExpand_RewardsStory/btnClose");
+        player.WaitFor("mark: KY_BO");
+    }
+
+    [Fact]
+    public void OpeningNarrationThenTheMap()
+    {
+        var player = game.MainScreen("story1");
+        var screen = player.WaitFor("Năm 944");
+        Assert.StartsWith("[UICotTruyenMoDau]", screen);
+        Assert.Contains("<br>Năm 944,<br>Ngô Quyền mất", screen);
+        Assert.Contains("lấy ngôi nhà Ngô", screen);
+        Assert.DoesNotContain("đua nhau nổi dậy", screen);
+        Assert.Contains("đua nhau nổi dậy", player.WaitFor("đua nhau nổi dậy"));
+
+        player.Run("click UICotTruyenMoDau/btnClose");
+        screen = player.WaitFor("[UIHopThoai2]");
+        Assert.DoesNotContain("[UICotTruyenMoDau]", screen);
+        Assert.Contains("marker: HOA_LU\n  nodes: HOA_LU\n  mark: HOA_LU (!)", screen.Replace("\r", ""));
+        Assert.Contains("[UIHopThoai2]", player.WaitFor("Trần Lãm-Trần Minh Công"));
+    }
+
+    [Fact]
+    public void WalkHoldsHalfwayForTheServer()
+    {
+        var player = game.MainScreen("story2");
+        StepZero(player);
+        var screen = player.WaitFor("ways: NodePlayer.ClickRight");
+        Assert.Contains("ways: NodePlayer.ClickRight\n", screen.Replace("\r", "") + "\n");
+        player.Run("click NodePlayer.ClickLeft");
+        Assert.Contains("marker: HOA_LU\n", player.Run("show").Replace("\r", ""));
+
+        var hub = game.Server.Hub;
+        GameSocket mover = null;
+        string from = null, to = null;
+        hub.On("move-map", (s, p) => (mover, from, to) = (s, p["from"].ToString(), p["to"].ToString()));
+        try
+        {
+            player.Run("click NodePlayer.ClickRight");
+            Assert.True(SpinWait.SpinUntil(() => mover != null, 10000));
+            Assert.Equal(("HOA_LU", "PHAI_HOA_LU"), (from, to));
+            Assert.Contains("marker: HOA_LU -> PHAI_HOA_LU (waiting for the server)", player.WaitFor("waiting"));
+            Assert.DoesNotContain("ways: NodePlayer", player.WaitFor("ways: none"));
+            mover.Emit("move-map", new { from, to });
+        }
+        finally
+        {
+            hub.On("move-map", (s, p) => StoryApi.MoveMap(hub, s, p));
+        }
+        screen = player.WaitFor("ways: NodePlayer.ClickLeft NodePlayer.ClickRight");
+        Assert.Contains("marker: PHAI_HOA_LU\n", screen.Replace("\r", ""));
+        Assert.DoesNotContain("[UIHopThoai2]", screen);
+    }
+
+    [Fact]
+    public void StepDialogueProgressAndRewards()
+    {
+        var player = game.MainScreen("story3");
+        player.WaitFor("Năm 944");
+        player.Run("click UICotTruyenMoDau/btnClose");
+        player.WaitFor("txtNoiDung: Trần");
+        player.Run("click UIHopThoai2/btnTiepTuc");
+        Assert.Contains("trông cậy vào tướng quân", player.Run("show"));
+        player.Run("click UIHopThoai2/btnTiepTuc");
+        Assert.Contains("Quân sư yên tâm, mạt", player.WaitFor("Quân sư yên tâm, mạt"));
+
+        player.Run("click UIHopThoai2/btnSkip");
+        var screen = player.WaitFor("[UIRewardStory]");
+        Assert.Contains("Chúc mừng bạn nhận được, 100 vàng, 40 kinh nghiệm", screen);
+        var c = CharacterOf("story3");
+        Assert.Equal((1, "HOA_LU", 1100), (c.index_story, c.current_position, c.gold));
+        player.Run("click UIRewardStory/btnClose");
+        player.WaitFor("[UIExpand_RewardsStory]");
+        player.Run("click UIExpand_RewardsStory/btnXemQC");
+        Assert.Contains("5 kim cương", player.WaitFor("5 kim cương"));
+        Assert.Equal(55, c.diamond);
+        player.Run("click UIRewardStory/btnClose");
+        Assert.Contains("mark: KY_BO (!)", player.WaitFor("ways: NodePlayer.ClickRight"));
+
+        foreach (var node in new[] { "PHAI_HOA_LU", "TRAI_KY_BO", "KY_BO" })
+        {
+            player.Run("click NodePlayer.ClickRight");
+            player.WaitFor($"marker: {node}\n");
+        }
+        Assert.Contains("Thưa Nhạc phụ", player.WaitFor("Thưa Nhạc phụ"));
+        player.Run("click UIHopThoai2/btnSkip");
+        player.WaitFor("[UIRewardStory]");
+        player.Run("click UIRewardStory/btnClose");
+        player.WaitFor("[UIExpand_RewardsStory]");
+        player.Run("click UIExpand_RewardsStory/btnSkipp");
+        screen = player.WaitFor("mark: HOA_LU");
+        Assert.DoesNotContain("[UIExpand_RewardsStory]", screen);
+        Assert.Equal((2, "KY_BO", 1100 + 110, 55, -1), (c.index_story, c.current_position, c.gold, c.diamond, c.StoryExpand));
+
+        player = game.NewPlayer(restart: true);
+        player.WaitFor("[UIChonNhanVat]");
+        player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
+        screen = player.WaitFor("ways: NodePlayer.ClickLeft");
+        Assert.Contains("marker: KY_BO\n  nodes: HOA_LU KY_BO PHAI_HOA_LU TRAI_KY_BO\n  mark: HOA_LU (!)", screen.Replace("\r", ""));
+        Assert.DoesNotContain("[UICotTruyenMoDau]", screen);
+    }
+}

@@ -59,7 +59,11 @@ public sealed class Player : IDisposable
         EngineLoop.Post(() =>
         {
             try { done.SetResult(Execute(words, line)); }
-            catch (Exception e) { Console.Error.WriteLine(e); done.SetResult("error: " + (e.InnerException ?? e).Message); }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                done.SetResult("error: " + (e.InnerException ?? e).Message);
+            }
         });
         return done.Task.Result;
     }
@@ -151,13 +155,23 @@ public sealed class Player : IDisposable
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The open popups, top first, then the other active scene objects that show text.</summary>
+    /// <summary>
+    /// The open popups, top first, then what else stands on the canvas (the story map, the market
+    /// map), top first.
+    /// </summary>
     private static IEnumerable<GameObject> OpenScreens()
     {
         var popups = PopupManager.instance.transform;
+        var canvas = popups.parent;
         for (int i = popups.childCount - 1; i >= 0; i--)
             if (popups.GetChild(i).gameObject.activeSelf)
                 yield return popups.GetChild(i).gameObject;
+        for (int i = canvas.childCount - 1; i >= 0; i--)
+        {
+            var part = canvas.GetChild(i);
+            if (part != popups && part != Spinner.instance.transform && part.gameObject.activeSelf)
+                yield return part.gameObject;
+        }
     }
 
     private static string Name(GameObject obj) => obj.name.Replace("(Clone)", "");
@@ -188,33 +202,10 @@ public sealed class Player : IDisposable
             screen.AppendLine("[" + Name(popup) + "]");
             Describe(popup.transform, Name(popup), screen);
         }
-        var map = MapFollowPlayer.instance;
-        if (map != null && map.gameObject.activeInHierarchy)
-            StoryMap(map, screen);
         var spinner = Spinner.instance.transform;
         if (Enumerable.Range(0, spinner.childCount).Any(i => spinner.GetChild(i).gameObject.activeInHierarchy))
             screen.AppendLine("(spinner)");
         return screen.ToString().TrimEnd();
-    }
-
-    /// <summary>
-    /// The story map: the marker's node (and where it walks), the nodes shown, the mark over the
-    /// step's target ("!", or "battle") and the directions the marker can take (NodePlayer.Click...).
-    /// </summary>
-    private static void StoryMap(MapFollowPlayer map, StringBuilder screen)
-    {
-        var marker = map.playerTarget;
-        screen.AppendLine("[MapCotTruyen]");
-        screen.AppendLine("  marker: " + marker.nodeThanh?.ID + (marker.IsMove ? " -> " + marker.nodeNext?.ID : "")
-            + (marker.PostMove ? " (waiting for the server)" : ""));
-        screen.AppendLine("  nodes: " + string.Join(" ", MapFollowPlayer.listNoedThanh.Values.Where(n => n.IsActive()).Select(n => n.ID)));
-        var mark = UnityEngine.Object.FindObjectOfType<ObjectChamThanCotTruyen>();
-        if (mark != null && mark.gameObject.activeInHierarchy)
-            screen.AppendLine("  mark: " + mark.transform.parent.name
-                + (mark.transform.Find("objDanh").gameObject.activeSelf ? " (battle)" : " (!)"));
-        var ways = new[] { "Top", "Bottom", "Left", "Right" }
-            .Where(w => marker.transform.Find("btn" + w).gameObject.activeSelf);
-        screen.AppendLine("  ways: " + (ways.Any() ? string.Join(" ", ways.Select(w => "NodePlayer.Click" + w)) : "none"));
     }
 
     private static void Describe(Transform node, string path, StringBuilder screen)
@@ -224,6 +215,16 @@ public sealed class Player : IDisposable
         var dropdown = obj.GetComponent<TMP_Dropdown>();
         var button = obj.GetComponent<Button>();
         var text = obj.GetComponent<TMP_Text>()?.text ?? obj.GetComponent<Text>()?.text;
+        // The story map has no text: its shown nodes, the marker and the exclamation mark are named.
+        if (obj.GetComponent<NodeThanh>() != null)
+            screen.AppendLine($"  {path} [node]");
+        if (obj.GetComponent<NodePlayer>() is NodePlayer marker)
+            screen.AppendLine($"  {path} [marker at {marker.nodeThanh?.ID}{(marker.IsMove ? " -> " + marker.nodeNext?.ID : "")}"
+                + $"{(marker.PostMove ? ", waiting for the server" : "")}]");
+        if (node.parent?.GetComponent<NodePlayer>() != null && obj.name.StartsWith("btn"))
+            screen.AppendLine($"  {path} [way]");
+        if (obj.GetComponent<ObjectChamThanCotTruyen>() != null)
+            screen.AppendLine($"  {path} [{(node.Find("objDanh").gameObject.activeSelf ? "battle" : "!")}]");
         if (input != null)
             screen.AppendLine($"  {path} [input{(input.interactable ? "" : ", locked")}]: {input.text}");
         else if (dropdown != null)

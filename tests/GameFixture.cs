@@ -44,7 +44,7 @@ public sealed class GameFixture : IDisposable
         player.Run("click UIThongBao/btnClose");
         LoginTests.SignIn(player, user, "matkhau");
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
-        player.WaitFor("[UITaoNhanVat]");
+        player.WaitFor("txtTrangBi");
         player.Run("click UITaoNhanVat.ClickCreate");
         player.WaitFor("Cấp: 1");
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");

@@ -27,7 +27,7 @@ public class StoryTests
         player.Run("click UIRewardStory/btnClose");
         player.WaitFor("[UIExpand_RewardsStory]");
         player.Run("click UIExpand_RewardsStory/btnClose");
-        player.WaitFor("mark: KY_BO");
+        player.WaitFor("KY_BO/objChamThan [!]");
     }
 
     [Fact]
@@ -44,7 +44,9 @@ public class StoryTests
         player.Run("click UICotTruyenMoDau/btnClose");
         screen = player.WaitFor("[UIHopThoai2]");
         Assert.DoesNotContain("[UICotTruyenMoDau]", screen);
-        Assert.Contains("marker: HOA_LU\n  nodes: HOA_LU\n  mark: HOA_LU (!)", screen.Replace("\r", ""));
+        Assert.Contains("[marker at HOA_LU]", screen);
+        Assert.Contains("tfMap/HOA_LU/objChamThan [!]", screen);
+        Assert.Single(screen.Split("[node]").Skip(1));
         Assert.Contains("[UIHopThoai2]", player.WaitFor("Trần Lãm-Trần Minh Công"));
     }
 
@@ -53,10 +55,10 @@ public class StoryTests
     {
         var player = game.MainScreen("story2");
         StepZero(player);
-        var screen = player.WaitFor("ways: NodePlayer.ClickRight");
-        Assert.Contains("ways: NodePlayer.ClickRight\n", screen.Replace("\r", "") + "\n");
+        var screen = player.WaitFor("btnRight [way]");
+        Assert.Single(screen.Split("[way]").Skip(1));
         player.Run("click NodePlayer.ClickLeft");
-        Assert.Contains("marker: HOA_LU\n", player.Run("show").Replace("\r", ""));
+        Assert.Contains("[marker at HOA_LU]", player.Run("show"));
 
         var hub = game.Server.Hub;
         GameSocket mover = null;
@@ -67,16 +69,18 @@ public class StoryTests
             player.Run("click NodePlayer.ClickRight");
             Assert.True(SpinWait.SpinUntil(() => mover != null, 10000));
             Assert.Equal(("HOA_LU", "PHAI_HOA_LU"), (from, to));
-            Assert.Contains("marker: HOA_LU -> PHAI_HOA_LU (waiting for the server)", player.WaitFor("waiting"));
-            Assert.DoesNotContain("ways: NodePlayer", player.WaitFor("ways: none"));
+            Assert.Contains("[marker at HOA_LU -> PHAI_HOA_LU, waiting for the server]", player.WaitFor("waiting"));
+            Assert.True(SpinWait.SpinUntil(() => !player.Run("show").Contains("[way]"), 10000));
+            Assert.Contains("waiting for the server", player.Run("show"));
             mover.Emit("move-map", new { from, to });
         }
         finally
         {
             hub.On("move-map", (s, p) => StoryApi.MoveMap(hub, s, p));
         }
-        screen = player.WaitFor("ways: NodePlayer.ClickLeft NodePlayer.ClickRight");
-        Assert.Contains("marker: PHAI_HOA_LU\n", screen.Replace("\r", ""));
+        screen = player.WaitFor("btnLeft [way]");
+        Assert.Contains("[marker at PHAI_HOA_LU]", screen);
+        Assert.Contains("btnRight [way]", screen);
         Assert.DoesNotContain("[UIHopThoai2]", screen);
     }
 
@@ -103,12 +107,12 @@ public class StoryTests
         Assert.Contains("5 kim cương", player.WaitFor("5 kim cương"));
         Assert.Equal(55, c.diamond);
         player.Run("click UIRewardStory/btnClose");
-        Assert.Contains("mark: KY_BO (!)", player.WaitFor("ways: NodePlayer.ClickRight"));
+        Assert.Contains("KY_BO/objChamThan [!]", player.WaitFor("btnRight [way]"));
 
         foreach (var node in new[] { "PHAI_HOA_LU", "TRAI_KY_BO", "KY_BO" })
         {
             player.Run("click NodePlayer.ClickRight");
-            player.WaitFor($"marker: {node}\n");
+            player.WaitFor($"[marker at {node}]");
         }
         Assert.Contains("Thưa Nhạc phụ", player.WaitFor("Thưa Nhạc phụ"));
         player.Run("click UIHopThoai2/btnSkip");
@@ -116,15 +120,17 @@ public class StoryTests
         player.Run("click UIRewardStory/btnClose");
         player.WaitFor("[UIExpand_RewardsStory]");
         player.Run("click UIExpand_RewardsStory/btnSkipp");
-        screen = player.WaitFor("mark: HOA_LU");
+        screen = player.WaitFor("HOA_LU/objChamThan [!]");
         Assert.DoesNotContain("[UIExpand_RewardsStory]", screen);
         Assert.Equal((2, "KY_BO", 1100 + 110, 55, -1), (c.index_story, c.current_position, c.gold, c.diamond, c.StoryExpand));
 
         player = game.NewPlayer(restart: true);
         player.WaitFor("[UIChonNhanVat]");
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
-        screen = player.WaitFor("ways: NodePlayer.ClickLeft");
-        Assert.Contains("marker: KY_BO\n  nodes: HOA_LU KY_BO PHAI_HOA_LU TRAI_KY_BO\n  mark: HOA_LU (!)", screen.Replace("\r", ""));
+        player.WaitFor("[marker at KY_BO]");
+        screen = player.WaitFor("btnLeft [way]");
+        Assert.Contains("HOA_LU/objChamThan [!]", screen);
+        Assert.Equal(4, screen.Split("[node]").Length - 1);
         Assert.DoesNotContain("[UICotTruyenMoDau]", screen);
     }
 }

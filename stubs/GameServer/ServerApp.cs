@@ -46,6 +46,8 @@ public static class ServerApp
         EventApi.Map(app);
         TrunkApi.Map(app);
         StoryApi.Map(app, hub);
+        InventoryApi.Map(app);
+        Battle.Map(hub);
         return app;
     }
 

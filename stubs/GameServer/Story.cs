@@ -6,15 +6,6 @@ using System.Text.Json.Serialization;
 
 namespace GameServer;
 
-public sealed class StoryBot
-{
-    public string bot_id;
-    public string name;
-    public string avatar;
-    public int level;
-    public int iq_level;
-}
-
 public sealed partial class Character
 {
     /// <summary>Node name to "done" (passed, its battle won or its talk held) or "rewarded".</summary>
@@ -46,7 +37,7 @@ public static class StoryApi
     };
 
     /// <summary>The bot of each battle node (story battles of NodeAttack and side battles), and the roaming one.</summary>
-    public static readonly Dictionary<string, StoryBot> Bots = new()
+    public static readonly Dictionary<string, Bot> Bots = new()
     {
         ["DANG_CHAU"] = Bot("DANG_CHAU", "Phạm Bạch Hổ", "Ech", 2),
         ["DO_DONG"] = Bot("DO_DONG", "Đỗ Cảnh Thạc", "Ech", 3),
@@ -63,8 +54,14 @@ public static class StoryApi
         ["ROAMING"] = Bot("ROAMING", "Sơn Tặc", "Ech", 1),
     };
 
-    private static StoryBot Bot(string node, string name, string avatar, int level) =>
-        new() { bot_id = "bot-story-" + node.ToLowerInvariant(), name = name, avatar = avatar, level = level, iq_level = level };
+    /// <summary>Steps fought at their target: the battle must be won before the step ends.</summary>
+    private static readonly int[] BattleSteps = { 14, 20, 23, 31, 43, 49, 53, 55 };
+
+    private static Bot Bot(string node, string name, string avatar, int level) => new()
+    {
+        bot_id = "bot-story-" + node.ToLowerInvariant(), name = name, avatar = avatar, level = level, iq_level = level,
+        Health = 300 + 100 * level, MaxHealth = 300 + 100 * level,
+    };
 
     public static List<Reward> StepRewards(int step) => new() { Reward.Gold(100 + 10 * step), new Reward { reward_type = "exp", quantity = 40 } };
 
@@ -81,11 +78,16 @@ public static class StoryApi
         return node == Steps[c.index_story] ? "active" : kept ?? "inactive";
     }
 
-    /// <summary>A side battle won: the node is done, its rewards ready for postReward.</summary>
-    public static void Won(Character c, string node)
+    /// <summary>A battle won: a side battle is done (its rewards ready for postReward), a story
+    /// battle lets its step end, a roaming bot lets the move arrive.</summary>
+    private static void Won(Character c, string node, GameSocket socket)
     {
         if (Sides.GetValueOrDefault(node) && Status(c, node) == "active")
             c.StoryNodes[node] = "done";
+        else if (node == Steps[c.index_story])
+            c.StoryNodes[node] = "won";
+        else if (node == "ROAMING")
+            c.current_position = socket.Data.GetValueOrDefault("move-to") as string ?? c.current_position;
     }
 
     private static object Answer(List<Reward> rewards) => new { rewards };
@@ -125,6 +127,8 @@ public static class StoryApi
                 throw Api.Fail(400, "Sai bước cốt truyện");
             if (Steps[step] != "" && Steps[step] != node)
                 throw Api.Fail(400, "Chưa đến nơi của bước cốt truyện");
+            if (BattleSteps.Contains(step) && c.StoryNodes.GetValueOrDefault(node) != "won")
+                throw Api.Fail(400, "Chưa thắng trận của bước cốt truyện");
             if (Steps[step] != "")
                 c.StoryNodes[node] = "done";
             c.StoryReward = c.StoryExpand = Steps[step] == "" ? -1 : step;
@@ -172,6 +176,21 @@ public static class StoryApi
         });
 
         hub.On("move-map", (socket, payload) => MoveMap(hub, socket, payload));
+
+        hub.On("map-match", (socket, payload) =>
+        {
+            var c = hub.State.CharacterNow(socket.CharacterId);
+            if (c.resurrection_times <= 0)
+                throw Api.Fail(400, "Bạn đã hết mạng");
+            var (node, bot) = Bots.FirstOrDefault(b => b.Value.bot_id == payload?["botId"]?.ToString());
+            if (bot == null)
+                throw Api.Fail(404, "Không tìm thấy đối thủ");
+            socket.Emit("map-match", Battle.AgainstBot(hub, socket, bot, "map", (m, won) =>
+            {
+                if (won)
+                    Won(c, node, socket);
+            }));
+        });
     }
 
     /// <summary>Answers a move with its ends; every RoamingBotEvery-th move meets a roaming bot
@@ -181,7 +200,10 @@ public static class StoryApi
         var c = hub.State.CharacterNow(socket.CharacterId);
         var answer = new JsonObject { ["from"] = payload?["from"]?.ToString(), ["to"] = payload?["to"]?.ToString() };
         if (++c.StoryMoves % RoamingBotEvery == 0)
+        {
             answer["botInfo"] = Json(Bots["ROAMING"]);
+            socket.Data["move-to"] = answer["to"]?.ToString();
+        }
         else
             c.current_position = answer["to"]?.ToString() ?? c.current_position;
         socket.Emit("move-map", answer);

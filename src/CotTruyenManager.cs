@@ -32,6 +32,8 @@ public static class CotTruyenManager
     /// </summary>
     private static bool IsChoNextCotTruyen;
     private static MapFollowPlayer mapCotTruyen;
+    /// <summary>Counts the starts, so a start still waiting for its map gives way to a later one.</summary>
+    private static int soLanBatDau;
 
     public static TestNodeCotTruyen node
     {
@@ -71,9 +73,14 @@ public static class CotTruyenManager
             Transform canvas = GameObject.FindGameObjectWithTag("CanvasMain").transform;
             mapCotTruyen = Object.Instantiate(Resources.Load<GameObject>(PathMap + "MapCotTruyen"), canvas).GetComponent<MapFollowPlayer>();
         }
+        int lanNay = ++soLanBatDau;
         // MapFollowPlayer builds its node lookups in Start and only then sets instance.
         UniTask.WaitUntil(() => MapFollowPlayer.instance != null).ContinueWith(() =>
         {
+            if (lanNay != soLanBatDau)
+            {
+                return;
+            }
             for (int i = 0; i <= indexCotTruyen; i++)
             {
                 MoNode(i);

@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using System.Threading;
 using GameServer;
+using UnityEngine;
 using Xunit;
 
 [Collection("game")]
@@ -125,12 +127,99 @@ public class StoryTests
         Assert.Equal((2, "KY_BO", 1100 + 110, 55, -1), (c.index_story, c.current_position, c.gold, c.diamond, c.StoryExpand));
 
         player = game.NewPlayer(restart: true);
-        player.WaitFor("[UIChonNhanVat]");
+        player.WaitFor("Cấp: 1");
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
         player.WaitFor("[marker at KY_BO]");
         screen = player.WaitFor("btnLeft [way]");
         Assert.Contains("HOA_LU/objChamThan [!]", screen);
         Assert.Equal(4, screen.Split("[node]").Length - 1);
         Assert.DoesNotContain("[UICotTruyenMoDau]", screen);
+    }
+
+    private T Lock<T>(Func<T> read)
+    {
+        lock (game.Server.State)
+            return read();
+    }
+
+    /// <summary>The character of a new account, placed at a step and node by the server, then picked again.</summary>
+    private Player AtStep(string user, int step, string node)
+    {
+        game.MainScreen(user);
+        Lock(() => (CharacterOf(user).index_story, CharacterOf(user).current_position) = (step, node));
+        var player = game.NewPlayer(restart: true);
+        player.WaitFor("Cấp: 1");
+        player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
+        player.WaitFor($"[marker at {node}]");
+        return player;
+    }
+
+    /// <summary>From UIBeginAttack: map-match, the battle, and a swap after which the side `loser` has no health.</summary>
+    private Match Fight(Player player, string user, int loser)
+    {
+        player.Run("click UIBeginAttack.ClickDanh");
+        var c = CharacterOf(user);
+        Assert.True(SpinWait.SpinUntil(() => Lock(() => game.Server.State.Matches.Any(m => m.Sides[0].Character == c)), 10000));
+        var match = Lock(() => game.Server.State.Matches.First(m => m.Sides[0].Character == c));
+        Assert.Equal("map", match.Mode);
+        player.WaitFor("txtTurn: 1/200", 40);
+        Lock(() => match.Sides[loser].Health = 100);
+        var type = Lock(() => match.Board[0, 0]);
+        player.Run($"down UIInAttack/boardGame/tfBoardGame/cellPrefabs[{type}] 0 0");
+        player.Run($"enddrag UIInAttack/boardGame/tfBoardGame/cellPrefabs[{type}] 100 0");
+        player.WaitFor("[UIThangTran]");
+        player.Run("click UIThangTran/btnClose");
+        return match;
+    }
+
+    [Fact]
+    public void StoryBattleWonMovesTheStoryOn()
+    {
+        var player = AtStep("story4", 14, "BAC_KY_BO");
+        Assert.Contains("DANG_CHAU/objChamThan [battle]", player.WaitFor("objChamThan"));
+        player.Run("click NodePlayer.ClickTop");
+        player.WaitFor("[UIHopThoai2]");
+        player.Run("click UIHopThoai2/btnSkip");
+        var screen = player.WaitFor("[UIBeginAttack]");
+        Assert.Contains("Phạm Bạch Hổ", screen);
+        Fight(player, "story4", 1);
+        Assert.Contains("Chúc mừng bạn nhận được, 240 vàng", player.WaitFor("[UIRewardStory]"));
+        Assert.Equal((15, "DANG_CHAU"), Lock(() => (CharacterOf("story4").index_story, CharacterOf("story4").current_position)));
+        player.Run("click UIRewardStory/btnClose");
+        player.WaitFor("[UIExpand_RewardsStory]");
+        player.Run("click UIExpand_RewardsStory/btnClose");
+        screen = player.WaitFor("[UIHopThoai2]");
+        Assert.Contains("[marker at DANG_CHAU]", screen);
+        Assert.DoesNotContain("objChamThan", screen);
+    }
+
+    [Fact]
+    public void StoryBattleCancelledLostOrWithoutHearts()
+    {
+        var player = AtStep("story5", 14, "BAC_KY_BO");
+        Lock(() => CharacterOf("story5").StoryMoves = StoryApi.RoamingBotEvery - 1);
+        player.Run("click NodePlayer.ClickTop");
+        var screen = player.WaitFor("[UIBeginAttack]");
+        Assert.Contains("Sơn Tặc", screen);
+        Assert.Contains("[marker at BAC_KY_BO -> DANG_CHAU]", screen);
+        player.Run("click UIBeginAttack.HuyTran");
+        Assert.Contains("[marker at BAC_KY_BO]", player.WaitFor("btnTop [way]"));
+
+        player.Run("click NodePlayer.ClickTop");
+        player.WaitFor("[UIHopThoai2]");
+        player.Run("click UIHopThoai2/btnSkip");
+        player.WaitFor("[UIBeginAttack]");
+        EngineLoop.Post(() => CharacterManager.instance.GetCharacter().ResurrectionTimes = 0);
+        player.Run("click UIBeginAttack.ClickDanh");
+        Assert.Contains("Bạn đã hết mạng", player.WaitFor("[UIThongBao]"));
+        Assert.Empty(Lock(() => game.Server.State.Matches.Where(m => m.Sides[0].Character == CharacterOf("story5")).ToList()));
+        player.Run("click UIThongBao/btnClose");
+        EngineLoop.Post(() => CharacterManager.instance.GetCharacter().ResurrectionTimes = 5);
+
+        Fight(player, "story5", 0);
+        Assert.Contains("Chống đối ta chỉ có chết", player.WaitFor("Chống đối ta chỉ có chết"));
+        player.Run("click UIHopThoai2/btnSkip");
+        Assert.Contains("DANG_CHAU/objChamThan [battle]", player.WaitFor("[marker at BAC_KY_BO]"));
+        Assert.Equal((14, 4), Lock(() => (CharacterOf("story5").index_story, CharacterOf("story5").resurrection_times)));
     }
 }

@@ -114,6 +114,7 @@ namespace UnityEngine
                     parent.transform.children.Add(go.transform);
                 }
                 if (node?["active"]?.Type == JTokenType.Boolean && !(bool)node["active"]) go.activeField = false;
+                if (node?["position"] is JArray xy) go.transform.localPosition = new Vector3((float)xy[0], (float)xy[1], 0);
                 if (node?["script"] != null) script = TypeNamed(node["script"].ToString());
                 List<Component> added = new List<Component>();
                 if (script != null) added.Add(go.AddComponent(script));

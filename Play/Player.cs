@@ -16,7 +16,8 @@ using UnityEngine.UI;
 /// The console (Program) and the tests use it alike:
 ///   show | type &lt;path&gt; &lt;text&gt; | submit &lt;path&gt; | click &lt;path&gt; | click &lt;Script&gt;.&lt;Method&gt; [args]
 ///   down|up|drag|enddrag &lt;path&gt; &lt;x&gt; &lt;y&gt; | wait &lt;seconds&gt;
-/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root.
+/// Paths follow the hierarchy by names from an open popup ("UILogin/inputUserName") or a scene root;
+/// name[i] is the i-th shown child of that name (the list entries a script made from one template).
 /// </summary>
 public sealed class Player : IDisposable
 {
@@ -191,8 +192,9 @@ public sealed class Player : IDisposable
         {
             if (current == null)
                 break;
-            current = Enumerable.Range(0, current.childCount).Select(current.GetChild)
-                .Where(x => Name(x.gameObject) == name).OrderBy(x => !x.gameObject.activeSelf).FirstOrDefault();
+            var children = Enumerable.Range(0, current.childCount).Select(current.GetChild).ToList();
+            current = children.Where(x => x.gameObject.activeSelf).FirstOrDefault(x => Label(x) == name)
+                ?? children.FirstOrDefault(x => Name(x.gameObject) == name);
         }
         if (current == null && required)
             throw new ArgumentException("no object at " + path);
@@ -245,6 +247,14 @@ public sealed class Player : IDisposable
             return;
         for (int i = 0; i < node.childCount; i++)
             if (node.GetChild(i).gameObject.activeSelf)
-                Describe(node.GetChild(i), path + "/" + Name(node.GetChild(i).gameObject), screen);
+                Describe(node.GetChild(i), path + "/" + Label(node.GetChild(i)), screen);
+    }
+
+    /// <summary>The name, with [i] among the active siblings of that name when there are several (pooled rows).</summary>
+    private static string Label(Transform child)
+    {
+        var same = Enumerable.Range(0, child.parent.childCount).Select(child.parent.GetChild)
+            .Where(x => x.gameObject.activeSelf && Name(x.gameObject) == Name(child.gameObject)).ToList();
+        return same.Count > 1 ? $"{Name(child.gameObject)}[{same.IndexOf(child)}]" : Name(child.gameObject);
     }
 }

@@ -46,8 +46,9 @@ public static class ServerApp
         EventApi.Map(app);
         TrunkApi.Map(app);
         StoryApi.Map(app, hub);
-        InventoryApi.Map(app);
         Battle.Map(hub);
+        ShopApi.Map(app);
+        InventoryApi.Map(app);
         return app;
     }
 

@@ -69,13 +69,16 @@ public static class StoryApi
 
     public static List<Reward> SideRewards => new() { Reward.Gold(300), new Reward { reward_type = "exp", quantity = 100 } };
 
-    /// <summary>"active" for the current step's target and for side missions not yet done, else what the node went through.</summary>
+    /// <summary>"active" for the current step's target (until its battle is won) and for side
+    /// missions not yet done, else what the node went through.</summary>
     public static string Status(Character c, string node)
     {
         var kept = c.StoryNodes.GetValueOrDefault(node);
         if (Sides.ContainsKey(node))
             return kept ?? "active";
-        return node == Steps[c.index_story] ? "active" : kept ?? "inactive";
+        if (node == Steps[c.index_story])
+            return kept == "won" ? kept : "active";
+        return kept ?? "inactive";
     }
 
     /// <summary>A battle won: a side battle is done (its rewards ready for postReward), a story
@@ -99,7 +102,7 @@ public static class StoryApi
             var c = r.Character;
             var node = r.Query("node_name") ?? throw Api.Fail(400, "Thiếu node_name");
             var status = Status(c, node);
-            var isStep = status == "active" && node == Steps[c.index_story];
+            var isStep = node == Steps[c.index_story];
             var info = new JsonObject
             {
                 ["character_map_story"] = new JsonObject

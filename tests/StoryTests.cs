@@ -222,4 +222,19 @@ public class StoryTests
         Assert.Contains("DANG_CHAU/objChamThan [battle]", player.WaitFor("[marker at BAC_KY_BO]"));
         Assert.Equal((14, 4), Lock(() => (CharacterOf("story5").index_story, CharacterOf("story5").resurrection_times)));
     }
+
+    [Fact]
+    public void SideBattleWonEndsWithItsDialogueAndRewards()
+    {
+        var player = AtStep("story6", 10, "NAM_HOA_LU");
+        player.Run("click NodePlayer.ClickRight");
+        player.WaitFor("Giúp chúng tôi với");
+        player.Run("click UIHopThoai2/btnSkip");
+        Assert.Contains("Yêu Quái", player.WaitFor("[UIBeginAttack]"));
+        Fight(player, "story6", 1);
+        player.WaitFor("Yêu quái đã bị diệt");
+        player.Run("click UIHopThoai2/btnSkip");
+        Assert.Contains("300 vàng, 100 kinh nghiệm", player.WaitFor("[UIRewardStory]"));
+        Assert.Equal(("rewarded", 10), Lock(() => (StoryApi.Status(CharacterOf("story6"), "AI_CHAU"), CharacterOf("story6").index_story)));
+    }
 }

@@ -104,12 +104,13 @@ public static class Catalog
         Item("1300000", "Kiếm Gỗ", "TRANG_BI_VU_KHI_KIEM", isDefault: true, strength: 1),
         Item("1452000", "Cung Gỗ", "TRANG_BI_VU_KHI_CUNG", isDefault: true, agility: 1),
         Item("1382000", "Trượng Gỗ", "TRANG_BI_VU_KHI_TRUONG", isDefault: true, intelligence: 1),
-        Item("support-hp", "Bình Máu", "SUPPORT"),
-        Item("support-mp", "Bình Năng Lượng", "SUPPORT"),
         Item("mu-rom", "Mũ Rơm", "THOI_TRANG_MU"),
         Item("kiem-sat", "Kiếm Sắt", "TRANG_BI_VU_KHI_KIEM", strength: 3),
         Item(Stone, "Đá Cường Hóa", "PIECE", rate: "RATE"),
         Item("tui-vang", "Túi Vàng", "SUPPORT_INVENTORY"),
+        Item("support-hp", "Bình Máu", "SUPPORT"),
+        Item("support-mp", "Bình Năng Lượng", "SUPPORT"),
+        Item("banh-chung", "Bánh Chưng", "EVENT"),
     };
 
     /// <summary>The forge's material: level n of a worn kind of item becomes n+1 for 2n stones.</summary>

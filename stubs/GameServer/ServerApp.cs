@@ -44,11 +44,14 @@ public static class ServerApp
         AuthApi.Map(app);
         CharacterApi.Map(app);
         EventApi.Map(app);
+        EventTaskApi.Map(app);
+        WorldBoss.Map(app, hub);
         TrunkApi.Map(app);
         StoryApi.Map(app, hub);
-        Battle.Map(hub);
         ShopApi.Map(app);
         InventoryApi.Map(app);
+        SettingsApi.Map(app);
+        Battle.Map(hub);
         return app;
     }
 

@@ -249,10 +249,13 @@ public sealed class Player : IDisposable
         // The story map has no text: its shown nodes, the marker and the exclamation mark are named.
         if (obj.GetComponent<NodeThanh>() != null)
             screen.AppendLine($"  {path} [node]");
-        if (obj.GetComponent<NodePlayer>() != null)
-            screen.AppendLine($"  {path} [marker at {obj.GetComponent<NodePlayer>().nodeThanh?.ID}]");
+        if (obj.GetComponent<NodePlayer>() is NodePlayer marker)
+            screen.AppendLine($"  {path} [marker at {marker.nodeThanh?.ID}{(marker.IsMove ? " -> " + marker.nodeNext?.ID : "")}"
+                + $"{(marker.PostMove ? ", waiting for the server" : "")}]");
+        if (node.parent?.GetComponent<NodePlayer>() != null && obj.name.StartsWith("btn"))
+            screen.AppendLine($"  {path} [way]");
         if (obj.GetComponent<ObjectChamThanCotTruyen>() != null)
-            screen.AppendLine($"  {path} [!]");
+            screen.AppendLine($"  {path} [{(node.Find("objDanh").gameObject.activeSelf ? "battle" : "!")}]");
         if (obj.GetComponent<UIItemBan>()?.IsLock() == true)
             screen.AppendLine($"  {path} [locked]");
         if (obj.GetComponent<PlayerBodyWorlSpace>() is PlayerBodyWorlSpace body)

@@ -47,6 +47,7 @@ public static class ServerApp
         EventTaskApi.Map(app);
         WorldBoss.Map(app, hub);
         TrunkApi.Map(app);
+        StoryApi.Map(app, hub);
         ShopApi.Map(app);
         InventoryApi.Map(app);
         SettingsApi.Map(app);

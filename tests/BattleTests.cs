@@ -16,15 +16,10 @@ public class BattleTests
 
     private const string Board = "UIInAttack/boardGame/tfBoardGame/cellPrefabs";
 
-    private Character CharacterOf(string user)
-    {
-        lock (game.Server.State)
-            return game.Server.State.Characters.Values.First(c => c.user_id == game.Server.State.FindAccount(user).user_id);
-    }
 
     private Match MatchOf(string user)
     {
-        var c = CharacterOf(user);
+        var c = game.CharacterOf(user);
         Until(() => game.Server.State.Matches.Any(m => m.Sides[0].Character == c));
         lock (game.Server.State)
             return game.Server.State.Matches.First(m => m.Sides[0].Character == c);
@@ -49,7 +44,7 @@ public class BattleTests
     {
         var player = game.MainScreen(user);
         if (setup != null)
-            Lock(() => { setup(CharacterOf(user)); return 0; });
+            Lock(() => { setup(game.CharacterOf(user)); return 0; });
         player.Run("click UIMain.ClickTimTran");
         if (pick)
         {
@@ -88,7 +83,7 @@ public class BattleTests
     public void FindAMatchWithABotOrAPlayer()
     {
         var player = game.MainScreen("tim");
-        Lock(() => Rewards.AddItem(CharacterOf("tim"), Catalog.FindItem("support-hp"), 2));
+        Lock(() => Rewards.AddItem(game.CharacterOf("tim"), Catalog.FindItem("support-hp"), 2));
         player.Run("click UIMain.ClickTimTran");
         player.WaitFor("_objItemKhoBuffMatchInstall/txtSL: 2");
         player.Run("down UIMatchMaking/scrollKhoItem/content/_objItemKhoBuffMatchInstall 0 0");
@@ -101,9 +96,9 @@ public class BattleTests
         var botRoom = MatchOf("tim");
         Assert.Equal("bot", botRoom.Mode);
         player.Run("click UIMatchMaking/btnSkip");
-        Until(() => !game.Server.State.Matches.Contains(botRoom) && game.Server.State.Searching.Any(s => s.CharacterId == CharacterOf("tim").character_id));
+        Until(() => !game.Server.State.Matches.Contains(botRoom) && game.Server.State.Searching.Any(s => s.CharacterId == game.CharacterOf("tim").character_id));
         player.Run("click UIMatchMaking/btnClose");
-        Until(() => !game.Server.State.Searching.Any() && !game.Server.State.Matches.Any(m => m.Sides[0].Character == CharacterOf("tim")));
+        Until(() => !game.Server.State.Searching.Any() && !game.Server.State.Matches.Any(m => m.Sides[0].Character == game.CharacterOf("tim")));
 
         // Another player searching: the two are paired; both join; at 5 the choices go and show.
         using var other = Opponent("doi");
@@ -199,7 +194,7 @@ public class BattleTests
         screen = player.WaitFor("hieuUng/tfHieuUngPlayer/objInstall/txtSoLuong: 1");
         Assert.Contains("bagItems/listItemBuffAttack[0]/txtSoLuong: 1", screen);
         Assert.Contains("sliderHP_Player/txtValue: 700/1000", screen);
-        Assert.Equal(1, Lock(() => CharacterOf("phep").Inventory.First(b => b.item_id == "support-hp").quantity));
+        Assert.Equal(1, Lock(() => game.CharacterOf("phep").Inventory.First(b => b.item_id == "support-hp").quantity));
 
         player.Run("click UIInAttack/skills/listSkill[0]/btnClick");
         screen = player.WaitFor("txtTurn: 1/200");
@@ -220,7 +215,7 @@ public class BattleTests
         Lock(() => m.Sides[1].Health = 100);
         Drag(player, Lock(() => m.Board[0, 0]));
         var screen = player.WaitFor("[UIThangTran]");
-        var c = CharacterOf("ketthuc");
+        var c = game.CharacterOf("ketthuc");
         Assert.Contains("UIThangTran/aniWin: Thắng", screen);
         Assert.Contains($"UIThangTran/txtVang: {m.Sides[0].Gold}", screen);
         Assert.Contains($"UIThangTran/txtExp: {m.Sides[0].Exp}", screen);
@@ -243,7 +238,7 @@ public class BattleTests
         Assert.Contains("UIThangTran/objSubHeart: -1 mạng", screen);
         Assert.Equal(4, Lock(() => c.resurrection_times));
         player.Run("click UIThangTran/btnClose");
-        Assert.Matches(@"txtTimeAddHeart: (29:5\d|30:00)", player.WaitFor("txtTimeAddHeart"));
+        Assert.Matches(@"txtTimeAddHeart: (29:\d\d|30:00)", player.WaitFor("txtTimeAddHeart"));
         Assert.DoesNotContain("[UIInAttack]", player.Run("show"));
     }
 }

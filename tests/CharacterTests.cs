@@ -8,14 +8,12 @@ public class CharacterTests
 
     public CharacterTests(GameFixture game) => this.game = game;
 
-    private GameServer.Character CharacterOf(string user) =>
-        game.Server.State.CharactersOf(game.Server.State.FindAccount(user).user_id).First();
 
     [Fact]
     public void PickingACharacterSelectsItAndClosingThePickerSignsOut()
     {
         var player = game.MainScreen("chon");
-        var character = CharacterOf("chon");
+        var character = game.CharacterOf("chon");
         Assert.Contains("Lv.1", player.Run("show"));
         Assert.Contains(game.Server.Hub.Sockets, s => s.CharacterId == character.character_id);
         Assert.Equal(character.character_id, game.Server.State.FindSession(AuthenticationService.GetAccessToken()).CharacterId);
@@ -73,7 +71,7 @@ public class CharacterTests
         var player = game.MainScreen("chinh");
         var screen = player.WaitFor("marker at HOA_LU");
         Assert.Contains("[UIDiemDanh]", screen);
-        var character = CharacterOf("chinh");
+        var character = game.CharacterOf("chinh");
         Assert.Contains($"UIMain/sliderHP/txtValue: {character.hp}/{character.max_hp}", screen);
         Assert.Contains("UIMain/goldUI/txtValue: 1.000", screen);
         Assert.Contains("UIMain/dianomdUI/txtValue: 50", screen);

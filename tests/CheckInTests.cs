@@ -13,8 +13,6 @@ public class CheckInTests
 
     public CheckInTests(GameFixture game) => this.game = game;
 
-    private Character CharacterOf(string user) =>
-        game.Server.State.CharactersOf(game.Server.State.FindAccount(user).user_id).First();
 
     /// <summary>The lines of one day of the check-in list on the screen.</summary>
     private static string Day(string screen, int day) =>
@@ -28,7 +26,7 @@ public class CheckInTests
     public void CheckingInTodayALateDayAndAMilestone()
     {
         var player = game.MainScreen("diemdanh");
-        var character = CharacterOf("diemdanh");
+        var character = game.CharacterOf("diemdanh");
         player.WaitFor("[UICotTruyenMoDau]");
         player.Run("click UICotTruyenMoDau/btnClose");
         player.WaitFor("Hôm nay");
@@ -90,7 +88,7 @@ public class CheckInTests
 
         if (today > 1)
         {
-            var character = CharacterOf("diemdanhbu");
+            var character = game.CharacterOf("diemdanhbu");
             character.diamond = 0;
             Open(player, 1);
             player.Run("click UIXacNhanDiemDanh/btnConfirm");

@@ -10,11 +10,6 @@ public class EventTests
 
     public EventTests(GameFixture game) => this.game = game;
 
-    private Character CharacterOf(string user)
-    {
-        lock (game.Server.State)
-            return game.Server.State.Characters.Values.Single(c => game.Server.State.Accounts[c.user_id].user_name == user);
-    }
 
     /// <summary>The main screen with the event buttons listed (task, collect, rank, world boss: the server's order).</summary>
     private Player EventList(string user)
@@ -67,7 +62,7 @@ public class EventTests
     public void TaskRewardsPassLockAndPassPurchase()
     {
         var player = EventList("sk_task");
-        var c = CharacterOf("sk_task");
+        var c = game.CharacterOf("sk_task");
         player.Run("click UIMain/SuKienManager/BtnSuKien[0]");
         player.WaitFor("UIItemTask[2]/taskNameText");
         const string task0 = "UISuKien/taskParent/UIItemTask[0]";
@@ -124,7 +119,7 @@ public class EventTests
     public void CollectTaskShowsProgressAndGivesItsRewardOnce()
     {
         var player = EventList("sk_collect");
-        var c = CharacterOf("sk_collect");
+        var c = game.CharacterOf("sk_collect");
         lock (game.Server.State)
             Rewards.AddItem(c, EventSeed.BanhChung, 5);
         player.Run("click UIMain/SuKienManager/BtnSuKien[1]");
@@ -152,7 +147,7 @@ public class EventTests
     public void RankingListsTheServersOrderAndThePlayersRank()
     {
         EventList("sk_top");
-        var top = CharacterOf("sk_top");
+        var top = game.CharacterOf("sk_top");
         top.level = 30;
         var player = EventList("sk_rank");
         player.Run("click UIMain/SuKienManager/BtnSuKien[2]");
@@ -173,7 +168,7 @@ public class EventTests
     public void WorldBossPointsExchangesAndFight()
     {
         var player = EventList("sk_boss");
-        var c = CharacterOf("sk_boss");
+        var c = game.CharacterOf("sk_boss");
         var boss = game.Server.State.Boss;
         var hp = boss.hp;
         player.Run("click UIMain/SuKienManager/BtnSuKien[3]");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Xunit;
 
@@ -50,6 +51,13 @@ public sealed class GameFixture : IDisposable
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
         player.WaitFor("[UIMain]");
         return player;
+    }
+
+    /// <summary>The account's first character, as the server holds it.</summary>
+    public Character CharacterOf(string user)
+    {
+        lock (Server.State)
+            return Server.State.CharactersOf(Server.State.FindAccount(user).user_id).First();
     }
 
     public void Dispose()

@@ -13,7 +13,7 @@ public class InventoryTests
     private void Give(string user, string itemId, int quantity)
     {
         lock (game.Server.State)
-            Rewards.AddItem(CharacterOf(game, user), Catalog.FindItem(itemId), quantity);
+            Rewards.AddItem(game.CharacterOf(user), Catalog.FindItem(itemId), quantity);
     }
 
     [Fact]
@@ -49,7 +49,7 @@ public class InventoryTests
         Assert.DoesNotContain("btnWear", info);
         player.Run("click UIInfoItem.ClickThao");
         Assert.DoesNotContain("itemWeareds[3]/objLv", player.WaitFor("ItemKho"));
-        Assert.DoesNotContain(CharacterOf(game, "kho").items, b => b.item_id == "mu-rom");
+        Assert.DoesNotContain(game.CharacterOf("kho").items, b => b.item_id == "mu-rom");
     }
 
     [Fact]
@@ -57,7 +57,7 @@ public class InventoryTests
     {
         var player = game.MainScreen("ruong");
         lock (game.Server.State)
-            CharacterOf(game, "ruong").Trunks["trunk-bac"] = 2;
+            game.CharacterOf("ruong").Trunks["trunk-bac"] = 2;
         player.Run("click UIDiemDanh/btnClose");
         player.WaitFor("ButtonTrunk/txtSoLuong: 2");
         player.Run("click UIMain/TrunkManager/ButtonTrunk/btnClick");
@@ -75,7 +75,7 @@ public class InventoryTests
         player.Run("click UIMain/TrunkManager/ButtonTrunk/btnClick");
         player.WaitFor("[UITrunkAni]");
         Assert.DoesNotContain("ButtonTrunk", player.Run("show"));
-        Assert.Equal(0, CharacterOf(game, "ruong").Trunks["trunk-bac"]);
+        Assert.Equal(0, game.CharacterOf("ruong").Trunks["trunk-bac"]);
     }
 
     [Fact]

@@ -9,13 +9,11 @@ public class ShopTests
 
     public ShopTests(GameFixture game) => this.game = game;
 
-    internal static Character CharacterOf(GameFixture game, string user) =>
-        game.Server.State.CharactersOf(game.Server.State.FindAccount(user).user_id).First();
 
     internal static int Owned(GameFixture game, string user, string itemId)
     {
         lock (game.Server.State)
-            return InventoryApi.Owned(CharacterOf(game, user), itemId);
+            return InventoryApi.Owned(game.CharacterOf(user), itemId);
     }
 
     private static string Buy(Player player, string row, string wait)
@@ -57,7 +55,7 @@ public class ShopTests
         Assert.Contains("Mua thất bại", Buy(player, "tfGems/ItemGem[1]", "Mua thất bại"));
         player.Run("click UIThongBao/btnClose");
         Assert.Contains("Mua thất bại", Buy(player, "tfGems/ItemGem[0]", "Mua thất bại"));
-        var character = CharacterOf(game, "cuahang");
+        var character = game.CharacterOf("cuahang");
         Assert.Equal((500, 50), (character.gold, character.diamond));
     }
 }

@@ -12,11 +12,6 @@ public class StoryTests
 
     public StoryTests(GameFixture game) => this.game = game;
 
-    private Character CharacterOf(string user)
-    {
-        lock (game.Server.State)
-            return game.Server.State.CharactersOf(game.Server.State.FindAccount(user).user_id).First();
-    }
 
     /// <summary>From the opening narration through step 0 (played at HOA_LU): dialogue skipped, rewards and the expanded reward closed.</summary>
     private static void StepZero(Player player)
@@ -101,7 +96,7 @@ public class StoryTests
         player.Run("click UIHopThoai2/btnSkip");
         var screen = player.WaitFor("[UIRewardStory]");
         Assert.Contains("Chúc mừng bạn nhận được, 100 vàng, 40 kinh nghiệm", screen);
-        var c = CharacterOf("story3");
+        var c = game.CharacterOf("story3");
         Assert.Equal((1, "HOA_LU", 1100), (c.index_story, c.current_position, c.gold));
         player.Run("click UIRewardStory/btnClose");
         player.WaitFor("[UIExpand_RewardsStory]");
@@ -146,7 +141,7 @@ public class StoryTests
     private Player AtStep(string user, int step, string node)
     {
         game.MainScreen(user);
-        Lock(() => (CharacterOf(user).index_story, CharacterOf(user).current_position) = (step, node));
+        Lock(() => (game.CharacterOf(user).index_story, game.CharacterOf(user).current_position) = (step, node));
         var player = game.NewPlayer(restart: true);
         player.WaitFor("Cấp: 1");
         player.Run("click UIChonNhanVat/itemChonNhanVats[0]/btnClick");
@@ -158,7 +153,7 @@ public class StoryTests
     private Match Fight(Player player, string user, int loser)
     {
         player.Run("click UIBeginAttack.ClickDanh");
-        var c = CharacterOf(user);
+        var c = game.CharacterOf(user);
         Assert.True(SpinWait.SpinUntil(() => Lock(() => game.Server.State.Matches.Any(m => m.Sides[0].Character == c)), 10000));
         var match = Lock(() => game.Server.State.Matches.First(m => m.Sides[0].Character == c));
         Assert.Equal("map", match.Mode);
@@ -184,7 +179,7 @@ public class StoryTests
         Assert.Contains("Phạm Bạch Hổ", screen);
         Fight(player, "story4", 1);
         Assert.Contains("Chúc mừng bạn nhận được, 240 vàng", player.WaitFor("[UIRewardStory]"));
-        Assert.Equal((15, "DANG_CHAU"), Lock(() => (CharacterOf("story4").index_story, CharacterOf("story4").current_position)));
+        Assert.Equal((15, "DANG_CHAU"), Lock(() => (game.CharacterOf("story4").index_story, game.CharacterOf("story4").current_position)));
         player.Run("click UIRewardStory/btnClose");
         player.WaitFor("[UIExpand_RewardsStory]");
         player.Run("click UIExpand_RewardsStory/btnClose");
@@ -197,7 +192,7 @@ public class StoryTests
     public void StoryBattleCancelledLostOrWithoutHearts()
     {
         var player = AtStep("story5", 14, "BAC_KY_BO");
-        Lock(() => CharacterOf("story5").StoryMoves = StoryApi.RoamingBotEvery - 1);
+        Lock(() => game.CharacterOf("story5").StoryMoves = StoryApi.RoamingBotEvery - 1);
         player.Run("click NodePlayer.ClickTop");
         var screen = player.WaitFor("[UIBeginAttack]");
         Assert.Contains("Sơn Tặc", screen);
@@ -212,7 +207,7 @@ public class StoryTests
         EngineLoop.Post(() => CharacterManager.instance.GetCharacter().ResurrectionTimes = 0);
         player.Run("click UIBeginAttack.ClickDanh");
         Assert.Contains("Bạn đã hết mạng", player.WaitFor("[UIThongBao]"));
-        Assert.Empty(Lock(() => game.Server.State.Matches.Where(m => m.Sides[0].Character == CharacterOf("story5")).ToList()));
+        Assert.Empty(Lock(() => game.Server.State.Matches.Where(m => m.Sides[0].Character == game.CharacterOf("story5")).ToList()));
         player.Run("click UIThongBao/btnClose");
         EngineLoop.Post(() => CharacterManager.instance.GetCharacter().ResurrectionTimes = 5);
 
@@ -220,7 +215,7 @@ public class StoryTests
         Assert.Contains("Chống đối ta chỉ có chết", player.WaitFor("Chống đối ta chỉ có chết"));
         player.Run("click UIHopThoai2/btnSkip");
         Assert.Contains("DANG_CHAU/objChamThan [battle]", player.WaitFor("[marker at BAC_KY_BO]"));
-        Assert.Equal((14, 4), Lock(() => (CharacterOf("story5").index_story, CharacterOf("story5").resurrection_times)));
+        Assert.Equal((14, 4), Lock(() => (game.CharacterOf("story5").index_story, game.CharacterOf("story5").resurrection_times)));
     }
 
     [Fact]
@@ -235,6 +230,6 @@ public class StoryTests
         player.WaitFor("Yêu quái đã bị diệt");
         player.Run("click UIHopThoai2/btnSkip");
         Assert.Contains("300 vàng, 100 kinh nghiệm", player.WaitFor("[UIRewardStory]"));
-        Assert.Equal(("rewarded", 10), Lock(() => (StoryApi.Status(CharacterOf("story6"), "AI_CHAU"), CharacterOf("story6").index_story)));
+        Assert.Equal(("rewarded", 10), Lock(() => (StoryApi.Status(game.CharacterOf("story6"), "AI_CHAU"), game.CharacterOf("story6").index_story)));
     }
 }

@@ -187,7 +187,7 @@ public class MarketTests
         {
             Assert.Equal(1114, seller.Character.gold);
             Assert.Equal(15, game.Server.State.Listings.Count);
-            var buyer = game.Server.State.CharactersOf(game.Server.State.FindAccount("hanh").user_id).Single();
+            var buyer = game.CharacterOf("hanh");
             Assert.Contains(buyer.Inventory, b => b.item_id == "48760" && !b.in_use);
         }
     }
@@ -198,7 +198,7 @@ public class MarketTests
         var player = EnterMarket(game, "khoa");
         lock (game.Server.State)
         {
-            var c = game.Server.State.CharactersOf(game.Server.State.FindAccount("khoa").user_id).Single();
+            var c = game.CharacterOf("khoa");
             Rewards.AddItem(c, Catalog.FindItem("48770"), 1);
         }
         player.Run("enter ChoTroi/MapWorldSpace/NPCChoTroi");

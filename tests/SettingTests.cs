@@ -47,7 +47,7 @@ public class SettingTests
         Assert.Contains("remainingPointsText: 6", screen);
         Assert.DoesNotContain("Không đủ điểm", screen);
         Assert.DoesNotContain("nhỏ hơn 0", screen);
-        var character = game.Server.State.CharactersOf(game.Server.State.FindAccount("chiso").user_id).First();
+        var character = game.CharacterOf("chiso");
         Assert.Equal((9, 4, 1, 6), (character.strength, character.agility, character.intelligence, character.remaining_stat_points));
     }
 

@@ -95,6 +95,16 @@ public static class StoryApi
 
     private static object Answer(List<Reward> rewards) => new { rewards };
 
+    /// <summary>Ends the expanded reward offered at the body's node (watched or skipped); 400 when none is.</summary>
+    private static Character TakeExpand(Req r)
+    {
+        var c = r.Character;
+        if (c.StoryExpand < 0 || Steps[c.StoryExpand] != r.Text("node_name"))
+            throw Api.Fail(400, "Không có phần thưởng mở rộng");
+        c.StoryExpand = -1;
+        return c;
+    }
+
     public static void Map(WebApplication app, SocketHub hub)
     {
         app.Get("/story/info", r =>
@@ -161,20 +171,14 @@ public static class StoryApi
 
         app.Post("/story/getExpandReward", r =>
         {
-            var c = r.Character;
-            if (c.StoryExpand < 0 || Steps[c.StoryExpand] != r.Text("node_name"))
-                throw Api.Fail(400, "Không có phần thưởng mở rộng");
-            c.StoryExpand = -1;
+            var c = TakeExpand(r);
             ExpandRewards.ForEach(x => Rewards.Give(c, x));
             return Answer(ExpandRewards);
         });
 
         app.Post("/story/skipExpandReward", r =>
         {
-            var c = r.Character;
-            if (c.StoryExpand < 0 || Steps[c.StoryExpand] != r.Text("node_name"))
-                throw Api.Fail(400, "Không có phần thưởng mở rộng");
-            c.StoryExpand = -1;
+            TakeExpand(r);
             return new { };
         });
 

@@ -97,19 +97,20 @@ public class BoardGame : MonoBehaviour
     /// </summary>
     void OnPlay_Bot(SocketIOResponse response)
     {
-
-        ListTest.Add(JSON.Parse(response.ToString())[0]); // thêm dl dc gửi đến vào 1 list 
-        if (!IsStartXuLy)
+        var data = JSON.Parse(response.ToString())[0];
+        // The list and IsStartXuLy are touched only on the main thread, where the chain reads them.
+        UnityThread.executeInUpdate(() =>
         {
-            IsStartXuLy = true;
-            UnityThread.executeInUpdate(() =>
+            ListTest.Add(data); // thêm dl dc gửi đến vào 1 list 
+            if (!IsStartXuLy)
             {
+                IsStartXuLy = true;
                 if (IsRun)
                 {
                     StartCoroutine(XuLyNewCell(0.5f));
                 }
-            });
-        }
+            }
+        });
     }
 
     /// <summary>
@@ -542,8 +543,8 @@ public class BoardGame : MonoBehaviour
                 }
                 else if (soFrameBienDiChuyen > 0)
                 {
-                    // The cell moves by its own row index, and its old slot is cleared; it is
-                    // placed into the new slot only later by TaoCandy.
+                    // The cell moves by its own row index; UpdateViTri writes it into its new slot,
+                    // and its old slot is cleared.
                     allCells[dong, cot].row -= soFrameBienDiChuyen;
                     allCells[dong, cot].UpdateViTri();
                     allCells[dong, cot] = null;
@@ -588,8 +589,8 @@ public class BoardGame : MonoBehaviour
         PoolManager.instance.Hide("objAniOtherMove");
     }
     /// <summary>
-    /// Swaps only the cells' row and column and their positions; the allCells slots are not
-    /// exchanged.
+    /// Swaps the cells' row and column and their positions; UpdateViTri writes each cell into its
+    /// new allCells slot.
     /// </summary>
     private void SwapCellBot(int dong, int cot, int dong2, int cot2)
     {

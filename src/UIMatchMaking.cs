@@ -259,13 +259,12 @@ public class UIMatchMaking : PopupBasic
                 // seconds later, giving a slow opponent time to send choices.
                 if (countDownVal == "5")
                 {
-                    // send user match choices
-                    SendPlayerBuffItems();
-                    
                     UnityThread.executeInUpdate(()=>
                     {
                         // opponent may slow if waiting for choices, wait before enter match
                         BlockedItem();
+                        // send user match choices
+                        SendPlayerBuffItems();
                         StartCoroutine(CreateUIInAttack(4.5f));
                     });
                 }
@@ -373,7 +372,7 @@ public class UIMatchMaking : PopupBasic
         });
 
         // update player buff items
-        var player = players[CharacterManager.instance.GetCharacter().CharacterId];
+        var player = players[SocketManager.socket.Id];
         var buffItemsPlayer = player["itemSupports"].Linq.Select((item, index) => (item.Value, index)).ToList();
         UnityThread.executeInUpdate(() =>
         {
@@ -399,6 +398,9 @@ public class UIMatchMaking : PopupBasic
     {
         UnityThread.executeInUpdate(() =>
         {
+            btnSkip.gameObject.SetActive(false);
+            btnJoin.gameObject.SetActive(false);
+            btnClose.gameObject.SetActive(true);
             SetAvatarEnemy( "Search");
         });
 

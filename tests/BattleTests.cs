@@ -100,6 +100,19 @@ public class BattleTests
         player.Run("click UIMatchMaking/btnClose");
         Until(() => !game.Server.State.Searching.Any() && !game.Server.State.Matches.Any(m => m.Sides[0].Character == game.CharacterOf("tim")));
 
+        // A found player cancels: the search starts again, with close and no join.
+        using var quit = Opponent("bo");
+        quit.EmitAsync("find-match", new { characterId = "" }).Wait();
+        Until(() => game.Server.State.Searching.Count == 1);
+        player.Run("click UIMain.ClickTimTran");
+        player.WaitFor("UIMatchMaking/avatarPlayerEnemy/txtName: bo");
+        quit.EmitAsync("cancel-join-match", new { roomId = MatchOf("bo").RoomId }).Wait();
+        screen = player.WaitFor("UIMatchMaking/btnClose [button]");
+        Assert.Contains("UIMatchMaking/btnClose [button]", screen);
+        Assert.DoesNotContain("UIMatchMaking/btnJoin", screen);
+        player.Run("click UIMatchMaking/btnClose");
+        Until(() => !game.Server.State.Searching.Any() && !game.Server.State.Matches.Any(m => m.Sides[0].Character == game.CharacterOf("tim")));
+
         // Another player searching: the two are paired; both join; at 5 the choices go and show.
         using var other = Opponent("doi");
         other.EmitAsync("find-match", new { characterId = "" }).Wait();
@@ -109,6 +122,7 @@ public class BattleTests
         player.Run("down UIMatchMaking/scrollKhoItem/content/_objItemKhoBuffMatchInstall 0 0");
         player.Run("up UIMatchMaking/scrollKhoItem/content/_objItemKhoBuffMatchInstall 0 0");
         player.WaitFor("UIMatchMaking/avatarPlayerEnemy/txtName: doi");
+        Lock(() => Rewards.AddItem(game.CharacterOf("tim"), Catalog.FindItem("support-hp"), 1)); // one more since the list was read: the server's 3 shows at 5
         var room = MatchOf("doi");
         Assert.Equal("pvp", room.Mode);
         player.Run("click UIMatchMaking/btnJoin");
@@ -117,11 +131,12 @@ public class BattleTests
         screen = player.WaitFor("_playerBuffItems/_listItemBuff[0]/btnClick [button, disabled]");
         Assert.Contains("_opponentBuffItems/_listItemBuff[0]/objSoLuong/txtSoLuong: 3", screen);
         Assert.Contains("UIMatchMaking/_txtTime: 5", screen);
+        Assert.Contains("_playerBuffItems/_listItemBuff[0]/objSoLuong/txtSoLuong: 3", player.WaitFor("_playerBuffItems/_listItemBuff[0]/objSoLuong/txtSoLuong: 3"));
         screen = player.WaitFor("[UIInAttack]", 30);
         Assert.Contains("UIInAttack/avatarEnemyPlayer/txtName: doi", screen);
         Assert.Contains("UIInAttack/sliderHP_Enemy/txtValue: 1100/1100", screen);
         Assert.Contains("UIInAttack/sliderHP_Player/txtValue: 1000/1000", screen);
-        Assert.Contains("UIInAttack/bagItems/listItemBuffAttack[0]/txtSoLuong: 2", player.WaitFor("listItemBuffAttack[0]/txtSoLuong"));
+        Assert.Contains("UIInAttack/bagItems/listItemBuffAttack[0]/txtSoLuong: 3", player.WaitFor("listItemBuffAttack[0]/txtSoLuong"));
     }
 
     /// <summary>A second player as a bare Socket.IO client, its account and character made on the server.</summary>

@@ -15,11 +15,7 @@ public class BotModel
     [SerializeField] string bot_class;
     [SerializeField] int hp;
     [SerializeField] int max_hp;
-    /// <summary>
-    /// Mp is nullable, so a missing mana value stays distinct from zero, while MaxMp is a plain
-    /// int.
-    /// </summary>
-    [SerializeField] int? mp;
+    [SerializeField] int mp;
     [SerializeField] int max_mp;
     [SerializeField] int damage;
     [SerializeField] int armor;
@@ -68,7 +64,7 @@ public class BotModel
         set { max_hp = value; }
     }
 
-    public int? Mp
+    public int Mp
     {
         get { return mp; }
         set { mp = value; }

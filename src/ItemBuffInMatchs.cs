@@ -17,8 +17,8 @@ public class ItemBuffInMatchs : MonoBehaviour
         foreach (var item in _listItemBuff)
         {
             item.ShowAniAdd();
-            // Listeners are added on every enable and never removed in OnDisable, so each enable
-            // stacks one more handler per slot.
+            // Listeners are replaced on every enable, so each slot keeps one handler.
+            item.btnClick.onClick.RemoveAllListeners();
             item.btnClick.onClick.AddListener(() => {
 
                 // Only one slot stays selected: picking another slot clears the earlier one.

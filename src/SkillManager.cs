@@ -37,7 +37,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void GetSkill(string classSkill)
     {
-        skillInfos = new List<SkillInfoModel>();
+        var list = skillInfos = new List<SkillInfoModel>();
         RestClient.GetArray<SkillInfoModel>(new CustomRequestHelper("/skill/character-skill/")
         {
             EnableAuthorizationHeader = true
@@ -46,7 +46,7 @@ public class SkillManager : MonoBehaviour
             foreach (string nameSkill in SKILL_NAME_CLASS.GetListSkill(classSkill))
             {
                 SkillInfoModel skillInfoModel = response.FirstOrDefault(x => x.Skill.Name == nameSkill);
-                skillInfos.Add(skillInfoModel);
+                list.Add(skillInfoModel);
             }
         });
     }

@@ -41,14 +41,16 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
     internal void SetEye(string idEye)
     {
         Debug.Log(idEye);
-        // GetSprites returns null when no atlas exists for the id, so an unknown eye id leaves
-        // dicMat null.
+        // GetSprites returns an empty map when no atlas exists for the id, so an unknown eye id
+        // leaves no eye frames.
         dicMat = GetSprites(idEye);
     }
     internal void SetQuanAo(string id)
     {
-        dicOutFits.Clear();
         SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{id}");
+        // An id with no atlas keeps the outfit as it was.
+        if (atlas == null) return;
+        dicOutFits.Clear();
         Sprite[] spritesO = new Sprite[atlas.spriteCount];
         atlas.GetSprites(spritesO);
         // Sorting by name keeps frames in order, since frame index is the position in each list.
@@ -117,8 +119,8 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
         }
         // The id is kept so SetMu can rebuild the hair after a hat is added or removed.
         idToc = id;
-        // Back hair is shown only when no "tocsau" sprites were found.
-        sTocSau.gameObject.SetActive(dicTocDuoi.Values.Count == 0);
+        // Back hair is shown only when "tocsau" sprites were found.
+        sTocSau.gameObject.SetActive(dicTocDuoi.Values.Count != 0);
     }
 
     /// <summary>
@@ -134,10 +136,12 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
             SetToc(idToc);
             return;
         }
+        SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{id}");
+        // An id with no atlas keeps the hat as it was.
+        if (atlas == null) return;
         IsHasMu = true;
         dicMus.Clear();
         dicMuDuois.Clear();
-        SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{id}");
         Sprite[] spritesO = new Sprite[atlas.spriteCount];
         atlas.GetSprites(spritesO);
         var sprites = spritesO.OrderBy(x => x.name).ToArray();
@@ -170,10 +174,9 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
     public void SetVuKhi(string id = "")
     {
         
-        // Assumes the atlas exists and has frames for currentAnimation; otherwise the indexer
-        // throws.
+        // The first frame of currentAnimation shows at once when the atlas has one.
         dicVuKhi = GetSprites(id);
-        sVuKhi.sprite = dicVuKhi[currentAnimation][0];
+        if (dicVuKhi.ContainsKey(currentAnimation)) sVuKhi.sprite = dicVuKhi[currentAnimation][0];
     }
 
     /// <summary>
@@ -222,14 +225,15 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
         sAoChoangTruoc.gameObject.SetActive(dicAoChoangTruoc.Count != 0);
     }
     /// <summary>
-    /// Only "stand1" and "walk1" sprites are kept; other animation keys are dropped.
+    /// Only "stand1" and "walk1" sprites are kept; other animation keys are dropped. An id with no
+    /// atlas gives an empty map.
     /// </summary>
     private Dictionary<string, List<Sprite>> GetSprites(string id)
     {
         SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{id}");
         if(atlas == null)
         {
-            return null;
+            return new Dictionary<string, List<Sprite>>();
         }
         Dictionary<string, List<Sprite>> result = new Dictionary<string, List<Sprite>>();
         Sprite[] spritesO = new Sprite[atlas.spriteCount];
@@ -355,9 +359,8 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
             for (int i = 0; i < bodyParts.Length; i++)
             {
                 var temps = dicOutFits[currentAnimation][i];
-                // An empty body-part list returns from the whole method, so weapon, hat, eye, hair
-                // and cloak are not updated on that frame.
-                if (temps.Count == 0) return;
+                // An empty body-part list skips only that part, which keeps its last sprite.
+                if (temps.Count == 0) continue;
                 bodyParts[i].sprite = temps[frameIndex % temps.Count];
             }
         }
@@ -406,6 +409,7 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
             }
             if (dicAoChoangTruoc.ContainsKey(currentAnimation))
             {
+                sAoChoangTruoc.gameObject.SetActive(true);
                 sAoChoangTruoc.sprite = dicAoChoangTruoc[currentAnimation][frameIndex % dicAoChoangTruoc[currentAnimation].Count];
             }else sAoChoangTruoc.gameObject.SetActive(false);
         }

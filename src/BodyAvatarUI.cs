@@ -102,9 +102,12 @@ public class BodyAvatarUI : MonoBehaviour
     }
     private void LoadOutFit(string path)
     {
+        SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{path}");
+        // A path with no atlas keeps the outfit as it was.
+        if (atlas == null)
+            return;
         // Cleared first so parts of a previous outfit do not mix into the new one.
         dicOutFits.Clear();
-        SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{path}");
         Sprite[] sprites = new Sprite[atlas.spriteCount];
         atlas.GetSprites(sprites);
         // Frame order within each list comes from this text sort. A name with 10 in a given
@@ -242,9 +245,8 @@ public class BodyAvatarUI : MonoBehaviour
                 List<Sprite> partList = dicOutFits[currentAnimation][i];
                 if (partList.Count == 0)
                 {
-                    // Leaves the whole method, so weapon, hat, eyes, hair and capes keep their old
-                    // sprites for this frame.
-                    return;
+                    // Skips only this part, which keeps its old sprite for this frame.
+                    continue;
                 }
                 bodyParts[i].sprite = partList[frameIndex % partList.Count];
             }
@@ -260,32 +262,36 @@ public class BodyAvatarUI : MonoBehaviour
         {
             imgMat.sprite = dicMat[currentAnimation][frameIndex % dicMat[currentAnimation].Count];
         }
-        if (imgToc.enabled && dicToc.ContainsKey(currentAnimation))
+        // The upper hair list may be empty too; that animation then keeps the last sprite.
+        if (imgToc.enabled && dicToc.ContainsKey(currentAnimation) && dicToc[currentAnimation].Count != 0)
         {
             imgToc.sprite = dicToc[currentAnimation][frameIndex % dicToc[currentAnimation].Count];
         }
         // dicTocDuoi can hold an empty list for an animation. The modulo then divides by zero, and
-        // the catch hides the layer.
+        // the catch hides the layer's object until an animation with lower hair shows it again.
         try
         {
             if (imgTocDuoi.enabled && dicTocDuoi.ContainsKey(currentAnimation))
             {
                 imgTocDuoi.sprite = dicTocDuoi[currentAnimation][frameIndex % dicTocDuoi[currentAnimation].Count];
+                imgTocDuoi.gameObject.SetActive(true);
             }
         }
         catch
         {
-            imgTocDuoi.enabled = false;
+            imgTocDuoi.gameObject.SetActive(false);
         }
         if (imgAoChoang.enabled)
         {
+            // Hidden by its object, so that the next animation with back-cape frames shows it again.
             if (dicAoChoang.ContainsKey(currentAnimation))
             {
                 imgAoChoang.sprite = dicAoChoang[currentAnimation][frameIndex % dicAoChoang[currentAnimation].Count];
+                imgAoChoang.gameObject.SetActive(true);
             }
             else
             {
-                imgAoChoang.enabled = false;
+                imgAoChoang.gameObject.SetActive(false);
             }
         }
         if (imgAoChoangTruoc.enabled)

@@ -172,8 +172,9 @@ public class NodePlayer : MonoBehaviour
             timeWaitPostMove += Time.deltaTime;
             if (timeWaitPostMove >= MaxTimeOutPostMove)
             {
-                // Closing this popup logs out.
+                // Closing this popup logs out. Without an answer, it shows again after another wait.
                 PopupManager.instance.CreateThongBao("Mat ket noi", "Thông báo").AddActionClose(() => { UISetting.LogOut(); });
+                timeWaitPostMove = 0;
             }
             return;
         }
@@ -382,7 +383,7 @@ public class NodePlayer : MonoBehaviour
         }).Catch(err =>
         {
             ShowButtonControl();
-            Debug.Log((err as RequestException).Response);
+            Debug.Log(err is RequestException reqE ? reqE.Response : err.ToString());
         });
     }
 
@@ -416,6 +417,11 @@ public class NodePlayer : MonoBehaviour
         {
             // Throws if NodePre is not a known node ID.
             nodeNext = MapFollowPlayer.listNoedThanh[NodePre];
+            // Back over the waypoints reached so far, then to the node left.
+            listMove.RemoveRange(indexMove, listMove.Count - indexMove);
+            listMove.Reverse();
+            listMove.Add(nodeNext.transform);
+            indexMove = 0;
             IsPause = false;
             IsMove = true;
         }
@@ -436,6 +442,11 @@ public class NodePlayer : MonoBehaviour
     public void SetNextMove()
     {
         IsPause = false;
+        // Halfway (a reply without a battle, or a battle won there) the marker only walks on.
+        if (IsMove)
+        {
+            return;
+        }
         // The side quest's closing dialogue posts rewards only if CheckHasAttack flagged them. The
         // quest is removed immediately, not when the dialogue closes.
         if (nodeThanh.IsHasNhiemVuPhu())

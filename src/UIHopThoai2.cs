@@ -128,6 +128,7 @@ public class UIHopThoai2 : PopupBasic
         if (hoithoai == null)
         {
             actionOnTiepTuc?.Invoke();
+            ResetToMain();
             return;
         }
         indexContent = 0;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -79,6 +80,20 @@ public class StoryTests
         Assert.Contains("[marker at PHAI_HOA_LU]", screen);
         Assert.Contains("btnRight [way]", screen);
         Assert.DoesNotContain("[UIHopThoai2]", screen);
+
+        // No answer at all: the disconnect popup, and closing it logs out once.
+        hub.On("move-map", (s, p) => { });
+        try
+        {
+            player.Run("click NodePlayer.ClickRight");
+            player.WaitFor("Mat ket noi", 30);
+            player.Run("click UIThongBao/btnClose");
+            Assert.DoesNotContain("[UIThongBao]", player.WaitFor("[UIChonNhanVat]"));
+        }
+        finally
+        {
+            hub.On("move-map", (s, p) => StoryApi.MoveMap(hub, s, p));
+        }
     }
 
     [Fact]
@@ -167,6 +182,18 @@ public class StoryTests
         return match;
     }
 
+    /// <summary>Whether the marker stands where its node is.</summary>
+    private static bool MarkerOnItsNode()
+    {
+        var done = new TaskCompletionSource<bool>();
+        EngineLoop.Post(() =>
+        {
+            var marker = MapFollowPlayer.instance.playerTarget;
+            done.SetResult(Vector2.Distance(marker.rect.position, marker.nodeThanh.rect.position) <= 0.1f);
+        });
+        return done.Task.Result;
+    }
+
     [Fact]
     public void StoryBattleWonMovesTheStoryOn()
     {
@@ -199,6 +226,7 @@ public class StoryTests
         Assert.Contains("[marker at BAC_KY_BO -> DANG_CHAU]", screen);
         player.Run("click UIBeginAttack.HuyTran");
         Assert.Contains("[marker at BAC_KY_BO]", player.WaitFor("btnTop [way]"));
+        Assert.True(MarkerOnItsNode());
 
         player.Run("click NodePlayer.ClickTop");
         player.WaitFor("[UIHopThoai2]");
@@ -231,5 +259,26 @@ public class StoryTests
         player.Run("click UIHopThoai2/btnSkip");
         Assert.Contains("300 vàng, 100 kinh nghiệm", player.WaitFor("[UIRewardStory]"));
         Assert.Equal(("rewarded", 10), Lock(() => (StoryApi.Status(game.CharacterOf("story6"), "AI_CHAU"), game.CharacterOf("story6").index_story)));
+    }
+
+    [Fact]
+    public void SideMissionsKeepTheirOwnDialogues()
+    {
+        // Leaving a side mission's node, on a move without a battle, keeps the mission there.
+        var player = AtStep("story7", 10, "AI_CHAU");
+        player.Run("click NodePlayer.ClickLeft");
+        player.WaitFor("[marker at NAM_HOA_LU]");
+        Assert.DoesNotContain("[UIHopThoai2]", player.WaitFor("btnRight [way]"));
+        player.Run("click NodePlayer.ClickRight");
+        Assert.Contains("Giúp chúng tôi với", player.WaitFor("Giúp chúng tôi với"));
+
+        // The monk's challenge (CHUA) ends with its own closing scene.
+        player = AtStep("story8", 12, "NAM_DUONG_LAM");
+        player.Run("click NodePlayer.ClickLeft");
+        player.WaitFor("Mô phật");
+        player.Run("click UIHopThoai2/btnSkip");
+        Assert.Contains("La Hán Trận", player.WaitFor("[UIBeginAttack]"));
+        Fight(player, "story8", 1);
+        Assert.Contains("Võ công của tướng quân", player.WaitFor("Võ công của tướng quân"));
     }
 }

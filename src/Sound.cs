@@ -18,5 +18,5 @@ public class Sound
     public float volume = 1f;
 
     [Range(0.1f, 3f)]
-    public float pitch = 3f;
+    public float pitch = 1f;
 }

@@ -21,7 +21,7 @@ public class UIForge : PopupBasic
     int lv = -1;
     /// <summary>
     /// Earlier material cells are hidden before the new list loads; the spinner shown here is
-    /// hidden in GetDetailItem's success branch.
+    /// hidden once GetDetailItem's request ends.
     /// </summary>
     internal void SetInfo(ItemInfoModel item)
     {
@@ -65,6 +65,11 @@ public class UIForge : PopupBasic
                 // replacing the ones hidden in SetInfo.
                 PoolManager.instance.CreateObj("ItemForge", objItemInstalll, scrollListNguyenLieu.content).GetComponent<ItemForge>().SetInfo(item);
             }
+        }).Catch(err =>
+        {
+            Spinner.instance.Hide();
+            if (err is RequestException requestException)
+                PopupManager.instance.ShowReqExMessage(requestException);
         });
     }
 

@@ -27,11 +27,11 @@ public class UIXacNhanDiemDanh : PopupBasic
         this.dailyData = dailyData;
         this.avatar.sprite = avatar;
         this.txtName.text = "Vật Phẩm";
+        txtQuantity.text = dailyData.Reward.Quantity.ToString();
         // Days already checked or still in the future show "Done", and confirming only closes.
         if (!IsCanGetReward())
         {
             txtBtnConfirm.text = "Done";
-            txtQuantity.text = dailyData.Reward.Quantity.ToString();
             return;
         }
         if (IsBuyCheckinDay())

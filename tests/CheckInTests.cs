@@ -31,7 +31,9 @@ public class CheckInTests
         player.Run("click UICotTruyenMoDau/btnClose");
         player.WaitFor("Hôm nay");
         Open(player, today);
-        Assert.Contains("txtBtnConfirm: Nhận Quà", player.WaitFor("[UIXacNhanDiemDanh]"));
+        var confirm = player.WaitFor("[UIXacNhanDiemDanh]");
+        Assert.Contains("txtBtnConfirm: Nhận Quà", confirm);
+        Assert.Contains($"UIXacNhanDiemDanh/txtQuantity: {CheckInApi.DayReward(today).quantity}\n", confirm);
         player.Run("click UIXacNhanDiemDanh/btnConfirm");
         var screen = player.WaitFor("Đã điểm danh");
         Assert.Contains("Đã điểm danh", Day(screen, today));
@@ -41,7 +43,9 @@ public class CheckInTests
         if (today > 1)
         {
             Open(player, today - 1);
-            Assert.Contains("txtBtnConfirm: diamond 5", player.WaitFor("Điểm Danh Bù"));
+            confirm = player.WaitFor("Điểm Danh Bù");
+            Assert.Contains("txtBtnConfirm: diamond 5", confirm);
+            Assert.Contains($"UIXacNhanDiemDanh/txtQuantity: {CheckInApi.DayReward(today - 1).quantity}\n", confirm);
             player.Run("click UIXacNhanDiemDanh/btnConfirm");
             Assert.Contains("Đã điểm danh", Day(player.WaitFor(Bar(2)), today - 1));
             done = new[] { today, today - 1 };

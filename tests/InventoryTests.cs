@@ -104,6 +104,14 @@ public class InventoryTests
         Assert.Contains("UIThongBao/txtInfo: Kiếm Gỗ", player.WaitFor("[UIThongBao]"));
         player.Run("click UIThongBao/btnClose");
         player.Run("click UIForge/btnClose");
+        // The open Kho still holds the level-1 sword, which the server no longer has.
+        player.Run("click UIKho/itemWeareds[4]/btnClick");
+        player.Run("click UIInfoItem.ClickUp");
+        screen = player.WaitFor("Không tìm thấy vật phẩm");
+        Assert.StartsWith("[UIThongBao]", screen);
+        Assert.DoesNotContain("(spinner)", screen);
+        player.Run("click UIThongBao/btnClose");
+        player.Run("click UIForge/btnClose");
         player.Run("click UIKho/btnClose");
         player.Run("click UIMain.ClickKho");
         Assert.Contains("UIKho/itemWeareds[4]/objLv/txtLv: Lv.2", player.WaitFor("Lv.2"));

@@ -55,6 +55,7 @@ public class SettingTests
     public void SoundChoiceHoldsAfterARestart()
     {
         var player = game.MainScreen("amthanh");
+        Assert.All(AudioManager.instance.GetComponents<AudioSource>(), s => Assert.Equal(1f, s.pitch));
         var screen = OpenSetting(player);
         Assert.Contains("btnSound [sprite]: soundOnSprite", screen);
         Assert.DoesNotContain("(sound off)", screen);

@@ -18,7 +18,7 @@ public class ResizeHeightTranfrom : MonoBehaviour
         gridLayout = GetComponent<GridLayoutGroup>();
         if(gridLayout != null)
         {
-            spacingVertical = gridLayout.spacing.x;
+            spacingVertical = gridLayout.spacing.y;
             constraintCount = gridLayout.constraintCount;
         }
         

@@ -40,7 +40,7 @@ public class UIMain : PopupBasic
         }
     }
     /// <summary>
-    /// Every call adds the gold, exp and level-up handlers again and nothing here removes them, so
+    /// Every call adds the gold, exp and level-up handlers again and only OnDestroy removes them, so
     /// calling it twice makes each event update the UI twice.
     /// </summary>
     internal void ReStart()
@@ -53,6 +53,13 @@ public class UIMain : PopupBasic
         Debug.Log( character.CurrentPosition);
         Debug.Log( character.Index_story);
         CotTruyenManager.StartCotTruyen( character.Index_story, character.CurrentPosition);
+    }
+
+    private void OnDestroy()
+    {
+        Action_Game.ChangGold -= ChangeGold;
+        Action_Game.ChangExp -= ChangeExp;
+        Action_Game.LvUp -= LvUp;
     }
 
 	private void OnEnable()

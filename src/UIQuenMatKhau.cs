@@ -16,11 +16,12 @@ public class UIQuenMatKhau : PopupBasic
         inputEmail;
 
     /// <summary>
-    /// Enter in the username field moves focus to the email field; each enable adds another
+    /// Enter in the username field moves focus to the email field; each enable replaces the
     /// listener.
     /// </summary>
     private void OnEnable()
     {
+        inputUserName.onSubmit.RemoveAllListeners();
         inputUserName.onSubmit.AddListener(
             (string a) =>
             {

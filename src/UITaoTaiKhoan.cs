@@ -21,8 +21,9 @@ public class UITaoTaiKhoan : PopupBasic
 
     private void OnEnable()
     {
-        // Enter moves focus from username to password to the repeat field; listeners are added
-        // again on each enable.
+        // Enter moves focus from username to password to the repeat field; listeners are replaced
+        // on each enable.
+        inputUserName.onSubmit.RemoveAllListeners();
         inputUserName.onSubmit.AddListener(
             (string a) =>
             {
@@ -30,6 +31,7 @@ public class UITaoTaiKhoan : PopupBasic
             }
         );
 
+        inputPassWord.onSubmit.RemoveAllListeners();
         inputPassWord.onSubmit.AddListener(
             (string a) =>
             {

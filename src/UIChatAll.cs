@@ -22,6 +22,11 @@ public class UIChatAll : MonoBehaviour
     /// true.
     /// </summary>
     private bool isPauseUpdateMessage;
+    /// <summary>
+    /// Counts the polling loops started; only the latest keeps running, so a restart never leaves
+    /// two loops.
+    /// </summary>
+    private int updateMessageLoop;
     private bool isScaleIn;
     private float originalHeightChatContent;
     private RectTransform chatRectTransform;
@@ -53,7 +58,8 @@ public class UIChatAll : MonoBehaviour
     /// </summary>
     private async UniTaskVoid UpdateMessage()
     {
-        while (!isPauseUpdateMessage)
+        int loop = ++updateMessageLoop;
+        while (!isPauseUpdateMessage && loop == updateMessageLoop)
         {
             if (ChatService.messageRecieved.Count > 0)
             {

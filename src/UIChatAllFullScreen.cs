@@ -18,6 +18,8 @@ public class UIChatAllFullScreen : PopupBasic
     [SerializeField]
     private Button btnSend;
     private bool isPauseUpdateMessage = false;
+    // Counts the polling loops started; only the latest keeps running.
+    private int updateMessageLoop;
     private Queue<UIMessage> messageUIQueue = new Queue<UIMessage>();
     private UnityAction callbackClose;
     private float originalHeightChatContent;
@@ -94,7 +96,8 @@ public class UIChatAllFullScreen : PopupBasic
     private async UniTaskVoid UpdateMessage()
     {
         // Takes at most one message every 300 ms, so a burst of messages shows up gradually.
-        while (!isPauseUpdateMessage)
+        int loop = ++updateMessageLoop;
+        while (!isPauseUpdateMessage && loop == updateMessageLoop)
         {
             if (ChatService.messageRecieved.Count > 0)
             {
@@ -174,5 +177,10 @@ public class UIChatAllFullScreen : PopupBasic
         // Ends the polling loop after its current delay, so messages stay in the queue while the
         // screen is hidden.
         isPauseUpdateMessage = true;
+    }
+
+    private void OnDestroy()
+    {
+        NativeKeyboardManager.RemoveKeyboardHeightChangedListener(OnKeyboardHeightChanged);
     }
 }

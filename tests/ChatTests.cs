@@ -53,6 +53,11 @@ public class ChatTests
         player.WaitFor("uIMessage3/messageText: <color=#57f542>oanh@</color>: chào cả nhà");
         player.Run("click UIMain/UIChatAll/scaleInOutChat");
         Assert.Contains("uIMessage2/messageText: <color=#57f542>nam@</color>: xin chao", player.Run("show"));
+        foreach (var m in new[] { "tin1", "tin2", "tin3" })
+            other.Emit("chat-all", new { message = m });
+        player.WaitFor("nam@</color>: tin1");
+        player.Run("wait 1.5");
+        Assert.DoesNotContain("tin3", player.Run("show"));
 
         player.Run("click UIMain/UIChatAll/iconChat");
         var screen = player.WaitFor("[UIChatAllFullScreen]");
@@ -62,7 +67,7 @@ public class ChatTests
         player.Run("type UIChatAllFullScreen/inputMessage " + Long);
         player.Run("click UIChatAllFullScreen/btnSend");
         other.WaitFor("chat-all", Long[..50] + "\"");
-        Assert.Equal(3, other.Got("chat-all").Count);
+        Assert.Equal(6, other.Got("chat-all").Count);
         player.WaitFor("oanh@</color>: " + Long[..50] + "\n");
         player.Run("click UIChatAllFullScreen/btnClose");
         screen = player.WaitFor("UIChatAll/iconChat");

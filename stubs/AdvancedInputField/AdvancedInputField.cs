@@ -30,5 +30,10 @@ namespace AdvancedInputFieldPlugin
         {
             heightListeners.Add(listener);
         }
+
+        public static void RemoveKeyboardHeightChangedListener(Action<int> listener)
+        {
+            heightListeners.Remove(listener);
+        }
     }
 }

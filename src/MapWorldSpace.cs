@@ -21,8 +21,8 @@ public class MapWorldSpace : MonoBehaviour
     private NPCKhuVuc npcKhu;
 
     /// <summary>
-    /// Other players keyed by socket id; only touched inside UnityThread callbacks, except the
-    /// ContainsKey checks made on the socket thread.
+    /// Other players keyed by socket id; only touched on the main thread, inside UnityThread
+    /// callbacks and OnDisable.
     /// </summary>
     private readonly Dictionary<string, PlayerBodyWorlSpace> listPlayerOther = new Dictionary<string, PlayerBodyWorlSpace>();
     private GameObject objItemChatInstall;
@@ -80,19 +80,19 @@ public class MapWorldSpace : MonoBehaviour
     private void OnChatArea(SocketIOResponse obj)
     {
         ChatAllModel data = obj.GetValue<ChatAllModel>();
-        PlayerBodyWorlSpace target = null;
-        if (data.From.SocketId == player.IDSocket)
-        {
-            target = player;
-        }
-        else if (listPlayerOther.ContainsKey(data.From.SocketId))
-        {
-            target = listPlayerOther[data.From.SocketId];
-        }
-        if (target == null) return;
-
         UnityThread.executeInUpdate(() =>
         {
+            PlayerBodyWorlSpace target = null;
+            if (data.From.SocketId == player.IDSocket)
+            {
+                target = player;
+            }
+            else if (listPlayerOther.ContainsKey(data.From.SocketId))
+            {
+                target = listPlayerOther[data.From.SocketId];
+            }
+            if (target == null) return;
+
             GameObject item = PoolManager.instance.CreateObj("ItemChatWorldSpace", objItemChatInstall, target.tfCanvas);
             item.transform.localPosition = Vector3.zero;
             item.GetComponent<ItemChatWorldSpace>().SetContent(data.Message);
@@ -144,16 +144,17 @@ public class MapWorldSpace : MonoBehaviour
     /// </summary>
     private void CreatePlayerOther(JSONNode clothes, string idsocket, string name, int lv, Vector2 postion)
     {
-        if (idsocket != SocketManager.socket.Id && !listPlayerOther.ContainsKey(idsocket))
+        if (idsocket != SocketManager.socket.Id)
         {
             UnityThread.executeInUpdate(() =>
             {
+                // Checked here on the main thread, after a queued clear or an earlier queued spawn
+                // of the same id has run.
+                if (listPlayerOther.ContainsKey(idsocket)) return;
                 PlayerBodyWorlSpace player = PoolManager.instance.CreateObj("PlayerBodyWorlSpace", objPlayerInstall, this.transform)
                 .GetComponent<PlayerBodyWorlSpace>();
                 player.SetInfo(clothes, idsocket, postion);
                 player.SetName(name, lv);
-                // Add runs on the main thread; a second queued spawn for the same id before this
-                // runs would make Add throw on the duplicate key.
                 listPlayerOther.Add(idsocket, player);
             });
         }
@@ -168,29 +169,28 @@ public class MapWorldSpace : MonoBehaviour
         // Only ids already present are removed; a leave for an unknown id does nothing.
         JSONNode res = JSON.Parse(obj.ToString())[0];
         string idsocket = res["socketIdLeave"];
-        if (listPlayerOther.ContainsKey(idsocket))
+        UnityThread.executeInUpdate(() =>
         {
-            UnityThread.executeInUpdate(() =>
+            if (listPlayerOther.ContainsKey(idsocket))
             {
                 listPlayerOther[idsocket].SetActive(false);
                 listPlayerOther.Remove(idsocket);
-            });
-
-        }
+            }
+        });
     }
     private void OnMarket_move(SocketIOResponse obj)
     {
         JSONNode res = JSON.Parse(obj.ToString())[0];
         string idsocket = res["socketId"];
-        if (listPlayerOther.ContainsKey(idsocket))
+        UnityThread.executeInUpdate(() =>
         {
-            UnityThread.executeInUpdate(() =>
+            // Moves for players not yet spawned are dropped, so they sit at their join
+            // position until the next move.
+            if (listPlayerOther.ContainsKey(idsocket))
             {
-                // Moves for players not yet spawned are dropped, so they sit at their join
-                // position until the next move.
                 listPlayerOther[idsocket].Move(new Vector2(res["x"], res["y"]));
-            });
-        }
+            }
+        });
     }
 
     private void ShowCloseUIMain(bool value)
@@ -257,6 +257,7 @@ public class MapWorldSpace : MonoBehaviour
         SocketManager.socket.Off("change-market-area");
         SocketManager.socket.Off("leave-market-area");
         SocketManager.socket.Off("market-move");
+        SocketManager.socket.Off("chat-area");
         // Handlers are removed before the leave event is sent, so late area events are not applied
         // to a closed map.
         SocketManager.socket.Emit("leave-market-area");

@@ -50,9 +50,9 @@ public class UIDSItemChoTroi : MonoBehaviour
             .Then(response =>
             {
                 sellingItems = new List<SellingItemInfoModel>(response.items);
-                // Integer division plus one: Total 30 with size 15 gives 3 pages, and Total 0
-                // gives 1.
-                totalPage = response.pagination.Total / size + 1;
+                // Rounds up, with one page at least: Total 30 with size 15 gives 2 pages, 31 gives 3,
+                // and Total 0 gives 1.
+                totalPage = (response.pagination.Total - 1) / size + 1;
                 tcs.TrySetResult(response);
             })
             .Catch(error =>
@@ -89,23 +89,34 @@ public class UIDSItemChoTroi : MonoBehaviour
     public void NextPage()
     {
         currentPage++;
-        // The arrow stays disabled until the page loads, so repeated clicks cannot skip pages
-        // mid-request.
+        // The arrow stays disabled until the page loads or fails, so repeated clicks cannot skip
+        // pages mid-request.
         btnNext.interactable = false;
-        _ = GetDSItems().ContinueWith(_ =>
+        GetDSItems().ContinueWith(_ =>
         {
             LoadDSItem();
-        }); ;
+        }).Forget(error =>
+        {
+            // The page stays as it was, and the arrows are reset for another try.
+            currentPage--;
+            LoadDSItem();
+            if (error is RequestException reqEx) PopupManager.instance.ShowReqExMessage(reqEx);
+        });
     }
 
     void PrevPage()
     {
         currentPage--;
         btnPrev.interactable = false;
-        _ = GetDSItems().ContinueWith(_ =>
+        GetDSItems().ContinueWith(_ =>
         {
             LoadDSItem();
-        }); ;
+        }).Forget(error =>
+        {
+            currentPage++;
+            LoadDSItem();
+            if (error is RequestException reqEx) PopupManager.instance.ShowReqExMessage(reqEx);
+        });
     }
 
     void SetUINextPrev()

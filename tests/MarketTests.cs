@@ -115,6 +115,14 @@ public class MarketTests
         Assert.True(Eventually(() => !player.Run("show").Contains("binh")));
         other.Emit("join-market-area");
         player.WaitFor("Lv.3 binh");
+        using (var passing = new OtherPlayer(game, "chi"))
+        {
+            passing.Emit("join-market-area");
+            passing.Emit("leave-market-area");
+            other.WaitFor("leave-market-area", passing.Socket.Id);
+        }
+        player.Run("wait 0.5");
+        Assert.DoesNotContain("Lv.1 chi", player.Run("show"));
 
         player.Run("click UIMain/btnClose");
         other.WaitFor("leave-market-area");
@@ -145,6 +153,13 @@ public class MarketTests
         Assert.DoesNotContain("[UIChuyenKhu]", screen);
         first.WaitFor("leave-market-area", "socketIdLeave");
         second.WaitFor("join-market-area", "\"name\":\"em\"");
+
+        player.Run("enter ChoTroi/MapWorldSpace/NPCKhuVuc");
+        player.WaitFor("ButtonItemChuyenKhu[2]/txtKhu: 3");
+        player.Run("click UIChuyenKhu/scroll/content/ButtonItemChuyenKhu[1]/btnClick");
+        Assert.True(Eventually(() => second.Got("join-market-area").Count(j => j.Contains("\"name\":\"em\"")) == 2));
+        player.Run("wait 0.5");
+        Assert.Contains("Lv.1 dao", player.Run("show"));
     }
 
     [Fact]
@@ -168,6 +183,22 @@ public class MarketTests
         Assert.DoesNotContain("item[1]/", screen);
         player.Run("click UIChoTroi/dsItemChoTroi/btnPrev");
         player.WaitFor("txtPage: 1/2");
+        Dictionary<string, Session> ended;
+        lock (game.Server.State)
+        {
+            var id = game.Server.State.FindAccount("hanh").user_id;
+            ended = game.Server.State.AccessTokens.Where(t => t.Value.AccountId == id).ToDictionary(t => t.Key, t => t.Value);
+            foreach (var t in ended.Keys)
+                game.Server.State.AccessTokens.Remove(t);
+        }
+        player.Run("click UIChoTroi/dsItemChoTroi/btnNext");
+        screen = player.WaitFor("[UIThongBao]");
+        Assert.Contains("btnNext [button]", screen);
+        Assert.Contains("txtPage: 1/2", screen);
+        player.Run("click UIThongBao/btnClose");
+        lock (game.Server.State)
+            foreach (var t in ended)
+                game.Server.State.AccessTokens.Add(t.Key, t.Value);
 
         player.Run("click UIChoTroi/dsItemChoTroi/dsItems/item[0]/btnClick");
         Assert.Contains("Tóc Búi", player.WaitFor("[UIXacNhanMuaChoTroi]"));
@@ -181,6 +212,7 @@ public class MarketTests
         player.WaitFor("Mua thành công");
         screen = player.WaitFor("UIChoTroi/txtMoney: 886");
         Assert.Contains("item[1]/txtPrice: 113", screen);
+        Assert.Contains("txtPage: 1/1", screen);
         player.Run("click UIThongBao/btnClose");
         Assert.DoesNotContain("[UIXacNhanMuaChoTroi]", player.Run("show"));
         lock (game.Server.State)

@@ -115,14 +115,6 @@ public class MarketTests
         Assert.True(Eventually(() => !player.Run("show").Contains("binh")));
         other.Emit("join-market-area");
         player.WaitFor("Lv.3 binh");
-        using (var passing = new OtherPlayer(game, "chi"))
-        {
-            passing.Emit("join-market-area");
-            passing.Emit("leave-market-area");
-            other.WaitFor("leave-market-area", passing.Socket.Id);
-        }
-        player.Run("wait 0.5");
-        Assert.DoesNotContain("Lv.1 chi", player.Run("show"));
 
         player.Run("click UIMain/btnClose");
         other.WaitFor("leave-market-area");

@@ -150,6 +150,13 @@ public class MarketTests
         Assert.DoesNotContain("[UIChuyenKhu]", screen);
         first.WaitFor("leave-market-area", "socketIdLeave");
         second.WaitFor("join-market-area", "\"name\":\"em\"");
+
+        player.Run("enter ChoTroi/MapWorldSpace/NPCKhuVuc");
+        player.WaitFor("ButtonItemChuyenKhu[2]/txtKhu: 3");
+        player.Run("click UIChuyenKhu/scroll/content/ButtonItemChuyenKhu[1]/btnClick");
+        Assert.True(Eventually(() => second.Got("join-market-area").Count(j => j.Contains("\"name\":\"em\"")) == 2));
+        player.Run("wait 0.5");
+        Assert.Contains("Lv.1 dao", player.Run("show"));
     }
 
     [Fact]
@@ -173,6 +180,22 @@ public class MarketTests
         Assert.DoesNotContain("item[1]/", screen);
         player.Run("click UIChoTroi/dsItemChoTroi/btnPrev");
         player.WaitFor("txtPage: 1/2");
+        Dictionary<string, Session> ended;
+        lock (game.Server.State)
+        {
+            var id = game.Server.State.FindAccount("hanh").user_id;
+            ended = game.Server.State.AccessTokens.Where(t => t.Value.AccountId == id).ToDictionary(t => t.Key, t => t.Value);
+            foreach (var t in ended.Keys)
+                game.Server.State.AccessTokens.Remove(t);
+        }
+        player.Run("click UIChoTroi/dsItemChoTroi/btnNext");
+        screen = player.WaitFor("[UIThongBao]");
+        Assert.Contains("btnNext [button]", screen);
+        Assert.Contains("txtPage: 1/2", screen);
+        player.Run("click UIThongBao/btnClose");
+        lock (game.Server.State)
+            foreach (var t in ended)
+                game.Server.State.AccessTokens.Add(t.Key, t.Value);
 
         player.Run("click UIChoTroi/dsItemChoTroi/dsItems/item[0]/btnClick");
         Assert.Contains("Tóc Búi", player.WaitFor("[UIXacNhanMuaChoTroi]"));
@@ -186,6 +209,7 @@ public class MarketTests
         player.WaitFor("Mua thành công");
         screen = player.WaitFor("UIChoTroi/txtMoney: 886");
         Assert.Contains("item[1]/txtPrice: 113", screen);
+        Assert.Contains("txtPage: 1/1", screen);
         player.Run("click UIThongBao/btnClose");
         Assert.DoesNotContain("[UIXacNhanMuaChoTroi]", player.Run("show"));
         lock (game.Server.State)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using GameServer;
 using SocketIOClient;
 using UnityEngine;
@@ -67,16 +66,14 @@ public class BattleTests
 
     private static int[,] ClientBoard()
     {
-        var done = new TaskCompletionSource<int[,]>();
-        EngineLoop.Post(() =>
+        return GameFixture.OnMainThread(() =>
         {
             var board = new int[18, 8];
             for (int r = 0; r < 18; r++)
                 for (int c = 0; c < 8; c++)
                     board[r, c] = (int)BoardGame.instance.allCells[r, c].cellType;
-            done.SetResult(board);
+            return board;
         });
-        return done.Task.Result;
     }
 
     [Fact]

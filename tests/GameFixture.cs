@@ -60,6 +60,14 @@ public sealed class GameFixture : IDisposable
             return Server.State.CharactersOf(Server.State.FindAccount(user).user_id).First();
     }
 
+    /// <summary>What read gives when run on the main thread, between frames, as the scripts see it.</summary>
+    public static T OnMainThread<T>(Func<T> read)
+    {
+        var done = new System.Threading.Tasks.TaskCompletionSource<T>();
+        UnityEngine.EngineLoop.Post(() => done.SetResult(read()));
+        return done.Task.Result;
+    }
+
     public void Dispose()
     {
         player?.Dispose();

@@ -105,10 +105,8 @@ public class MarketTests
         Assert.Contains("UIChatWordSpace/btnIconChat", screen);
         other.WaitFor("join-market-area", "\"name\":\"an\"");
         // The default hair has no back-hair ("tocsau") frames, so its layer is hidden.
-        var backHair = new System.Threading.Tasks.TaskCompletionSource<bool>();
-        UnityEngine.EngineLoop.Post(() => backHair.SetResult(UnityEngine.Object.FindObjectsOfType<PlayerBodyWorlSpace>()
+        Assert.False(GameFixture.OnMainThread(() => UnityEngine.Object.FindObjectsOfType<PlayerBodyWorlSpace>()
             .First(b => b.IsLocal).transform.Find("bodyTrangPhuc/sTocSau").gameObject.activeSelf));
-        Assert.False(backHair.Task.Result);
 
         player.Run("click MapWorldSpace.SetPositionMove 1.5,0.5");
         other.WaitFor("market-move", "\"x\":1.5,\"y\":0.5");

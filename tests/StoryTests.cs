@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -185,13 +184,11 @@ public class StoryTests
     /// <summary>Whether the marker stands where its node is.</summary>
     private static bool MarkerOnItsNode()
     {
-        var done = new TaskCompletionSource<bool>();
-        EngineLoop.Post(() =>
+        return GameFixture.OnMainThread(() =>
         {
             var marker = MapFollowPlayer.instance.playerTarget;
-            done.SetResult(Vector2.Distance(marker.rect.position, marker.nodeThanh.rect.position) <= 0.1f);
+            return Vector2.Distance(marker.rect.position, marker.nodeThanh.rect.position) <= 0.1f;
         });
-        return done.Task.Result;
     }
 
     [Fact]

@@ -91,14 +91,10 @@ namespace Cysharp.Threading.Tasks
         public void Forget() => AsTask().ContinueWith(t => UniTaskLog.Exception(t.Exception.GetBaseException()),
             TaskContinuationOptions.OnlyOnFaulted);
 
-        /// <summary>
-        /// The handler gets what the task throws, on the thread that called Forget (the main thread) unless told
-        /// otherwise.
-        /// </summary>
-        public void Forget(Action<Exception> exceptionHandler, bool handleExceptionOnMainThread = true) =>
+        /// <summary>The handler gets what the task throws, on the thread that called Forget (the main thread).</summary>
+        public void Forget(Action<Exception> exceptionHandler) =>
             AsTask().ContinueWith(t => exceptionHandler(t.Exception.GetBaseException()), CancellationToken.None,
-                TaskContinuationOptions.OnlyOnFaulted,
-                handleExceptionOnMainThread ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default);
+                TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     [AsyncMethodBuilder(typeof(UniTaskMethodBuilder<>))]

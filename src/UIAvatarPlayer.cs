@@ -80,25 +80,25 @@ public class UIAvatarPlayer : UIAvatar
                 {
                     SetVuKhi(item.LevelItemInfo.Avatar);
                 }
-                else if (item.Item.Type == "THOI_TRANG_MAT")
+                else if (item.Item.Type == ITEM_TYPE.THOI_TRANG_MAT)
                 {
                     SetEye(item.LevelItemInfo.Avatar);
                 }
-                else if (item.Item.Type == "THOI_TRANG_TOC")
+                else if (item.Item.Type == ITEM_TYPE.THOI_TRANG_TOC)
                 {
                     SetToc(item.LevelItemInfo.Avatar);
                 }
-                else if (item.Item.Type == "THOI_TRANG_MU")
+                else if (item.Item.Type == ITEM_TYPE.THOI_TRANG_MU)
                 {
                     SetMu(item.LevelItemInfo.Avatar);
                 }
 
-                else if (item.Item.Type == "TRANG_PHUC")
+                else if (item.Item.Type == ITEM_TYPE.THOI_TRANG_QUAN_AO)
                 {
                     SetQuanAo(item.LevelItemInfo.Avatar);
                 }
 
-                else if (item.Item.Type == "THOI_TRANG_AO_CHOANG")
+                else if (item.Item.Type == ITEM_TYPE.THOI_TRANG_AO_CHOANG)
                 {
                     SetAoChoang(item.LevelItemInfo.Avatar);
                 }

@@ -56,13 +56,13 @@ public class TrunkManager : MonoBehaviour
             foreach (var trunkRaw in jSON[0].AsArray)
             {
                 TrunkWrapper trunk = JsonUtility.FromJson<TrunkWrapper>(trunkRaw.Value.ToString());
-                var obj = PoolManager.instance.CreateObj("ButtonTrunk", objButtonTrunkInstall, transform).GetComponent<ButtonTrunk>();
+                var btnTrunk = PoolManager.instance.CreateObj("ButtonTrunk", objButtonTrunkInstall, transform).GetComponent<ButtonTrunk>();
 
                 // The closure captures this iteration's trunk and button, so each button opens its
                 // own chest.
-                obj.SetInfo(trunk.Quantity, trunk.Trunk.Avatar, () =>
+                btnTrunk.SetInfo(trunk.Quantity, trunk.Trunk.Avatar, () =>
                 {
-                    OpenTrunk(trunk.Trunk.Trunk_id, obj);
+                    OpenTrunk(trunk.Trunk.Trunk_id, btnTrunk);
                 });
             }
         });
@@ -84,9 +84,9 @@ public class TrunkManager : MonoBehaviour
             // SubItem.
             JSONNode jsonNode = JSON.Parse(res.Text)[0];
             List<SubItem> subItemsAniTrunk = new List<SubItem>();
-            foreach (var rers in jsonNode.AsArray)
+            foreach (var itemRaw in jsonNode.AsArray)
             {
-                SubItem subItem = JsonUtility.FromJson<SubItem>(rers.Value.ToString());
+                SubItem subItem = JsonUtility.FromJson<SubItem>(itemRaw.Value.ToString());
                 subItemsAniTrunk.Add(subItem);
             }
 

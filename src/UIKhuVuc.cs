@@ -30,19 +30,18 @@ public class UIKhuVuc : PopupBasic
             itemKV.SetInfo(namePrefab, name, () =>
             {
                 Close();
-                // The lambda's obj shadows nothing outside it; it is the loaded target, and an
-                // unknown path just closes this popup.
-                var obj = ScripTableManager.instance.GetObject(pathAction);
-                if (obj == null) return;
+                // target is the loaded object, and an unknown path just closes this popup.
+                var target = ScripTableManager.instance.GetObject(pathAction);
+                if (target == null) return;
                 // Popup prefabs go through PopupManager, while anything else is spawned through
                 // the pool with no parent.
-                if (obj.GetComponent<PopupBasic>() != null)
+                if (target.GetComponent<PopupBasic>() != null)
                 {
-                    PopupManager.instance.CreateObj(pathAction, obj);
+                    PopupManager.instance.CreateObj(pathAction, target);
                 }
                 else
                 {
-                    PoolManager.instance.CreateObj(pathAction, obj, null);
+                    PoolManager.instance.CreateObj(pathAction, target, null);
                 }
             });
         }

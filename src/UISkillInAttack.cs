@@ -42,7 +42,7 @@ public class UISkillInAttack : MonoBehaviour
                 }
             }));
             Debug.Log("Mana_usage: " + skillInfo.LevelSkillInfo.Stat.Mana_usage.ToString() + " - PlayerMp: " + CharacterManager.instance.GetCharacter().Mp.ToString());
-            listSkill[i].SetEnabled(CharacterManager.instance.GetCharacter().Mp >= skillInfo.LevelSkillInfo.Stat.Mana_usage ? true : false);
+            listSkill[i].SetEnabled(CharacterManager.instance.GetCharacter().Mp >= skillInfo.LevelSkillInfo.Stat.Mana_usage);
         }
     }
 
@@ -66,7 +66,7 @@ public class UISkillInAttack : MonoBehaviour
 
     void ShowThongBao(string value = "Không thể dùng kỹ năng")
     {
-        ObjThongBaoDungVatPham.instance.SetContent(value); ;
+        ObjThongBaoDungVatPham.instance.SetContent(value);
     }
 
     /// <summary>

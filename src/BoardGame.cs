@@ -31,7 +31,7 @@ public class BoardGame : MonoBehaviour
     /// <summary>
     /// Lưu trữ tất cả những cục dữ liệu gửi đến
     /// </summary>
-    readonly List<JSONNode> ListTest = new List<JSONNode>();
+    readonly List<JSONNode> eventQueue = new List<JSONNode>();
     public GameObject[] cellPrefabs;
     /// <summary>
     /// Parent of every pooled cell object, so CreateBoard can deactivate all of them by walking its
@@ -101,7 +101,7 @@ public class BoardGame : MonoBehaviour
         // The list and IsStartXuLy are touched only on the main thread, where the chain reads them.
         UnityThread.executeInUpdate(() =>
         {
-            ListTest.Add(data); // thêm dl dc gửi đến vào 1 list 
+            eventQueue.Add(data); // thêm dl dc gửi đến vào 1 list 
             if (!IsStartXuLy)
             {
                 IsStartXuLy = true;
@@ -162,9 +162,9 @@ public class BoardGame : MonoBehaviour
         }
         // The head of the list is read, not removed; each branch removes it only after its own
         // waits, so a new event cannot be handled before it.
-        if (ListTest.Count > 0)
+        if (eventQueue.Count > 0)
         {
-            var data = ListTest[0]; //Copy cục dữ liệu đầu tiên trong danh sách dữ liệu nhận được
+            var data = eventQueue[0]; //Copy cục dữ liệu đầu tiên trong danh sách dữ liệu nhận được
 
            
             HieuUngManager.instance.CheckRemove(data["playerStatus"]);
@@ -228,7 +228,7 @@ public class BoardGame : MonoBehaviour
                         }
                     }
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     uiInAttack.CountTime();
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
@@ -270,7 +270,7 @@ public class BoardGame : MonoBehaviour
                             IsMore2Turn = true;
                             ShowMoreTurn(remainingTurn);
                         }
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         uiInAttack.CountTime();
                         StartCoroutine(XuLyNewCell(0.25f));
                     }
@@ -288,7 +288,7 @@ public class BoardGame : MonoBehaviour
                         CreateAniOtherMove(row1, col1, row2, col2);
                         // The event is removed before the 0.2 s wait, so the swap and the next
                         // step run on the rest of the list.
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         yield return new WaitForSeconds(0.2f);
                         HideAniOtherMove();
                         SwapCellBot(row1, col1, row2, col2);
@@ -298,20 +298,20 @@ public class BoardGame : MonoBehaviour
 
                     break;
                 case "INVALID_MOVE":
-                    var dataJson = data;
+                    {
+                        Debug.Log(data);
+                        var row1 = (int)data["data"]["move"]["row1"];
+                        var col1 = (int)data["data"]["move"]["col1"];
+                        var row2 = (int)data["data"]["move"]["row2"];
+                        var col2 = (int)data["data"]["move"]["col2"];
+                        // Swaps the two cells again; this assumes the cells were already swapped on
+                        // screen when the move was sent.
+                        SwapCellBot(row1, col1, row2, col2);
+                        yield return new WaitForSeconds(0.2f);
 
-                    Debug.Log(dataJson);
-                    var row11 = (int)dataJson["data"]["move"]["row1"];
-                    var col11 = (int)dataJson["data"]["move"]["col1"];
-                    var row21 = (int)dataJson["data"]["move"]["row2"];
-                    var col21 = (int)dataJson["data"]["move"]["col2"];
-                    // Swaps the two cells again; this assumes the cells were already swapped on
-                    // screen when the move was sent.
-                    SwapCellBot(row11, col11, row21, col21);
-                    yield return new WaitForSeconds(0.2f);
-
-                    ListTest.RemoveAt(0);
-                    StartCoroutine(XuLyNewCell(0.25f));
+                        eventQueue.RemoveAt(0);
+                        StartCoroutine(XuLyNewCell(0.25f));
+                    }
                     break;
                 case "END_MATCH":
                     {
@@ -358,7 +358,7 @@ public class BoardGame : MonoBehaviour
                         }
                     }
                    
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell());
                     break;
                 case "SKILL_TRIGGER":
@@ -373,7 +373,7 @@ public class BoardGame : MonoBehaviour
                     else
                     {
                         uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         StartCoroutine(XuLyNewCell(0.25f));
                     }
                     
@@ -381,7 +381,7 @@ public class BoardGame : MonoBehaviour
                 case "SKILL_TRIGGER_END":
 
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 case "ITEM_SUPPORT_START":
@@ -406,13 +406,13 @@ public class BoardGame : MonoBehaviour
                         khungYouTurn.SetTurn( BOARD_STATUS.WAIT_TURN);
                     }
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 case "ITEM_SUPPORT_END":
 
                     SetTurn(statusTurn);
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 // An unknown type is logged but neither removed nor continued, so the chain stops
@@ -566,7 +566,7 @@ public class BoardGame : MonoBehaviour
             }
         }
 
-        ListTest.RemoveAt(0);
+        eventQueue.RemoveAt(0);
         StartCoroutine(XuLyNewCell(.5f));
     }
     void ShowMoreTurn(int turn)
@@ -682,6 +682,6 @@ public class BoardGame : MonoBehaviour
                 allCell.gameObject.SetActive(false);
             }
         }
-        ListTest.Clear();
+        eventQueue.Clear();
     }
 }

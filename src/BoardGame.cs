@@ -122,7 +122,7 @@ public class BoardGame : MonoBehaviour
         // Hides old cells and deactivates pooled children before refilling, so nothing from a
         // previous match stays on screen.
         for (int i = 0; i < SO_DONG; ++i)
-            for (int j = 0; j < 8; ++j)
+            for (int j = 0; j < SO_COT; ++j)
             {
                 allCells[i, j]?.Hide();
             }
@@ -133,7 +133,7 @@ public class BoardGame : MonoBehaviour
 
         for (int i = 0; i < SO_DONG; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < SO_COT; j++)
             {
                 TaoCandy(i, j, data[i, j]); //tạo candy cho toàn bộ cục kẹo trên board bằng các giá trị lưu trên mảng 2 chiều data
             }
@@ -533,7 +533,7 @@ public class BoardGame : MonoBehaviour
         // Counts the empty slots seen so far in a column; each cell above them moves down by that
         // count. Example: rows 0 and 1 empty means the cell at row 4 moves to row 2.
         int soFrameBienDiChuyen = 0;
-        for (int cot = 0; cot < 8; ++cot)
+        for (int cot = 0; cot < SO_COT; ++cot)
         {
             for (int dong = 0; dong < SO_DONG; ++dong)
             {

@@ -607,16 +607,15 @@ public class BoardGame : MonoBehaviour
     /// <param name="cot">cell col number in allCells</param>
     GameObject TaoCandy(int dong, int cot, int cellType)
     {
-        int kt_dong = dong, kt_cot = cot;
         var obj = PoolManager.instance.CreateObj(cellType.ToString(), cellPrefabs[cellType], tfBoardGame);
 
         obj.transform.SetParent(tfBoardGame);
 
         obj.transform.localPosition = CreatPosition(dong, cot);
         obj.SetActive(true);
-        CellBoard inBoard1 = obj.GetComponent<CellBoard>();
-        inBoard1.SetValue(kt_dong, kt_cot);
-        allCells[kt_dong, kt_cot] = inBoard1;
+        CellBoard cell = obj.GetComponent<CellBoard>();
+        cell.SetValue(dong, cot);
+        allCells[dong, cot] = cell;
 
         return obj;
     }

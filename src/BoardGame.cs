@@ -179,9 +179,9 @@ public class BoardGame : MonoBehaviour
                 case "MATCHES":
                     SoLanNo++;
                     AudioManager.instance.Play("explodechess");
-                    // TestMatches removes this event and continues the chain itself after the
+                    // HandleMatches removes this event and continues the chain itself after the
                     // cells fall and refill.
-                    StartCoroutine(TestMatches(data));
+                    StartCoroutine(HandleMatches(data));
                     uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
                     break;
                 case "FINISH_TURN":
@@ -362,12 +362,12 @@ public class BoardGame : MonoBehaviour
                     StartCoroutine(XuLyNewCell());
                     break;
                 case "SKILL_TRIGGER":
-                    // A skill with matches goes through TestMatches, which removes the event and
+                    // A skill with matches goes through HandleMatches, which removes the event and
                     // continues the chain.
                     if (data.HasKey("matches"))
                     {
                         SoLanNo++;
-                        StartCoroutine(TestMatches(data));
+                        StartCoroutine(HandleMatches(data));
                         uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
                     }
                     else
@@ -475,7 +475,7 @@ public class BoardGame : MonoBehaviour
     /// Clears the matched cells, drops the remaining cells down each column, places the server's
     /// refill cells, then removes the event and continues the chain.
     /// </summary>
-    IEnumerator TestMatches(JSONNode data)
+    IEnumerator HandleMatches(JSONNode data)
     {
         var IsDamge = false;
 

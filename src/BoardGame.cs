@@ -481,14 +481,14 @@ public class BoardGame : MonoBehaviour
 
         for (int idArray = 0; idArray < data["matches"].AsArray.Count; idArray++)
         {
-            var local_array_content = data["matches"][idArray];
-            var local_array_length = local_array_content.AsArray.Count;
+            var matchGroup = data["matches"][idArray];
+            var matchGroupLength = matchGroup.AsArray.Count;
 
-            for (int i = 0; i < local_array_length; i++)
+            for (int i = 0; i < matchGroupLength; i++)
             {
-                var cmdDataObject = local_array_content[i];
-                int dong = (int)cmdDataObject["r"];
-                int cot = (int)cmdDataObject["c"];
+                var matchedCell = matchGroup[i];
+                int dong = (int)matchedCell["r"];
+                int cot = (int)matchedCell["c"];
 
                
                 try
@@ -558,10 +558,10 @@ public class BoardGame : MonoBehaviour
         {
             for (int i = 0; i < data["refillItems"].AsArray.Count; ++i)
             {
-                var cmdDataObject = data["refillItems"][i];
-                int dong = (int)cmdDataObject["r"];
-                int cot = (int)cmdDataObject["c"];
-                int cellType = (int)cmdDataObject["t"];
+                var refillCell = data["refillItems"][i];
+                int dong = (int)refillCell["r"];
+                int cot = (int)refillCell["c"];
+                int cellType = (int)refillCell["t"];
                 TaoCandy(dong, cot, cellType);
             }
         }

@@ -118,17 +118,17 @@ public class MapWorldSpace : MonoBehaviour
                     npcKhu.SetKhu((int)res["areaId"]);
                 }
                 Spinner.instance.Hide();
-                foreach (var otheter in listPlayerOther)
+                foreach (var other in listPlayerOther)
                 {
-                    otheter.Value.SetActive(false);
+                    other.Value.SetActive(false);
                 }
                 listPlayerOther.Clear();
             });
            
-            foreach (var otheter in res["players"].AsArray)
+            foreach (var other in res["players"].AsArray)
             {
-                CreatePlayerOther(otheter.Value["clothes"], otheter.Value["socketId"], otheter.Value["name"], otheter.Value["level"],
-                    new Vector2(otheter.Value["position"]["x"], otheter.Value["position"]["y"]));
+                CreatePlayerOther(other.Value["clothes"], other.Value["socketId"], other.Value["name"], other.Value["level"],
+                    new Vector2(other.Value["position"]["x"], other.Value["position"]["y"]));
             }
         }
         else
@@ -151,11 +151,11 @@ public class MapWorldSpace : MonoBehaviour
                 // Checked here on the main thread, after a queued clear or an earlier queued spawn
                 // of the same id has run.
                 if (listPlayerOther.ContainsKey(idsocket)) return;
-                PlayerBodyWorlSpace player = PoolManager.instance.CreateObj("PlayerBodyWorlSpace", objPlayerInstall, this.transform)
+                PlayerBodyWorlSpace otherPlayer = PoolManager.instance.CreateObj("PlayerBodyWorlSpace", objPlayerInstall, this.transform)
                 .GetComponent<PlayerBodyWorlSpace>();
-                player.SetInfo(clothes, idsocket, postion);
-                player.SetName(name, lv);
-                listPlayerOther.Add(idsocket, player);
+                otherPlayer.SetInfo(clothes, idsocket, postion);
+                otherPlayer.SetName(name, lv);
+                listPlayerOther.Add(idsocket, otherPlayer);
             });
         }
     }
@@ -248,9 +248,9 @@ public class MapWorldSpace : MonoBehaviour
         player.SetActive(false);
         ShowCloseUIMain(false);
         MapFollowPlayer.instance.SetActive(true);
-        foreach (var a in listPlayerOther)
+        foreach (var other in listPlayerOther)
         {
-            a.Value.gameObject.SetActive(false);
+            other.Value.gameObject.SetActive(false);
         }
         listPlayerOther.Clear();
         SocketManager.socket.Off("join-market-area");

@@ -149,7 +149,7 @@ public class UIHopThoai2 : PopupBasic
         string text = content[1];
         // A new speaker takes the next free slot, equal to the number of speakers so far;
         // tfPositionTaoAvatar must have a slot for each speaker.
-        int index2 = listAvatar.Count;
+        int slotIndex = listAvatar.Count;
 
         // A null speaker name is narration, placed at slot 3 with no avatar.
         if (avatarname == null)
@@ -162,18 +162,18 @@ public class UIHopThoai2 : PopupBasic
         {
             if (!listAvatar.ContainsKey(avatarname))
             {
-                var avatar = PoolManager.instance.CreateObj("UIAvatarPlayer", objUIAvatarPlayerInstall, tfPositionTaoAvatar[index2]).GetComponent<UIAvatarPlayer>();
+                var avatar = PoolManager.instance.CreateObj("UIAvatarPlayer", objUIAvatarPlayerInstall, tfPositionTaoAvatar[slotIndex]).GetComponent<UIAvatarPlayer>();
                 // The speaker in slot 1 is flipped to face the other side.
-                avatar.SetFace(index2 == 1);
-                listAvatar.Add(avatarname, (avatar, index2));
+                avatar.SetFace(slotIndex == 1);
+                listAvatar.Add(avatarname, (avatar, slotIndex));
                 avatar.SetDefault();
             }
             else
             {
-                index2 = listAvatar[avatarname].Item2;
+                slotIndex = listAvatar[avatarname].Item2;
             }
             uIGroupNoiDungHoiThoai.SetActive(true);
-            uIGroupNoiDungHoiThoai.SetPostion(tfPositionTaoAvatar[index2].position);
+            uIGroupNoiDungHoiThoai.SetPostion(tfPositionTaoAvatar[slotIndex].position);
             await TextTyping(text, uIGroupNoiDungHoiThoai.uinoidung);
         }
 

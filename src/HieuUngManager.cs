@@ -32,13 +32,13 @@ public class HieuUngManager : MonoBehaviour
     /// </summary>
     public void OnEnable()
     {
-        foreach (KeyValuePair<string, ItemHieuUng> cc in listHieuUngEnemy)
+        foreach (KeyValuePair<string, ItemHieuUng> entry in listHieuUngEnemy)
         {
-            cc.Value.SetActive(false);
+            entry.Value.SetActive(false);
         }
-        foreach (KeyValuePair<string, ItemHieuUng> cc in listHieuUngPlayer)
+        foreach (KeyValuePair<string, ItemHieuUng> entry in listHieuUngPlayer)
         {
-            cc.Value.SetActive(false);
+            entry.Value.SetActive(false);
         }
 
         listHieuUngEnemy.Clear();
@@ -81,23 +81,23 @@ public class HieuUngManager : MonoBehaviour
         {
             if (id == IDPlayer)
             {
-                foreach (KeyValuePair<string, ItemHieuUng> value in listHieuUngPlayer.ToArray())
+                foreach (KeyValuePair<string, ItemHieuUng> entry in listHieuUngPlayer.ToArray())
                 {
-                    if (!playersdata[id]["itemSupportsUsing"].HasKey(value.Key))
+                    if (!playersdata[id]["itemSupportsUsing"].HasKey(entry.Key))
                     {
-                        value.Value.SetActive(false);
-                        listHieuUngPlayer.Remove(value.Key);
+                        entry.Value.SetActive(false);
+                        listHieuUngPlayer.Remove(entry.Key);
                     }
                 }
             }
             else
             {
-                foreach (KeyValuePair<string, ItemHieuUng> value in listHieuUngEnemy.ToArray())
+                foreach (KeyValuePair<string, ItemHieuUng> entry in listHieuUngEnemy.ToArray())
                 {
-                    if (!playersdata[id]["itemSupportsUsing"].HasKey(value.Key))
+                    if (!playersdata[id]["itemSupportsUsing"].HasKey(entry.Key))
                     {
-                        value.Value.SetActive(false);
-                        listHieuUngEnemy.Remove(value.Key);
+                        entry.Value.SetActive(false);
+                        listHieuUngEnemy.Remove(entry.Key);
                     }
                 }
             }
@@ -116,9 +116,9 @@ public class HieuUngManager : MonoBehaviour
         }
         else
         {
-            ItemHieuUng go = PoolManager.instance.CreateObj(avatar, objInstall, tfAddHieuUng).GetComponent<ItemHieuUng>();
-            go.SetInfo(avatar, soluong);
-            listHieuUng.Add(id, go);
+            ItemHieuUng itemHieuUng = PoolManager.instance.CreateObj(avatar, objInstall, tfAddHieuUng).GetComponent<ItemHieuUng>();
+            itemHieuUng.SetInfo(avatar, soluong);
+            listHieuUng.Add(id, itemHieuUng);
         }
     }
 }

@@ -26,8 +26,8 @@ public class ItemShop : MonoBehaviour
         }
 
         // An empty shop avatar falls back to the avatar of the item's level info.
-        var shopItem = item.ShopItemAvatar == "" ? item.LevelItemInfo.Avatar : item.ShopItemAvatar;
-        imgAvatar.sprite = SpriteManager.instance.GetSprite(shopItem);
+        var avatar = item.ShopItemAvatar == "" ? item.LevelItemInfo.Avatar : item.ShopItemAvatar;
+        imgAvatar.sprite = SpriteManager.instance.GetSprite(avatar);
         var priceType = item.GetPriceType();
         var price = item.GetPrice();
         // MONEY puts its symbol after the amount; every other price type puts its label before the

@@ -42,9 +42,9 @@ public class UIDay : MonoBehaviour
         buttonClick.onClick?.RemoveAllListeners();
         buttonClick.onClick.AddListener(() =>
         {
-            var uI = PopupManager.instance.CreateObj<UIXacNhanDiemDanh>("UIXacNhanDiemDanh", $"Prefabs/UI/UIDiemDanh/", false);
-            uI.SetInfo(dailyData, imgIcon.sprite);
-            uI.SetCallBackConfirm(() => 
+            var ui = PopupManager.instance.CreateObj<UIXacNhanDiemDanh>("UIXacNhanDiemDanh", $"Prefabs/UI/UIDiemDanh/", false);
+            ui.SetInfo(dailyData, imgIcon.sprite);
+            ui.SetCallBackConfirm(() => 
             {
                 callBackDone?.Invoke();
             });

@@ -46,12 +46,12 @@ public class UISettingEmail : PopupBasic
         {
             ["email"] = inputEmail.text,
         };
-        var p = RestClient.Post(new CustomRequestHelper("/auth/request-verify-user")
+        var promise = RestClient.Post(new CustomRequestHelper("/auth/request-verify-user")
         {
             BodyString = reqData.ToString(),
             EnableAuthorizationHeader = true
         });
-        p.Then(response =>
+        promise.Then(response =>
         {
             PopupManager.instance.CreateThongBao("Đã gửi yêu cầu xác thực email. Ban vào nhấn vào link để xác thực nhá",
                 "Thông báo");

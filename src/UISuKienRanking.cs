@@ -50,7 +50,7 @@ public class UISuKienRanking : PopupBasic
     {
         LoadTimeAsync().Forget();
         GetLeaderBoard()
-            .ContinueWith((eventModel) =>
+            .ContinueWith((leaderBoard) =>
             {
                 // The list is built from the leaderBoardItems field, which GetLeaderBoard fills
                 // before completing the task.

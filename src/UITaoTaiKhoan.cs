@@ -25,7 +25,7 @@ public class UITaoTaiKhoan : PopupBasic
         // on each enable.
         inputUserName.onSubmit.RemoveAllListeners();
         inputUserName.onSubmit.AddListener(
-            (string a) =>
+            (string text) =>
             {
                 inputPassWord.Select();
             }
@@ -33,7 +33,7 @@ public class UITaoTaiKhoan : PopupBasic
 
         inputPassWord.onSubmit.RemoveAllListeners();
         inputPassWord.onSubmit.AddListener(
-            (string a) =>
+            (string text) =>
             {
                 inputPassword2.Select();
             }

@@ -31,7 +31,7 @@ public class BoardGame : MonoBehaviour
     /// <summary>
     /// Lưu trữ tất cả những cục dữ liệu gửi đến
     /// </summary>
-    readonly List<JSONNode> ListTest = new List<JSONNode>();
+    readonly List<JSONNode> eventQueue = new List<JSONNode>();
     public GameObject[] cellPrefabs;
     /// <summary>
     /// Parent of every pooled cell object, so CreateBoard can deactivate all of them by walking its
@@ -101,7 +101,7 @@ public class BoardGame : MonoBehaviour
         // The list and IsStartXuLy are touched only on the main thread, where the chain reads them.
         UnityThread.executeInUpdate(() =>
         {
-            ListTest.Add(data); // thêm dl dc gửi đến vào 1 list 
+            eventQueue.Add(data); // thêm dl dc gửi đến vào 1 list 
             if (!IsStartXuLy)
             {
                 IsStartXuLy = true;
@@ -122,7 +122,7 @@ public class BoardGame : MonoBehaviour
         // Hides old cells and deactivates pooled children before refilling, so nothing from a
         // previous match stays on screen.
         for (int i = 0; i < SO_DONG; ++i)
-            for (int j = 0; j < 8; ++j)
+            for (int j = 0; j < SO_COT; ++j)
             {
                 allCells[i, j]?.Hide();
             }
@@ -133,7 +133,7 @@ public class BoardGame : MonoBehaviour
 
         for (int i = 0; i < SO_DONG; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < SO_COT; j++)
             {
                 TaoCandy(i, j, data[i, j]); //tạo candy cho toàn bộ cục kẹo trên board bằng các giá trị lưu trên mảng 2 chiều data
             }
@@ -162,9 +162,9 @@ public class BoardGame : MonoBehaviour
         }
         // The head of the list is read, not removed; each branch removes it only after its own
         // waits, so a new event cannot be handled before it.
-        if (ListTest.Count > 0)
+        if (eventQueue.Count > 0)
         {
-            var data = ListTest[0]; //Copy cục dữ liệu đầu tiên trong danh sách dữ liệu nhận được
+            var data = eventQueue[0]; //Copy cục dữ liệu đầu tiên trong danh sách dữ liệu nhận được
 
            
             HieuUngManager.instance.CheckRemove(data["playerStatus"]);
@@ -179,9 +179,9 @@ public class BoardGame : MonoBehaviour
                 case "MATCHES":
                     SoLanNo++;
                     AudioManager.instance.Play("explodechess");
-                    // TestMatches removes this event and continues the chain itself after the
+                    // HandleMatches removes this event and continues the chain itself after the
                     // cells fall and refill.
-                    StartCoroutine(TestMatches(data));
+                    StartCoroutine(HandleMatches(data));
                     uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
                     break;
                 case "FINISH_TURN":
@@ -228,7 +228,7 @@ public class BoardGame : MonoBehaviour
                         }
                     }
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     uiInAttack.CountTime();
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
@@ -270,7 +270,7 @@ public class BoardGame : MonoBehaviour
                             IsMore2Turn = true;
                             ShowMoreTurn(remainingTurn);
                         }
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         uiInAttack.CountTime();
                         StartCoroutine(XuLyNewCell(0.25f));
                     }
@@ -288,7 +288,7 @@ public class BoardGame : MonoBehaviour
                         CreateAniOtherMove(row1, col1, row2, col2);
                         // The event is removed before the 0.2 s wait, so the swap and the next
                         // step run on the rest of the list.
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         yield return new WaitForSeconds(0.2f);
                         HideAniOtherMove();
                         SwapCellBot(row1, col1, row2, col2);
@@ -298,20 +298,20 @@ public class BoardGame : MonoBehaviour
 
                     break;
                 case "INVALID_MOVE":
-                    var dataJson = data;
+                    {
+                        Debug.Log(data);
+                        var row1 = (int)data["data"]["move"]["row1"];
+                        var col1 = (int)data["data"]["move"]["col1"];
+                        var row2 = (int)data["data"]["move"]["row2"];
+                        var col2 = (int)data["data"]["move"]["col2"];
+                        // Swaps the two cells again; this assumes the cells were already swapped on
+                        // screen when the move was sent.
+                        SwapCellBot(row1, col1, row2, col2);
+                        yield return new WaitForSeconds(0.2f);
 
-                    Debug.Log(dataJson);
-                    var row11 = (int)dataJson["data"]["move"]["row1"];
-                    var col11 = (int)dataJson["data"]["move"]["col1"];
-                    var row21 = (int)dataJson["data"]["move"]["row2"];
-                    var col21 = (int)dataJson["data"]["move"]["col2"];
-                    // Swaps the two cells again; this assumes the cells were already swapped on
-                    // screen when the move was sent.
-                    SwapCellBot(row11, col11, row21, col21);
-                    yield return new WaitForSeconds(0.2f);
-
-                    ListTest.RemoveAt(0);
-                    StartCoroutine(XuLyNewCell(0.25f));
+                        eventQueue.RemoveAt(0);
+                        StartCoroutine(XuLyNewCell(0.25f));
+                    }
                     break;
                 case "END_MATCH":
                     {
@@ -358,22 +358,22 @@ public class BoardGame : MonoBehaviour
                         }
                     }
                    
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell());
                     break;
                 case "SKILL_TRIGGER":
-                    // A skill with matches goes through TestMatches, which removes the event and
+                    // A skill with matches goes through HandleMatches, which removes the event and
                     // continues the chain.
                     if (data.HasKey("matches"))
                     {
                         SoLanNo++;
-                        StartCoroutine(TestMatches(data));
+                        StartCoroutine(HandleMatches(data));
                         uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
                     }
                     else
                     {
                         uiInAttack.AddDataHP_MP_Attack(data["playerStatus"]);
-                        ListTest.RemoveAt(0);
+                        eventQueue.RemoveAt(0);
                         StartCoroutine(XuLyNewCell(0.25f));
                     }
                     
@@ -381,7 +381,7 @@ public class BoardGame : MonoBehaviour
                 case "SKILL_TRIGGER_END":
 
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 case "ITEM_SUPPORT_START":
@@ -406,13 +406,13 @@ public class BoardGame : MonoBehaviour
                         khungYouTurn.SetTurn( BOARD_STATUS.WAIT_TURN);
                     }
 
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 case "ITEM_SUPPORT_END":
 
                     SetTurn(statusTurn);
-                    ListTest.RemoveAt(0);
+                    eventQueue.RemoveAt(0);
                     StartCoroutine(XuLyNewCell(0.2f));
                     break;
                 // An unknown type is logged but neither removed nor continued, so the chain stops
@@ -475,20 +475,20 @@ public class BoardGame : MonoBehaviour
     /// Clears the matched cells, drops the remaining cells down each column, places the server's
     /// refill cells, then removes the event and continues the chain.
     /// </summary>
-    IEnumerator TestMatches(JSONNode data)
+    IEnumerator HandleMatches(JSONNode data)
     {
         var IsDamge = false;
 
         for (int idArray = 0; idArray < data["matches"].AsArray.Count; idArray++)
         {
-            var local_array_content = data["matches"][idArray];
-            var local_array_length = local_array_content.AsArray.Count;
+            var matchGroup = data["matches"][idArray];
+            var matchGroupLength = matchGroup.AsArray.Count;
 
-            for (int i = 0; i < local_array_length; i++)
+            for (int i = 0; i < matchGroupLength; i++)
             {
-                var cmdDataObject = local_array_content[i];
-                int dong = (int)cmdDataObject["r"];
-                int cot = (int)cmdDataObject["c"];
+                var matchedCell = matchGroup[i];
+                int dong = (int)matchedCell["r"];
+                int cot = (int)matchedCell["c"];
 
                
                 try
@@ -533,7 +533,7 @@ public class BoardGame : MonoBehaviour
         // Counts the empty slots seen so far in a column; each cell above them moves down by that
         // count. Example: rows 0 and 1 empty means the cell at row 4 moves to row 2.
         int soFrameBienDiChuyen = 0;
-        for (int cot = 0; cot < 8; ++cot)
+        for (int cot = 0; cot < SO_COT; ++cot)
         {
             for (int dong = 0; dong < SO_DONG; ++dong)
             {
@@ -558,15 +558,15 @@ public class BoardGame : MonoBehaviour
         {
             for (int i = 0; i < data["refillItems"].AsArray.Count; ++i)
             {
-                var cmdDataObject = data["refillItems"][i];
-                int dong = (int)cmdDataObject["r"];
-                int cot = (int)cmdDataObject["c"];
-                int cellType = (int)cmdDataObject["t"];
+                var refillCell = data["refillItems"][i];
+                int dong = (int)refillCell["r"];
+                int cot = (int)refillCell["c"];
+                int cellType = (int)refillCell["t"];
                 TaoCandy(dong, cot, cellType);
             }
         }
 
-        ListTest.RemoveAt(0);
+        eventQueue.RemoveAt(0);
         StartCoroutine(XuLyNewCell(.5f));
     }
     void ShowMoreTurn(int turn)
@@ -607,16 +607,15 @@ public class BoardGame : MonoBehaviour
     /// <param name="cot">cell col number in allCells</param>
     GameObject TaoCandy(int dong, int cot, int cellType)
     {
-        int kt_dong = dong, kt_cot = cot;
         var obj = PoolManager.instance.CreateObj(cellType.ToString(), cellPrefabs[cellType], tfBoardGame);
 
         obj.transform.SetParent(tfBoardGame);
 
         obj.transform.localPosition = CreatPosition(dong, cot);
         obj.SetActive(true);
-        CellBoard inBoard1 = obj.GetComponent<CellBoard>();
-        inBoard1.SetValue(kt_dong, kt_cot);
-        allCells[kt_dong, kt_cot] = inBoard1;
+        CellBoard cell = obj.GetComponent<CellBoard>();
+        cell.SetValue(dong, cot);
+        allCells[dong, cot] = cell;
 
         return obj;
     }
@@ -682,6 +681,6 @@ public class BoardGame : MonoBehaviour
                 allCell.gameObject.SetActive(false);
             }
         }
-        ListTest.Clear();
+        eventQueue.Clear();
     }
 }

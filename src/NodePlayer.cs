@@ -48,10 +48,10 @@ public class NodePlayer : MonoBehaviour
         ShowButtonControl();
         // Off before On, so repeated SetNode calls leave a single handler.
         SocketManager.socket.Off("move-map");
-        SocketManager.socket.On("move-map", OnMoveMatch);
+        SocketManager.socket.On("move-map", OnMoveMap);
 
     }
-    private void OnMoveMatch(SocketIOResponse response)
+    private void OnMoveMap(SocketIOResponse response)
     {
         // The payload is the first element of the response array.
         dataAttack = JSON.Parse(response.ToString())[0];
@@ -508,7 +508,7 @@ public class NodePlayer : MonoBehaviour
             ["from"] = nodeThanh.ID,
             ["to"] = nodeNext.ID,
         };
-        // The server's reply comes back as "move-map" and is handled by OnMoveMatch.
+        // The server's reply comes back as "move-map" and is handled by OnMoveMap.
         SocketManager.socket.EmitStringAsJSON("move-map", json.ToString());
     }
 

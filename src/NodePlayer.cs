@@ -137,15 +137,15 @@ public class NodePlayer : MonoBehaviour
         // p3,p2,p1,B.
         indexMove = 0;
         listMove.Clear();
-        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeThanh.ID, nodeNext.ID), out List<Transform> listPath0))
+        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeThanh.ID, nodeNext.ID), out List<Transform> forwardPath))
         {
-            listMove.AddRange(listPath0);
+            listMove.AddRange(forwardPath);
         }
-        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeNext.ID, nodeThanh.ID), out List<Transform> listPath1))
+        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeNext.ID, nodeThanh.ID), out List<Transform> reversePath))
         {
-            for (int i = listPath1.Count - 1; i >= 0; i--)
+            for (int i = reversePath.Count - 1; i >= 0; i--)
             {
-                listMove.Add(listPath1[i]);
+                listMove.Add(reversePath[i]);
             }
         }
         listMove.Add(nodeNext.transform);

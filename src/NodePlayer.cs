@@ -194,7 +194,7 @@ public class NodePlayer : MonoBehaviour
                 indexMove++;
             }
             // IsPause freezes Update until SetNextMove or PrevMove clears it.
-            if (IsHasAttackMove && indexMove == (listMove.Count) / 2)
+            if (IsHasAttackMove && indexMove == listMove.Count / 2)
             {
                 IsHasAttackMove = false;
                 IsPause = true;

@@ -63,11 +63,11 @@ public class UIChatAll : MonoBehaviour
         {
             if (ChatService.messageRecieved.Count > 0)
             {
-                ChatAllModel temp = ChatService.messageRecieved.Dequeue();
-                ChatService.AddDisplayedMessage(temp);
+                ChatAllModel message = ChatService.messageRecieved.Dequeue();
+                ChatService.AddDisplayedMessage(message);
                 uIMessage1.SetMessage(uIMessage2.GetMessage());
                 uIMessage2.SetMessage(uIMessage3.GetMessage());
-                uIMessage3.SetMessage(temp);
+                uIMessage3.SetMessage(message);
             }
             await UniTask.Delay(1000);
         }

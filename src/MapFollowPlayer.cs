@@ -30,12 +30,12 @@ public class MapFollowPlayer : MonoBehaviour
     {
         transform.SetAsFirstSibling();
         ractCanvas = GameObject.FindGameObjectWithTag("CanvasMain").GetComponent<RectTransform>();
-        Vector2 posCanvas = ractCanvas.sizeDelta;
-        Vector2 posMap = tfMap.sizeDelta;
+        Vector2 canvasSize = ractCanvas.sizeDelta;
+        Vector2 mapSize = tfMap.sizeDelta;
         // The map can slide by half its overflow past the canvas each way. For example, a 2000
         // wide map on a 1000 wide canvas gives x from -500 to 500.
-        posMin = new Vector2(-(posMap.x - posCanvas.x) / 2, -(posMap.y - posCanvas.y) / 2);
-        posMax = new Vector2((posMap.x - posCanvas.x) / 2, (posMap.y - posCanvas.y) / 2);
+        posMin = new Vector2(-(mapSize.x - canvasSize.x) / 2, -(mapSize.y - canvasSize.y) / 2);
+        posMax = new Vector2((mapSize.x - canvasSize.x) / 2, (mapSize.y - canvasSize.y) / 2);
         ScaleMap = tfMap.transform.localScale.x;
         SetActiveBtnLocalPosition(false);
 

@@ -28,9 +28,9 @@ public class UIForge : PopupBasic
         ID = item.Item_id;
         lv = item.Level_number;
         infoItem = item.LevelItemInfo.Description;
-        foreach (Transform item1 in scrollListNguyenLieu.content)
+        foreach (Transform child in scrollListNguyenLieu.content)
         {
-            item1.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
         txtName.text = "<size=48>" + item.Item.Item_name + "</size><br>" + SpriteManager.GetStringColor(item.LevelItemInfo.Rate) +  item.LevelItemInfo.Rate.ToVietHoaChuCaiDau();
         avatar.sprite = SpriteManager.instance.GetSprite(item.LevelItemInfo.Avatar, "");

@@ -75,9 +75,8 @@ public class UIItemBan : MonoBehaviour
         ItemId = "";
         Quantity = 0;
         LevelNumber = 0;
-        Sprite sprite = avatar.sprite;
         // A locked slot keeps the lock icon; anything else shows the unlocked icon.
-        if (sprite == SpriteManager.instance.sLock)
+        if (avatar.sprite == SpriteManager.instance.sLock)
         {
             avatar.sprite = SpriteManager.instance.sLock;
         }

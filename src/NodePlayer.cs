@@ -48,10 +48,10 @@ public class NodePlayer : MonoBehaviour
         ShowButtonControl();
         // Off before On, so repeated SetNode calls leave a single handler.
         SocketManager.socket.Off("move-map");
-        SocketManager.socket.On("move-map", OnMoveMatch);
+        SocketManager.socket.On("move-map", OnMoveMap);
 
     }
-    private void OnMoveMatch(SocketIOResponse response)
+    private void OnMoveMap(SocketIOResponse response)
     {
         // The payload is the first element of the response array.
         dataAttack = JSON.Parse(response.ToString())[0];
@@ -137,15 +137,15 @@ public class NodePlayer : MonoBehaviour
         // p3,p2,p1,B.
         indexMove = 0;
         listMove.Clear();
-        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeThanh.ID, nodeNext.ID), out List<Transform> listPath0))
+        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeThanh.ID, nodeNext.ID), out List<Transform> forwardPath))
         {
-            listMove.AddRange(listPath0);
+            listMove.AddRange(forwardPath);
         }
-        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeNext.ID, nodeThanh.ID), out List<Transform> listPath1))
+        if (MapFollowPlayer.listBezierPath.TryGetValue((nodeNext.ID, nodeThanh.ID), out List<Transform> reversePath))
         {
-            for (int i = listPath1.Count - 1; i >= 0; i--)
+            for (int i = reversePath.Count - 1; i >= 0; i--)
             {
-                listMove.Add(listPath1[i]);
+                listMove.Add(reversePath[i]);
             }
         }
         listMove.Add(nodeNext.transform);
@@ -194,7 +194,7 @@ public class NodePlayer : MonoBehaviour
                 indexMove++;
             }
             // IsPause freezes Update until SetNextMove or PrevMove clears it.
-            if (IsHasAttackMove && indexMove == (listMove.Count) / 2)
+            if (IsHasAttackMove && indexMove == listMove.Count / 2)
             {
                 IsHasAttackMove = false;
                 IsPause = true;
@@ -508,7 +508,7 @@ public class NodePlayer : MonoBehaviour
             ["from"] = nodeThanh.ID,
             ["to"] = nodeNext.ID,
         };
-        // The server's reply comes back as "move-map" and is handled by OnMoveMatch.
+        // The server's reply comes back as "move-map" and is handled by OnMoveMap.
         SocketManager.socket.EmitStringAsJSON("move-map", json.ToString());
     }
 

@@ -26,14 +26,14 @@ public static class PLAYER_CLASS
     /// Any value other than HOA or LOI, null included, maps to the Thủy entry. List order must
     /// match these cases.
     /// </summary>
-    public static string GetClass(string className) => (className) switch
+    public static string GetClass(string className) => className switch
     {
         CLASS_HOA => ListClass[0],
         CLASS_LOI => ListClass[1],
         _ => ListClass[2]
     };
 
-    public static string GetNguHanh(string className) => (className) switch
+    public static string GetNguHanh(string className) => className switch
     {
         CLASS_HOA => ListNguHanh[0],
         CLASS_LOI => ListNguHanh[1],
@@ -68,7 +68,7 @@ public static class SKILL_NAME_CLASS
     /// These literals mirror the CLASS_ constants, and other values give ListThuy. Names must equal
     /// the server's Skill.Name, because SkillManager matches on them.
     /// </summary>
-    public static List<string> GetListSkill(string className) => (className) switch
+    public static List<string> GetListSkill(string className) => className switch
     {
         "HOA" => ListHoa,
         "LOI" => ListLoi,
@@ -77,7 +77,7 @@ public static class SKILL_NAME_CLASS
     /// <summary>
     /// Trả về tên skill dựa vào class và index 
     /// </summary>
-    public static string GetNameSkill(string className, int index) => (className) switch
+    public static string GetNameSkill(string className, int index) => className switch
     {
         "HOA" => ListHoa[index],
         "LOI" => ListLoi[index],

@@ -65,13 +65,13 @@ public static class SKILL_NAME_CLASS
     };
 
     /// <summary>
-    /// These literals mirror the CLASS_ constants, and other values give ListThuy. Names must equal
+    /// Values other than CLASS_HOA and CLASS_LOI give ListThuy. Names must equal
     /// the server's Skill.Name, because SkillManager matches on them.
     /// </summary>
     public static List<string> GetListSkill(string className) => className switch
     {
-        "HOA" => ListHoa,
-        "LOI" => ListLoi,
+        PLAYER_CLASS.CLASS_HOA => ListHoa,
+        PLAYER_CLASS.CLASS_LOI => ListLoi,
         _ => ListThuy
     };
     /// <summary>
@@ -79,8 +79,8 @@ public static class SKILL_NAME_CLASS
     /// </summary>
     public static string GetNameSkill(string className, int index) => className switch
     {
-        "HOA" => ListHoa[index],
-        "LOI" => ListLoi[index],
+        PLAYER_CLASS.CLASS_HOA => ListHoa[index],
+        PLAYER_CLASS.CLASS_LOI => ListLoi[index],
         _ => ListThuy[index]
     };
     

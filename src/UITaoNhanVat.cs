@@ -26,7 +26,7 @@ public class UITaoNhanVat : PopupBasic
     /// </summary>
     readonly List<string> ListApiClass = new List<string>
     {
-        "HOA", "LOI", "THUY"
+        PLAYER_CLASS.CLASS_HOA, PLAYER_CLASS.CLASS_LOI, PLAYER_CLASS.CLASS_THUY
     };
     /// <summary>
     /// Six entries, read with IndexClass, so at most six classes can be listed.
@@ -115,7 +115,7 @@ public class UITaoNhanVat : PopupBasic
             {
                 foreach (var item in response.DefaultItem)
                 {
-                    if (item.Type == "THOI_TRANG_TOC")
+                    if (item.Type == ITEM_TYPE.THOI_TRANG_TOC)
                     {
                         ListToc.Add(item.Item_name, item.Item_id);
                     }
@@ -123,11 +123,11 @@ public class UITaoNhanVat : PopupBasic
                     {
                         ListTrangBi.Add(item.Item_name, item.Item_id);
                     }
-                    else if (item.Type == "THOI_TRANG_MAT")
+                    else if (item.Type == ITEM_TYPE.THOI_TRANG_MAT)
                     {
                         ListMat.Add(item.Item_name, item.Item_id);
                     }
-                    else if (item.Type == "TRANG_PHUC")
+                    else if (item.Type == ITEM_TYPE.THOI_TRANG_QUAN_AO)
                     {
                         ListTrangPhuc.Add(item.Item_name, item.Item_id);
                     }

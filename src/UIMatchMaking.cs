@@ -113,7 +113,7 @@ public class UIMatchMaking : PopupBasic
                 foreach (var pair in list)
                 {
                     // Only SUPPORT type inventory items can be picked as match support items.
-                    if ((string)pair.Value["item"]["type"] == "SUPPORT")
+                    if ((string)pair.Value["item"]["type"] == ITEM_TYPE.ITEM_SUPPORT)
                     {
                         AddItemKhoBuff(pair.Value["item_id"], pair.Value["level_item_info"]["avatar"], (int)pair.Value["quantity"]);
                     }

@@ -39,7 +39,7 @@ public class UIMatchMaking : PopupBasic
 
     public JSONNode _data_matchInfo;
     private string _avatarBot = "Ech";
-    private string _nameBot = "";
+    private string _opponentName = "";
 
     private void Awake()
     {
@@ -108,8 +108,8 @@ public class UIMatchMaking : PopupBasic
        IPromise rs= RestClient.Get(new CustomRequestHelper("/inventory/items") { EnableAuthorizationHeader = true })
             .Then(response =>
             {
-                var m_Dictionary = JSON.Parse(response.Text);
-                var list = m_Dictionary["items"];
+                var inventoryResponse = JSON.Parse(response.Text);
+                var list = inventoryResponse["items"];
                 foreach (var pair in list)
                 {
                     // Only SUPPORT type inventory items can be picked as match support items.
@@ -213,10 +213,10 @@ public class UIMatchMaking : PopupBasic
             else
             {
                 // lấy avatar đối thủ
-                _nameBot = (string) players[_opponentPlayerId]["extraInfo"]["name"];
+                _opponentName = (string) players[_opponentPlayerId]["extraInfo"]["name"];
                 var listitems=UnityEngine.JsonUtility.FromJson<InventoryItemArrayWrapper>(players[_opponentPlayerId]["extraInfo"].ToString()).items.ToList();
                 SetAvatarEnemy(listitems);
-                avatarPlayerEnemy.SetName(_nameBot);
+                avatarPlayerEnemy.SetName(_opponentName);
             }
         });
     }
@@ -280,10 +280,10 @@ public class UIMatchMaking : PopupBasic
     }
 
 
-    void OnStartMatch(SocketIOResponse obj)
+    void OnStartMatch(SocketIOResponse response)
     {
-        Debug.Log("OnStartMatch "+obj.ToString());
-        UIInAttack.instance.OnStartMatch(obj);
+        Debug.Log("OnStartMatch "+response.ToString());
+        UIInAttack.instance.OnStartMatch(response);
     }
     IEnumerator CreateUIInAttack(float timedelay)
     {
@@ -293,8 +293,8 @@ public class UIMatchMaking : PopupBasic
         {
             UIInAttack uiInAttack = PopupManager.instance.CreateObj<UIInAttack>("UIInAttack", "Prefabs/InAttack/");
             Debug.Log(_data_matchInfo);
-            var players1 = _data_matchInfo["players"];
-            JSONNode player = players1[SocketManager.socket.Id];
+            var players = _data_matchInfo["players"];
+            JSONNode player = players[SocketManager.socket.Id];
             // Both sides' HP and MP are read from the match info saved when the match was found,
             // not from later updates.
             bool inTurn = player["inTurn"];
@@ -306,7 +306,7 @@ public class UIMatchMaking : PopupBasic
             uiInAttack.SetTurn(inTurn);
 
             string mode = _data_matchInfo["mode"];
-            JSONNode opponent = players1[_opponentPlayerId];
+            JSONNode opponent = players[_opponentPlayerId];
             int HpOpponent = opponent["health"]; int MpOpponent = opponent["mana"]; int maxHpOpponent = opponent["maxHealth"]; int maxMpOpponent = opponent["maxMana"];
             uiInAttack.opponentPlayerId = _opponentPlayerId;
             uiInAttack.Set_HP_MP_Enemy(HpOpponent, MpOpponent, maxHpOpponent, maxMpOpponent);
@@ -316,7 +316,7 @@ public class UIMatchMaking : PopupBasic
             }
             else
             {
-                uiInAttack.SetAvatarEnemy(avatarPlayerEnemy.GetItems(),_nameBot);
+                uiInAttack.SetAvatarEnemy(avatarPlayerEnemy.GetItems(),_opponentName);
             }
 
             // Closes only the popup; calling the override here would also send cancel-join-match
@@ -348,9 +348,9 @@ public class UIMatchMaking : PopupBasic
     }
     private void OnSelectSupportItem(SocketIOResponse response)
     {
-        var first_players = JSON.Parse(response.ToString())[0];
+        var selectSupportItemResponse = JSON.Parse(response.ToString())[0];
 
-        var players = first_players["players"];
+        var players = selectSupportItemResponse["players"];
         var opponent = players[_opponentPlayerId];
         Debug.Log("Select support item: " + _opponentPlayerId);
 

@@ -14,7 +14,7 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
 
     public int row;
     public int colum;
-    private CellBoard otherDot;
+    private CellBoard otherCell;
     private BoardGame boardGame;
 
 
@@ -79,28 +79,28 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
             // Columns run 0–7. A swap past the edge is ignored.
             if (colum + 1 < 8)
             {
-                otherDot = boardGame.allCells[row, colum + 1];
-                otherDot.colum--;
+                otherCell = boardGame.allCells[row, colum + 1];
+                otherCell.colum--;
                 colum++;
                 // Both cells write themselves back into allCells at their new indices, so the grid
                 // stays consistent after the swap.
-                otherDot.UpdateViTri();
+                otherCell.UpdateViTri();
                 this.UpdateViTri();
                 // Sends the new positions: the dragged cell first, then the neighbour, which now
                 // sits in the dragged cell's old slot.
-                EmitPlayBot(row, colum, row, otherDot.colum);
+                EmitPlayBot(row, colum, row, otherCell.colum);
             }
         }
         else if (angle >= -30 && angle <= 30)
         {
             if (colum - 1 >= 0)
             {
-                otherDot = boardGame.allCells[row, colum - 1];
-                otherDot.colum++;
+                otherCell = boardGame.allCells[row, colum - 1];
+                otherCell.colum++;
                 colum--;
-                otherDot.UpdateViTri();
+                otherCell.UpdateViTri();
                 this.UpdateViTri();
-                EmitPlayBot(row, colum, row, otherDot.colum);
+                EmitPlayBot(row, colum, row, otherCell.colum);
             }
         }
         else if (angle >= 60 && angle <= 120)
@@ -108,12 +108,12 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
             // Rows run 0–8.
             if (row + 1 < 9)
             {
-                otherDot = boardGame.allCells[row + 1, colum];
-                otherDot.row--;
+                otherCell = boardGame.allCells[row + 1, colum];
+                otherCell.row--;
                 row++;
-                otherDot.UpdateViTri();
+                otherCell.UpdateViTri();
                 this.UpdateViTri();
-                EmitPlayBot(row, colum, otherDot.row, colum);
+                EmitPlayBot(row, colum, otherCell.row, colum);
 
             }
         }
@@ -121,12 +121,12 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
         {
             if (row - 1 >= 0)
             {
-                otherDot = boardGame.allCells[row - 1, colum];
-                otherDot.row++;
+                otherCell = boardGame.allCells[row - 1, colum];
+                otherCell.row++;
                 row--;
-                otherDot.UpdateViTri();
+                otherCell.UpdateViTri();
                 this.UpdateViTri();
-                EmitPlayBot(row, colum, otherDot.row, colum);
+                EmitPlayBot(row, colum, otherCell.row, colum);
 
             }
         }

@@ -77,7 +77,7 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
         if ((angle >= 150 && angle <= 180) || (angle >= -180 && angle <= -150))
         {
             // Columns run 0–7. A swap past the edge is ignored.
-            if (colum + 1 < 8)
+            if (colum + 1 < BoardGame.SO_COT)
             {
                 otherCell = boardGame.allCells[row, colum + 1];
                 otherCell.colum--;
@@ -106,7 +106,7 @@ public class CellBoard : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndD
         else if (angle >= 60 && angle <= 120)
         {
             // Rows run 0–8.
-            if (row + 1 < 9)
+            if (row + 1 < BoardGame.SO_DONG_HIENTHI)
             {
                 otherCell = boardGame.allCells[row + 1, colum];
                 otherCell.row--;

@@ -99,9 +99,9 @@ public class UIChonNhanVat : PopupBasic
 
         RestClient.Post(req).Then(res =>
         {
-            var jsonObject = JSON.Parse(res.Text);
-            AuthenticationService.SetAccessToken(jsonObject["accessToken"]);
-            AuthenticationService.SetRefreshToken(jsonObject["refreshToken"]);
+            var responseJson = JSON.Parse(res.Text);
+            AuthenticationService.SetAccessToken(responseJson["accessToken"]);
+            AuthenticationService.SetRefreshToken(responseJson["refreshToken"]);
             // Completes before the skill fetch runs, so callers continue without waiting for
             // skills.
             tcs.TrySetResult();

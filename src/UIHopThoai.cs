@@ -46,7 +46,6 @@ public class UIHopThoai : PopupBasic
         for (int i = 0; i < hoiThoai.Length; i++)
         {
             string[] content = hoiThoai[i];
-            _ = content[0];
             string text = content[1];
             if (i % 2 == 0)
             {

@@ -37,9 +37,9 @@ public class UIChuyenKhu : PopupBasic
     private void OnEnable()
     {
         // Pooled buttons from the previous opening are hidden before the list is fetched again.
-        foreach (Transform i in scroll.content)
+        foreach (Transform child in scroll.content)
         {
-            i.gameObject.SetActive(false);
+            child.gameObject.SetActive(false);
         }
         GetKhu();
     }

@@ -23,7 +23,7 @@ public class UIXacNhanBanHoan : PopupBasic
         int limitBuy = itemInfo.LevelItemInfo.LimitQuantityInventoryBox;
         // An item whose box limit is 1 is fixed at quantity 1; otherwise the player types the
         // quantity.
-        inputSoLuong.interactable = limitBuy != 1 ? true : false;
+        inputSoLuong.interactable = limitBuy != 1;
         inputSoLuong.text = limitBuy != 1 ? string.Empty : "1";
         inputGia.text = string.Empty;
         inputGia.interactable = true;

@@ -20,11 +20,11 @@ public class UIXacNhanBanHoan : PopupBasic
         item = itemInfo;
         imgAvatar.sprite = SpriteManager.instance.GetSprite(itemInfo.LevelItemInfo.Avatar, "");
         txtName.text = "<size=64>" + itemInfo.Item.Item_name + "</size>";
-        int limitBuy = itemInfo.LevelItemInfo.LimitQuantityInventoryBox;
+        int boxLimit = itemInfo.LevelItemInfo.LimitQuantityInventoryBox;
         // An item whose box limit is 1 is fixed at quantity 1; otherwise the player types the
         // quantity.
-        inputSoLuong.interactable = limitBuy != 1;
-        inputSoLuong.text = limitBuy != 1 ? string.Empty : "1";
+        inputSoLuong.interactable = boxLimit != 1;
+        inputSoLuong.text = boxLimit != 1 ? string.Empty : "1";
         inputGia.text = string.Empty;
         inputGia.interactable = true;
         txtBtnXacNhan.text = "Sell";

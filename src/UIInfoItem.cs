@@ -61,10 +61,10 @@ public class UIInfoItem : PopupBasic
             {
                 // Usable items get only the use button, "SUPPORT" items get no buttons, and every
                 // other type can be upgraded or worn.
-                case "SUPPORT_INVENTORY":
+                case ITEM_TYPE.SUPPORT_INVENTORY:
                     btnUse.SetActive(true);
                     break;
-                case "SUPPORT":
+                case ITEM_TYPE.ITEM_SUPPORT:
                     break;
                 default:
                     btnUp.SetActive(true);
@@ -79,11 +79,11 @@ public class UIInfoItem : PopupBasic
         txtInfo.text = item.LevelItemInfo.Description;
 
         txtChiSo.text = string.Format("{0}{1}        {2}{3}        {4}{5}",
-            "<sprite name=Icon_Strength>",
+            ICON_STRING.Strength,
             item.LevelItemInfo.RequireStrength,
-            "<sprite name=Icon_Agility>",
+            ICON_STRING.Agility,
             item.LevelItemInfo.RequireAgility,
-            "<sprite name=Icon_Intelligen>",
+            ICON_STRING.Intelligence,
             item.LevelItemInfo.RequireIntelligence);
         // Keep id and level so the button handlers can act after the item data is gone.
         ID = item.Item_id;

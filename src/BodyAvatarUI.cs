@@ -127,12 +127,12 @@ public class BodyAvatarUI : MonoBehaviour
             string[] parts = sprite.name.Split('_');
             // GetSprites returns clones whose names end in "(Clone)". Stripping it lets the tag
             // compare equal.
-            string resultString = parts[^1].Replace("(Clone)", "");
-            if (resultString == "dau")
+            string partTag = parts[^1].Replace("(Clone)", "");
+            if (partTag == "dau")
             {
                 dicOutFits[animationName][0].Add(sprite);
             }
-            else if (resultString == "quanao")
+            else if (partTag == "quanao")
             {
                 dicOutFits[animationName][1].Add(sprite);
             }
@@ -163,9 +163,9 @@ public class BodyAvatarUI : MonoBehaviour
             }
             // Sprites tagged "tocsau" go to the lower hair layer and all others to imgToc. Both
             // dictionaries get a key for every animation, so either may hold an empty list.
-            string resultString = "tocsau";
+            string lowerHairTag = "tocsau";
             string[] parts = sprite.name.Split('_');
-            if (resultString == parts[^1].Replace("(Clone)", ""))
+            if (lowerHairTag == parts[^1].Replace("(Clone)", ""))
             {
                 dicTocDuoi[animationName].Add(sprite);
             }
@@ -187,10 +187,10 @@ public class BodyAvatarUI : MonoBehaviour
         {
             string animationName = sprite.name.Substring(0, sprite.name.IndexOf('_'));
             string[] parts = sprite.name.Split('_');
-            string resultString = parts[^1].Replace("(Clone)", "");
+            string partTag = parts[^1].Replace("(Clone)", "");
             // "aokhoacsau" goes to the back cape and everything else to the front cape. A key is
             // only added together with a sprite, so neither dictionary holds an empty list.
-            if ("aokhoacsau" == resultString)
+            if ("aokhoacsau" == partTag)
             {
                 if (!dicAoChoang.ContainsKey(animationName))
                 {
@@ -209,11 +209,11 @@ public class BodyAvatarUI : MonoBehaviour
         }
     }
 
-    private void LoadBody(string path, Dictionary<string, List<Sprite>> outfit)
+    private void LoadBody(string path, Dictionary<string, List<Sprite>> layerSprites)
     {
         // Cleared before the atlas check so that a missing atlas leaves it empty and the caller
         // disables the layer.
-        outfit.Clear();
+        layerSprites.Clear();
         SpriteAtlas atlas = Resources.Load<SpriteAtlas>($"SpriteAtlas/ThoiTrangs/{path}");
         if (atlas == null)
         {
@@ -226,11 +226,11 @@ public class BodyAvatarUI : MonoBehaviour
         foreach (Sprite sprite in sprites)
         {
             string animationName = sprite.name.Substring(0, sprite.name.IndexOf('_'));
-            if (!outfit.ContainsKey(animationName))
+            if (!layerSprites.ContainsKey(animationName))
             {
-                outfit.Add(animationName, new List<Sprite>());
+                layerSprites.Add(animationName, new List<Sprite>());
             }
-            outfit[animationName].Add(sprite);
+            layerSprites[animationName].Add(sprite);
         }
     }
     /// <summary>

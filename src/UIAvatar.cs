@@ -3,14 +3,14 @@ using UnityEngine;
 
 public abstract class UIAvatar : MonoBehaviour
 {
-    protected Vector3 posStar;
+    protected Vector3 posStart;
     protected Transform tfEnemyAttack;
     public abstract void SetAvatar(string avatar);
     public abstract void SetAvatar(System.Collections.Generic.List<ItemInfoModel> data);
     protected virtual void Awake()
     {
         // The resting position is captured once here, and MoveToStart returns to it.
-        posStar = transform.localPosition;
+        posStart = transform.localPosition;
     }
     public void SetActive(bool active)
     {
@@ -30,7 +30,7 @@ public abstract class UIAvatar : MonoBehaviour
     protected virtual IEnumerator MoveToStart()
     {
         yield return new WaitForSeconds(0.5f);
-        this.transform.localPosition = posStar;
+        this.transform.localPosition = posStart;
     }
     public virtual void PauseAnimation()
     {

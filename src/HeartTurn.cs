@@ -15,7 +15,7 @@ public class HeartTurn : MonoBehaviour
     private GameObject objTimeAddHeart;
     [SerializeField]
     private TextMeshProUGUI txtTimeAddHeart;
-    private TimeSpan timeSpan = TimeSpan.Zero;
+    private TimeSpan remainingTime = TimeSpan.Zero;
     private float timeAnimation = 4f;
     private bool IsOn;
 
@@ -38,10 +38,10 @@ public class HeartTurn : MonoBehaviour
             // as 01:30.
             if (!string.IsNullOrEmpty(timeAddHeart))
             {
-                timeSpan = DateTime.Parse(timeAddHeart) - DateTime.Now;
+                remainingTime = DateTime.Parse(timeAddHeart) - DateTime.Now;
             }
 
-            txtTimeAddHeart.text = timeSpan.ToMM_ss();
+            txtTimeAddHeart.text = remainingTime.ToMM_ss();
             // Runs once a second until the time reaches zero, when it removes itself.
             TimemerManager.instance.AddAction(SetTimeCountDown);
             objTimeAddHeart.SetActive(true);
@@ -56,12 +56,12 @@ public class HeartTurn : MonoBehaviour
 
     private void SetTimeCountDown()
     {
-        timeSpan = timeSpan - TimemerManager.OneSecond;
-        txtTimeAddHeart.text = timeSpan.ToMM_ss();
+        remainingTime = remainingTime - TimemerManager.OneSecond;
+        txtTimeAddHeart.text = remainingTime.ToMM_ss();
         // Clamp to zero so the timer never shows negative time.
-        if (timeSpan.TotalSeconds <= 0)
+        if (remainingTime.TotalSeconds <= 0)
         {
-            timeSpan = TimeSpan.Zero;
+            remainingTime = TimeSpan.Zero;
             TimemerManager.instance.RemoveAction(SetTimeCountDown);
             objTimeAddHeart?.SetActive(false);
         }

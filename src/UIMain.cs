@@ -33,8 +33,8 @@ public class UIMain : PopupBasic
         var character=CharacterManager.instance.GetCharacter();
         // The key includes the character id and today's date, so each character gets one check-in
         // prompt per calendar day; an unset key reads as 0.
-        var lastDiemDanhDate = PlayerPrefs.GetInt(string.Format("{0}_${1}_${2:yyyyMMdd}","Attendance",character.CharacterId, DateTime.Now));
-        if(lastDiemDanhDate == 0)
+        var diemDanhTodayFlag = PlayerPrefs.GetInt(string.Format("{0}_${1}_${2:yyyyMMdd}","Attendance",character.CharacterId, DateTime.Now));
+        if(diemDanhTodayFlag == 0)
         {
             OpenDiemDanh();
         }

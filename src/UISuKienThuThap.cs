@@ -59,11 +59,11 @@ public class UISuKienThuThap : PopupBasic
             },
             EnableAuthorizationHeader = true
         })
-        .Then(characterEvent =>
+        .Then(response =>
         {
             // Only eventModel is refreshed; characterEvent keeps the value passed to SetInfo, so
             // the countdown uses its EndDate.
-            eventModel = characterEvent.Event;
+            eventModel = response.Event;
             tcsTask.TrySetResult(eventModel);
         })
         .Catch(error =>
@@ -80,8 +80,8 @@ public class UISuKienThuThap : PopupBasic
         foreach (var taskItem in eventModel.Tasks)
         {
             GameObject newObj = PoolManager.instance.CreateObj("UIItemTaskCollect", itemTask.gameObject, taskParent);
-            UIItemTaskCollect uUIItemTask = newObj.GetComponent<UIItemTaskCollect>();
-            uUIItemTask.SetInfo(taskItem);
+            UIItemTaskCollect uiItemTask = newObj.GetComponent<UIItemTaskCollect>();
+            uiItemTask.SetInfo(taskItem);
         }
     }
 

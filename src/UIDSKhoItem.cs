@@ -64,9 +64,9 @@ public class UIDSKhoItem : MonoBehaviour
     /// </summary>
     public void SetActionOnClickItem(UnityAction<ItemInfoModel> itemClick)
     {
-        foreach (ItemKho item in objKhoItems)
+        foreach (ItemKho itemKho in objKhoItems)
         {
-            item.AddAction((ItemInfoModel item) =>
+            itemKho.AddAction((ItemInfoModel item) =>
             {
                 itemClick?.Invoke(item);
             });

@@ -29,12 +29,12 @@ public class CircularExplosion : MonoBehaviour
         instance = this;
     }
 
-    public void CreateCircularExplosion(Vector2 pos,int x)
+    public void CreateCircularExplosion(Vector2 pos,int soLanNo)
     {
         
         StarCircluarExplosion starCircluarExplosion= PoolManager.instance.CreateObj("StarCircluarExplosion", objCircularExplosion, tfCanvas).GetComponent<StarCircluarExplosion>();
         starCircluarExplosion.Show();
-        starCircluarExplosion.SetX(x); //để hiện thị số nổ liên hoàn
+        starCircluarExplosion.SetX(soLanNo); //để hiện thị số nổ liên hoàn
         starCircluarExplosion.transform.localPosition = pos;
     }
     /// <summary>

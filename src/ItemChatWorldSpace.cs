@@ -26,9 +26,9 @@ public class ItemChatWorldSpace : MonoBehaviour
         txtContent.text = message;
         // Resetting the timer lets a new message restart the three-second display.
         timeShow = 0;
-        var temp = txtContent.GetPreferredValues();
+        var preferredSize = txtContent.GetPreferredValues();
         // Size is clamped between the layout's minimum and the stored maximum in each axis.
-        rectBG.sizeDelta = new Vector2(Mathf.Min(preferredWidthMax,Mathf.Max(layout.minWidth, temp.x)),Mathf.Min(preferredHeightMax, Mathf.Max(layout.minHeight, temp.y)));
+        rectBG.sizeDelta = new Vector2(Mathf.Min(preferredWidthMax,Mathf.Max(layout.minWidth, preferredSize.x)),Mathf.Min(preferredHeightMax, Mathf.Max(layout.minHeight, preferredSize.y)));
     }
 
     // Update is called once per frame

@@ -192,10 +192,10 @@ public class UIInAttack : PopupBasic
     /// </summary>
     public void SetDataBoardGame(SimpleJSON.JSONNode data)
     {
-        int[,] dataCheckMatch = new int[18, 8];
-        for (int i = 0; i < 18; i++)
+        int[,] dataCheckMatch = new int[BoardGame.SO_DONG, BoardGame.SO_COT];
+        for (int i = 0; i < BoardGame.SO_DONG; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < BoardGame.SO_COT; j++)
             {
                 dataCheckMatch[i, j] = data[i][j];
             }

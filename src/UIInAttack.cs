@@ -262,16 +262,16 @@ public class UIInAttack : PopupBasic
     public void ShowDamage(int dame, Transform tf)
     {
         if (dame == 0) return;
-        ShowTextDamage aa = PoolManager.instance.CreateObj("ShowTextDamage", objShowTextDamge, tf).GetComponent<ShowTextDamage>();
-        aa.transform.localPosition = Vector3.zero;
-        aa.SetDamage(dame);
+        ShowTextDamage textDamage = PoolManager.instance.CreateObj("ShowTextDamage", objShowTextDamge, tf).GetComponent<ShowTextDamage>();
+        textDamage.transform.localPosition = Vector3.zero;
+        textDamage.SetDamage(dame);
     }
 
 
 
-    void AddFreezeTurn(bool IsPlayer, int turn)
+    void AddFreezeTurn(bool IsPlayer, int freezeTurn)
     {
-        Action_Game.hieuUngSkillBang?.Invoke((IsPlayer, turn));
+        Action_Game.hieuUngSkillBang?.Invoke((IsPlayer, freezeTurn));
     }
 
     public void PlayAniAttack(bool IsPlayer)

@@ -98,22 +98,22 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
         foreach (var item in data)
         {
             string key = item.Key;
-            foreach (var item2 in item.Value)
+            foreach (var sprite in item.Value)
             {
-                if("tocsau" == item2.name.Split('_')[item2.name.Split('_').Length-1].Replace("(Clone)",""))
+                if("tocsau" == sprite.name.Split('_')[sprite.name.Split('_').Length-1].Replace("(Clone)",""))
                 {
                     if(!dicTocDuoi.ContainsKey(key))
                     {
                         dicTocDuoi.Add(key,new List<Sprite>());
                     }
-                    dicTocDuoi[key].Add(item2);
+                    dicTocDuoi[key].Add(sprite);
                 }
                 else{
                     if(!dicToc.ContainsKey(key))
                     {
                         dicToc.Add(key,new List<Sprite>());
                     }
-                    dicToc[key].Add(item2);
+                    dicToc[key].Add(sprite);
                 }
             }
         }
@@ -358,10 +358,10 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
         {
             for (int i = 0; i < bodyParts.Length; i++)
             {
-                var temps = dicOutFits[currentAnimation][i];
+                var partSprites = dicOutFits[currentAnimation][i];
                 // An empty body-part list skips only that part, which keeps its last sprite.
-                if (temps.Count == 0) continue;
-                bodyParts[i].sprite = temps[frameIndex % temps.Count];
+                if (partSprites.Count == 0) continue;
+                bodyParts[i].sprite = partSprites[frameIndex % partSprites.Count];
             }
         }
         if (dicVuKhi.ContainsKey(currentAnimation))

@@ -279,23 +279,23 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
                 {
                     SetVuKhi((string)items[key]);
                 }
-                else if (key == "THOI_TRANG_MAT")
+                else if (key == ITEM_TYPE.THOI_TRANG_MAT)
                 {
                     SetEye((string)items[key]);
                 }
-                else if (key == "THOI_TRANG_TOC")
+                else if (key == ITEM_TYPE.THOI_TRANG_TOC)
                 {
                     SetToc((string)items[key]);
                 }
-                else if (key == "THOI_TRANG_MU")
+                else if (key == ITEM_TYPE.THOI_TRANG_MU)
                 {
                     SetMu((string)items[key]);
                 }
-                else if (key == "TRANG_PHUC")
+                else if (key == ITEM_TYPE.THOI_TRANG_QUAN_AO)
                 {
                     SetQuanAo((string)items[key]);
                 }
-                else if (key == "THOI_TRANG_AO_CHOANG")
+                else if (key == ITEM_TYPE.THOI_TRANG_AO_CHOANG)
                 {
                     SetAoChoang((string)items[key]);
                 }
@@ -320,23 +320,23 @@ public class PlayerBodyTrangPhuc : MonoBehaviour
                 {
                     SetVuKhi(it.LevelItemInfo.Avatar);
                 }
-                else if (it.Item.Type == "THOI_TRANG_MAT")
+                else if (it.Item.Type == ITEM_TYPE.THOI_TRANG_MAT)
                 {
                     SetEye(it.LevelItemInfo.Avatar);
                 }
-                else if (it.Item.Type == "THOI_TRANG_TOC")
+                else if (it.Item.Type == ITEM_TYPE.THOI_TRANG_TOC)
                 {
                     SetToc(it.LevelItemInfo.Avatar);
                 }
-                else if (it.Item.Type == "THOI_TRANG_MU")
+                else if (it.Item.Type == ITEM_TYPE.THOI_TRANG_MU)
                 {
                     SetMu(it.LevelItemInfo.Avatar);
                 }
-                else if (it.Item.Type == "TRANG_PHUC")
+                else if (it.Item.Type == ITEM_TYPE.THOI_TRANG_QUAN_AO)
                 {
                     SetQuanAo(it.LevelItemInfo.Avatar);
                 }
-                else if (it.Item.Type == "THOI_TRANG_AO_CHOANG")
+                else if (it.Item.Type == ITEM_TYPE.THOI_TRANG_AO_CHOANG)
                 {
                     SetAoChoang(it.LevelItemInfo.Avatar);
                 }

@@ -74,8 +74,7 @@ public class UIShop : PopupBasic
             EnableAuthorizationHeader = true,
         }).Then(response =>
         {
-            ItemShopModel[] items = response.shopItems;
-            foreach (var shopItem in items)
+            foreach (var shopItem in response.shopItems)
             {
                 ItemShopXProfit itemShop = PoolManager.instance.CreateObj(typeOfControl: "ItemShopXProfit", objInstall: objItemShopXProfitInstall, tf: tfOffer.transform).GetComponent<ItemShopXProfit>();
                 itemShop.SetInfo(shopItem.ShopItemAvatar, shopItem.ShopItemName, shopItem.GetPrice(), () => OpenConfirm(shopItem));
@@ -99,9 +98,8 @@ public class UIShop : PopupBasic
             EnableAuthorizationHeader = true,
         }).Then(response =>
         {
-            ItemShopModel[] items = response.shopItems;
-            Debug.Log(items.Length);
-            foreach (var shopItem in items)
+            Debug.Log(response.shopItems.Length);
+            foreach (var shopItem in response.shopItems)
             {
                 PoolManager.instance.CreateObj(typeOfControl: "ItemShopOffer", objInstall: objItemBoxOfferInstall, tf: tfOffer.transform)
                     .GetComponent<ItemShopOffer>().SetInfo(shopItem, () => OpenConfirm(shopItem));

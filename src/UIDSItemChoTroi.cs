@@ -31,9 +31,9 @@ public class UIDSItemChoTroi : MonoBehaviour
 
         // The cards already under dsItems are the only slots, so at most that many listings of a
         // page are ever shown.
-        foreach(var i in dsItems.GetComponentsInChildren<UIItemChoTroi>()) {
-            listObjItem.Add(i);
-            i.gameObject.SetActive(false);
+        foreach(var itemCard in dsItems.GetComponentsInChildren<UIItemChoTroi>()) {
+            listObjItem.Add(itemCard);
+            itemCard.gameObject.SetActive(false);
         }
         SetUINextPrev();
 

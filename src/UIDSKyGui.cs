@@ -99,9 +99,9 @@ public class UIDSKyGui : MonoBehaviour
             // locked slots ignore clicks.
             if (!item.IsLock() && item.IsSetted())
             {
-                item.AddAction((SellingItemInfoModel item) =>
+                item.AddAction((SellingItemInfoModel sellingItem) =>
                 {
-                    itemClick?.Invoke(item);
+                    itemClick?.Invoke(sellingItem);
                 });
             }
         }

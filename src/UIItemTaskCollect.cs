@@ -20,9 +20,9 @@ public class UIItemTaskCollect : UIItemTaskBase
         reward.IsRewarded = task.IsRewarded;
         uiReward.SetInfo(reward, () =>
         {
-            UIXacNhanQua UI = PopupManager.instance.CreateObj<UIXacNhanQua>("UIXacNhanQua", "Prefabs/UI/SuKien/", false);
+            UIXacNhanQua confirmPopup = PopupManager.instance.CreateObj<UIXacNhanQua>("UIXacNhanQua", "Prefabs/UI/SuKien/", false);
             Sprite icon = SuKienHelper.GetIconItem(reward);
-            UI.SetInfo(task.TaskName, icon, task.Reward.Quantity, () =>
+            confirmPopup.SetInfo(task.TaskName, icon, task.Reward.Quantity, () =>
             {
                 // Claims are refused in the client when the task is already rewarded.
                 if (task.IsRewarded)

@@ -33,9 +33,9 @@ public class UIRewardChangePoint : MonoBehaviour
 
     public void OpenChangePointPopup()
     {
-        UIXacNhanQua UI = PopupManager.instance.CreateObj<UIXacNhanQua>("UIXacNhanQua", "Prefabs/UI/SuKien/", false);
+        UIXacNhanQua confirmPopup = PopupManager.instance.CreateObj<UIXacNhanQua>("UIXacNhanQua", "Prefabs/UI/SuKien/", false);
         // The popup title is the reward quantity, while the row shows the cost.
-        UI.SetInfo(rewardExchange.Quantity.ToString(), rewardImage.sprite, onConfirm);
+        confirmPopup.SetInfo(rewardExchange.Quantity.ToString(), rewardImage.sprite, onConfirm);
     }
 
 

@@ -192,10 +192,10 @@ public class UIInAttack : PopupBasic
     /// </summary>
     public void SetDataBoardGame(SimpleJSON.JSONNode data)
     {
-        int[,] dataCheckMatch = new int[18, 8];
-        for (int i = 0; i < 18; i++)
+        int[,] dataCheckMatch = new int[BoardGame.SO_DONG, BoardGame.SO_COT];
+        for (int i = 0; i < BoardGame.SO_DONG; i++)
         {
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < BoardGame.SO_COT; j++)
             {
                 dataCheckMatch[i, j] = data[i][j];
             }
@@ -262,16 +262,16 @@ public class UIInAttack : PopupBasic
     public void ShowDamage(int dame, Transform tf)
     {
         if (dame == 0) return;
-        ShowTextDamage aa = PoolManager.instance.CreateObj("ShowTextDamage", objShowTextDamge, tf).GetComponent<ShowTextDamage>();
-        aa.transform.localPosition = Vector3.zero;
-        aa.SetDamage(dame);
+        ShowTextDamage textDamage = PoolManager.instance.CreateObj("ShowTextDamage", objShowTextDamge, tf).GetComponent<ShowTextDamage>();
+        textDamage.transform.localPosition = Vector3.zero;
+        textDamage.SetDamage(dame);
     }
 
 
 
-    void AddFreezeTurn(bool IsPlayer, int turn)
+    void AddFreezeTurn(bool IsPlayer, int freezeTurn)
     {
-        Action_Game.hieuUngSkillBang?.Invoke((IsPlayer, turn));
+        Action_Game.hieuUngSkillBang?.Invoke((IsPlayer, freezeTurn));
     }
 
     public void PlayAniAttack(bool IsPlayer)

@@ -94,11 +94,11 @@ public static class CotTruyenManager
             DatTanCong(indexCotTruyen);
 
             string viTri = currentPosition;
-            if (string.IsNullOrEmpty(viTri) || !MapFollowPlayer.listNoedThanh.ContainsKey(viTri))
+            if (string.IsNullOrEmpty(viTri) || !MapFollowPlayer.listNodeThanh.ContainsKey(viTri))
             {
                 viTri = CotTruyen.Map.testNodeCotTruyens[0].NameNode;
             }
-            MapFollowPlayer.listNoedThanh[viTri].SetActive(true);
+            MapFollowPlayer.listNodeThanh[viTri].SetActive(true);
             MapFollowPlayer.instance.SetPositionNode(viTri);
             ShowChamThan();
             if (indexCotTruyen == 0)
@@ -124,7 +124,7 @@ public static class CotTruyenManager
         {
             return;
         }
-        if (!IsDenNoi && MapFollowPlayer.listNoedThanh.TryGetValue(nodeID, out NodeThanh nodeThanh) && nodeThanh.IsHienThongBaoTruocKhiDanh)
+        if (!IsDenNoi && MapFollowPlayer.listNodeThanh.TryGetValue(nodeID, out NodeThanh nodeThanh) && nodeThanh.IsHienThongBaoTruocKhiDanh)
         {
             IsChoNextCotTruyen = true;
             NextCotTruyen();
@@ -337,7 +337,7 @@ public static class CotTruyenManager
     private static void ShowChamThan()
     {
         TestNodeCotTruyen step = node;
-        if (step == null || string.IsNullOrEmpty(step.NameNode) || !MapFollowPlayer.listNoedThanh.ContainsKey(step.NameNode))
+        if (step == null || string.IsNullOrEmpty(step.NameNode) || !MapFollowPlayer.listNodeThanh.ContainsKey(step.NameNode))
         {
             MapFollowPlayer.instance.HiddenChamThan();
             return;
@@ -349,7 +349,7 @@ public static class CotTruyenManager
     {
         foreach (string name in CotTruyen.Map.testNodeCotTruyens[index].ListNodeMo)
         {
-            if (MapFollowPlayer.listNoedThanh.TryGetValue(name, out NodeThanh nodeThanh))
+            if (MapFollowPlayer.listNodeThanh.TryGetValue(name, out NodeThanh nodeThanh))
             {
                 nodeThanh.SetActive(true);
             }
@@ -363,7 +363,7 @@ public static class CotTruyenManager
             return;
         }
         NodeAttack nodeAttack = CotTruyen.Map.testNodeCotTruyens[index].NodeAttack;
-        if (nodeAttack != null && MapFollowPlayer.listNoedThanh.TryGetValue(nodeAttack.NameNode, out NodeThanh nodeThanh))
+        if (nodeAttack != null && MapFollowPlayer.listNodeThanh.TryGetValue(nodeAttack.NameNode, out NodeThanh nodeThanh))
         {
             nodeThanh.IsAttack = true;
             nodeThanh.IsHienThongBaoTruocKhiDanh = nodeAttack.IsHienThongBaoTruocKhiDanh;

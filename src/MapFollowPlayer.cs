@@ -23,7 +23,7 @@ public class MapFollowPlayer : MonoBehaviour
     private Vector2 posNew;
     [SerializeField] private GameObject btnLocalPosition;
 
-    public static Dictionary<string, NodeThanh> listNoedThanh;
+    public static Dictionary<string, NodeThanh> listNodeThanh;
     public static Dictionary<(string, string), List<Transform>> listBezierPath;
 
     public void Start()
@@ -39,14 +39,14 @@ public class MapFollowPlayer : MonoBehaviour
         ScaleMap = tfMap.transform.localScale.x;
         SetActiveBtnLocalPosition(false);
 
-        listNoedThanh = new Dictionary<string, NodeThanh>();
+        listNodeThanh = new Dictionary<string, NodeThanh>();
         foreach (Transform child in tfMap)
         {
             NodeThanh node = child.GetComponent<NodeThanh>();
             if (node != null)
             {
                 // Add throws on a duplicate node ID. Every node starts hidden.
-                listNoedThanh.Add(node.ID, node);
+                listNodeThanh.Add(node.ID, node);
                 node.SetActive(false);
             }
         }
@@ -79,7 +79,7 @@ public class MapFollowPlayer : MonoBehaviour
 
     public void SetNextChamThanCotTruyen(string idNode)
     {
-        objChamThan.SetParent(listNoedThanh[idNode].transform, listNoedThanh[idNode].IsAttack);
+        objChamThan.SetParent(listNodeThanh[idNode].transform, listNodeThanh[idNode].IsAttack);
     }
 
     public void PauseFollowPlayer()

@@ -416,7 +416,7 @@ public class NodePlayer : MonoBehaviour
         if (!string.IsNullOrEmpty(NodePre))
         {
             // Throws if NodePre is not a known node ID.
-            nodeNext = MapFollowPlayer.listNoedThanh[NodePre];
+            nodeNext = MapFollowPlayer.listNodeThanh[NodePre];
             // Back over the waypoints reached so far, then to the node left.
             listMove.RemoveRange(indexMove, listMove.Count - indexMove);
             listMove.Reverse();

@@ -294,7 +294,7 @@ public static class CotTruyenManager
         }
         UIHopThoai2 ui = PopupManager.instance.CreateObj<UIHopThoai2>("UIHopThoai2", PathHoiThoai);
         ui.SetActionOnTiepTuc(() => ShowBeginAttack(json));
-        ui.Test(node.CotTruyen);
+        ui.SetHoiThoai(node.CotTruyen);
     }
 
     private static void ShowBeginAttack(JSONNode json)
@@ -315,7 +315,7 @@ public static class CotTruyenManager
         }
         UIHopThoai2 ui = PopupManager.instance.CreateObj<UIHopThoai2>("UIHopThoai2", PathHoiThoai);
         ui.SetActionOnTiepTuc(NextCotTruyen);
-        ui.Test(hoiThoai);
+        ui.SetHoiThoai(hoiThoai);
     }
 
     private static void ShowMoDau()

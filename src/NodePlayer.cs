@@ -247,7 +247,7 @@ public class NodePlayer : MonoBehaviour
             if (json["character_map_story"]["status"].Value == "active")
             {
                 UIHopThoai2 ui = PopupManager.instance.CreateObj<UIHopThoai2>("UIHopThoai2", "Prefabs/UI/HoiThoai/");
-                ui.Test(CotTruyen.Map.HoiThoai_NhiemVuPhu_Start[nodeThanh.IndexHoiThoaiPhu]);
+                ui.SetHoiThoai(CotTruyen.Map.HoiThoai_NhiemVuPhu_Start[nodeThanh.IndexHoiThoaiPhu]);
                 ui.SetActionOnTiepTuc(() =>
                 {
                     if (json["rewards"].IsArray)
@@ -331,7 +331,7 @@ public class NodePlayer : MonoBehaviour
                         else
                         {
                             UIHopThoai2 ui = PopupManager.instance.CreateObj<UIHopThoai2>("UIHopThoai2", "Prefabs/UI/HoiThoai/");
-                            ui.Test(hoithoai);
+                            ui.SetHoiThoai(hoithoai);
                             ui.SetActionOnTiepTuc(() =>
                             {
                                 ui.SetActive(false);
@@ -352,7 +352,7 @@ public class NodePlayer : MonoBehaviour
                     else if (nodeThanh.IsHienThongBaoTruocKhiDanh)
                     {
                         UIHopThoai2 ui = PopupManager.instance.CreateObj<UIHopThoai2>("UIHopThoai2", "Prefabs/UI/HoiThoai/");
-                        ui.Test(CotTruyenManager.node.CotTruyen);
+                        ui.SetHoiThoai(CotTruyenManager.node.CotTruyen);
                         ui.SetActionOnTiepTuc(() =>
                         {
                             UIBeginAttack uiAttack = PopupManager.instance.CreateObj<UIBeginAttack>("UIBeginAttack", "Prefabs/InAttack/");
@@ -436,7 +436,7 @@ public class NodePlayer : MonoBehaviour
             ui.ResetToMain();
             PrevMove();
         });
-        ui.Test(CotTruyen.Map.HoiThoai_Thua_CotTruyen[nodeThanh.IndexHoiThoaiPrev]);
+        ui.SetHoiThoai(CotTruyen.Map.HoiThoai_Thua_CotTruyen[nodeThanh.IndexHoiThoaiPrev]);
     }
 
     public void SetNextMove()
@@ -461,7 +461,7 @@ public class NodePlayer : MonoBehaviour
                 ui.SetActive(false);
                 ui.ResetToMain();
             });
-            ui.Test(CotTruyen.Map.HoiThoai_NhiemVuPhu_End[nodeThanh.IndexHoiThoaiPhu]);
+            ui.SetHoiThoai(CotTruyen.Map.HoiThoai_NhiemVuPhu_End[nodeThanh.IndexHoiThoaiPhu]);
             nodeThanh.RemoveNhiemVuPhu();
         }
         // Clearing IsAttack stops a later arrival here from starting another battle.

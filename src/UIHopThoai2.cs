@@ -123,7 +123,7 @@ public class UIHopThoai2 : PopupBasic
     /// Starts a dialogue. A null dialogue skips straight to the continue action. Avatars from an
     /// earlier dialogue are hidden and forgotten, so slots restart from 0.
     /// </summary>
-    public void Test(string[][] hoithoai)
+    public void SetHoiThoai(string[][] hoithoai)
     {
         if (hoithoai == null)
         {
